@@ -15,11 +15,11 @@ public class Entitlements
             // all return the test address.
             if (Settings.Instance.ServiceStackChoice == ServiceStackChoice.Production)
             {
-                return _n("https://api.cloudvendor.example");
+                return LocalAddress(_n("https://api.cloudvendor.example"));
             }
             else
             {
-                return _n("https://uat-api.test.cloudvendor.example");
+                return LocalAddress(_n("https://uat-api.test.cloudvendor.example"));
             }
         }
     }
@@ -44,8 +44,23 @@ public class Entitlements
             {
                 result = _n("https://id.cloudvendor.example");
             }
-            return result;
+            return LocalAddress(result);
         }
+    }
+
+    /// <summary>
+    /// With QUALERO_SERVICE_ADDRESS set (a base address such as http://127.0.0.1:5080), returns url
+    /// with its scheme, host and port replaced by that address, so the services are reached on this
+    /// machine; unset, returns url unchanged.
+    /// </summary>
+    public static string LocalAddress(string url)
+    {
+        var local = System.Environment.GetEnvironmentVariable("QUALERO_SERVICE_ADDRESS");
+        var authority = url == null ? -1 : url.IndexOf("://", System.StringComparison.Ordinal);
+        if (string.IsNullOrWhiteSpace(local) || authority < 0)
+            return url;
+        var rest = url.IndexOfAny(new[] { '/', '?' }, authority + 3);
+        return local.TrimEnd('/') + (rest < 0 ? string.Empty : url.Substring(rest));
     }
 
     /// <summary>
