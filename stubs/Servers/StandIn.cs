@@ -1,7 +1,8 @@
-// Stand-in for the remote services that the program's clients call (the identity service, Central
-// and Evo): a small web program on 127.0.0.1 that keeps what it is sent and answers from that.
-using System;
+// Stand-in for the remote services that the program's clients call (the identity service, Central,
+// Evo and the map tile server): a small web program on 127.0.0.1 that keeps what it is sent, in memory
+// and in the folder it is given, and answers from that.
 using System.IO;
+using System.Security.Cryptography.X509Certificates;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.Logging;
@@ -11,26 +12,44 @@ namespace Servers
     public static class StandIn
     {
         /// <summary>
-        /// Builds the stand-in on the given addresses (http://127.0.0.1:port, and https:// ones that
-        /// serve the given certificate); what it is sent is kept in dataDir.
+        /// Builds the stand-in: plain HTTP on httpPort, and TLS with the given certificate on httpsPort
+        /// (Central is reached as https://host:port); what it is sent is kept in dataDir.
         /// </summary>
-        public static WebApplication Create(string[] urls, string dataDir, System.Security.Cryptography.X509Certificates.X509Certificate2 certificate = null)
+        public static WebApplication Create(int httpPort, int httpsPort, X509Certificate2 certificate, string dataDir)
         {
             var builder = WebApplication.CreateBuilder();
             builder.Logging.ClearProviders();
-            builder.WebHost.UseUrls(urls);
-            if (certificate != null)
-                builder.WebHost.ConfigureKestrel(k => k.ConfigureHttpsDefaults(h => h.ServerCertificate = certificate));
+            builder.WebHost.ConfigureKestrel(k =>
+            {
+                k.Listen(System.Net.IPAddress.Loopback, httpPort);
+                if (certificate != null)
+                    k.Listen(System.Net.IPAddress.Loopback, httpsPort, l => l.UseHttps(certificate));
+            });
             var app = builder.Build();
             Directory.CreateDirectory(dataDir);
+            var options = new StandInOptions { HttpPort = httpPort, HttpsPort = httpsPort, DataDir = dataDir };
+            IdentityService.Map(app, options);
+            EvoService.Map(app, options);
+            CentralService.Map(app, options);
+            TileService.Map(app, options);
             return app;
         }
 
+        /// <summary>Servers httpPort [httpsPort certificate.pfx [dataDir]]</summary>
         public static void Main(string[] args)
         {
-            // Servers <url>[;<url>...] [dataDir]
-            var dataDir = args.Length > 1 ? args[1] : Path.Combine(Path.GetTempPath(), "qualero-standin");
-            Create(args.Length > 0 ? args[0].Split(';') : new[] { "http://127.0.0.1:5080" }, dataDir).Run();
+            var httpPort = args.Length > 0 ? int.Parse(args[0]) : 5080;
+            var httpsPort = args.Length > 1 ? int.Parse(args[1]) : 0;
+            var certificate = args.Length > 2 ? X509CertificateLoader.LoadPkcs12FromFile(args[2], null) : null;
+            var dataDir = args.Length > 3 ? args[3] : Path.Combine(Path.GetTempPath(), "qualero-standin");
+            Create(httpPort, httpsPort, certificate, dataDir).Run();
         }
+    }
+
+    public class StandInOptions
+    {
+        public int HttpPort { get; set; }
+        public int HttpsPort { get; set; }
+        public string DataDir { get; set; }
     }
 }

@@ -52,6 +52,8 @@ namespace QualeRo.Tests
         public void SavedFileChoosesTheAddresses(string stack, string api, string identity)
         {
             var before = StackSettings.Instance.ServiceStackChoice;
+            var local = Environment.GetEnvironmentVariable("QUALERO_SERVICE_ADDRESS");
+            Environment.SetEnvironmentVariable("QUALERO_SERVICE_ADDRESS", null);
             WriteSettingsFile($"<Settings xmlns=\"http://schemas.datacontract.org/2004/07/Ixritra.Services.Config\"><ServiceStackChoice>{stack}</ServiceStackChoice></Settings>");
             try
             {
@@ -68,6 +70,7 @@ namespace QualeRo.Tests
             finally
             {
                 File.Delete(SettingsFile);
+                Environment.SetEnvironmentVariable("QUALERO_SERVICE_ADDRESS", local);
                 StackSettings.Instance.ServiceStackChoice = before;
             }
         }

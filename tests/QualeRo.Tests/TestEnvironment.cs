@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Runtime.CompilerServices;
 using Xunit;
 
@@ -14,6 +17,9 @@ namespace QualeRo.Tests
     {
         internal static string Root { get; private set; }
 
+        /// <summary>The stand-in's TLS certificate, for 127.0.0.1 and localhost.</summary>
+        internal static X509Certificate2 Certificate { get; private set; }
+
         [ModuleInitializer]
         internal static void Initialize()
         {
@@ -21,6 +27,24 @@ namespace QualeRo.Tests
             Directory.CreateDirectory(Root);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "local"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
+
+            // A test authority, trusted for the current user, signs the stand-in's certificate.
+            using var authorityKey = RSA.Create(2048);
+            var authorityRequest = new CertificateRequest("CN=QualeRo test authority", authorityKey, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            authorityRequest.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
+            authorityRequest.CertificateExtensions.Add(new X509KeyUsageExtension(X509KeyUsageFlags.KeyCertSign, true));
+            using var authority = authorityRequest.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(30));
+            using var key = RSA.Create(2048);
+            var request = new CertificateRequest("CN=localhost", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            var names = new SubjectAlternativeNameBuilder();
+            names.AddDnsName("localhost");
+            names.AddIpAddress(IPAddress.Loopback);
+            request.CertificateExtensions.Add(names.Build());
+            using var made = request.Create(authority, DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(29), new byte[] { 1, 2, 3, 4 });
+            Certificate = X509CertificateLoader.LoadPkcs12(made.CopyWithPrivateKey(key).Export(X509ContentType.Pfx), null);
+            using var roots = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
+            roots.Open(OpenFlags.ReadWrite);
+            roots.Add(X509CertificateLoader.LoadCertificate(authority.RawData));
         }
     }
 }
