@@ -9,6 +9,7 @@ using System.Net.Http.Headers;
 using System.Net.Http.Handlers;
 using System.Threading.Tasks;
 using System.IO;
+using Newtonsoft.Json.Linq;
 using System.Text;
 
 namespace Garsavia.Central.Client.API
@@ -29,6 +30,8 @@ namespace Garsavia.Central.Client.API
         private static readonly string MyRolesUrl = "/my/roles";
         private static readonly string MyLicenseLimitsUrl = "/my/licence_within_limits";
         private static readonly string MyTermsAndConditionsUrl = "/my/terms_and_conditions";
+        private static readonly string PublishEventsUrl = "/api/v1/publish_events";
+        private static readonly string ProjectDataFilesUrl = "/api/v1/project_files";
         /// <summary>
         /// This container is static, so every instance shares one cookie store. A cookie one client
         /// receives is sent by all the others to the same host.
@@ -37,7 +40,7 @@ namespace Garsavia.Central.Client.API
 
         public bool LogExceptions { get; set; } = true;
 
-        public CentralClient(string uri, string base_path, string token)
+        public CentralClient(string uri, string base_path, string token, string userAgent)
         {
             // "central" and "/central" both become "/central", while an empty or whitespace
             // base_path leaves "". A null base_path throws here.
@@ -50,6 +53,8 @@ namespace Garsavia.Central.Client.API
                 BaseAddress = new Uri(uri.TrimEnd('/'))
             };
             request.DefaultRequestHeaders.Add("Accept", JsonMimeType);
+            if (!string.IsNullOrEmpty(userAgent))
+                request.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", userAgent);
             // With no token, no Authorization header is sent until one is set some other way.
             if (!string.IsNullOrEmpty(token))
                 request.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AuthenticationKey, token);
@@ -167,6 +172,201 @@ namespace Garsavia.Central.Client.API
             return await GetTypeFromDictResponse<CentralProjectList>("GetProjects", api.projects.href).ConfigureAwait(false);
         }
 
+        public async Task<CentralProjectStageList> GetProjectStages(CentralApi api)
+        {
+            ClearLastError();
+            return await GetTypeFromDictResponse<CentralProjectStageList>("GetProjectStages", api.project_stages.href).ConfigureAwait(false);
+        }
+
+        public async Task<CentralProject> RegisterProject(CentralProjectList projects, CentralRegisterProject project)
+        {
+            ClearLastError();
+            return await PostTypeFromDictResponse<CentralProject, CentralRegisterProject>("RegisterProject", projects.self_link.href, project)
+                .ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// The project is posted whole to its own link, and the server keeps the values sent.
+        /// </summary>
+        public async Task<CentralProject> UpdateProject(CentralProject project)
+        {
+            ClearLastError();
+            return await PostTypeFromDictResponse<CentralProject, CentralProject>("UpdateProject", project.self_link.href, project)
+                .ConfigureAwait(false);
+        }
+
+        public async Task<CentralBranchList> GetProjectBranches(CentralProject project)
+        {
+            ClearLastError();
+            return await GetTypeFromDictResponse<CentralBranchList>("GetProjectBranches", project.branches.href).ConfigureAwait(false);
+        }
+
+        public async Task<CentralPublishEventSlimList> GetPublishEvents(CentralProject project)
+        {
+            ClearLastError();
+            return await GetTypeFromDictResponse<CentralPublishEventSlimList>("GetPublishEvents", project.publish_events.href).ConfigureAwait(false);
+        }
+
+        public async Task<CentralPublishEvent> GetPublishEvent(CentralPublishEventSlim ev)
+        {
+            ClearLastError();
+            return await GetTypeFromDictResponse<CentralPublishEvent>("GetPublishEvent", ev.self_link.href).ConfigureAwait(false);
+        }
+
+        public async Task<CentralPublishEvent> PublishProject(CentralProject project, CentralPublishRequest publish)
+        {
+            ClearLastError();
+            return await PostTypeFromDictResponse<CentralPublishEvent, CentralPublishRequest>("PublishProject", project.publish_events.href, publish)
+                .ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Tells the server that every file of the event has been sent.
+        /// </summary>
+        public async Task<bool> FinishPublishEvent(CentralPublishEvent ev)
+        {
+            ClearLastError();
+            return await PostUploaded(ev.finish_link).ConfigureAwait(false);
+        }
+
+        public async Task<bool> DeletePublishEvent(int eventId)
+        {
+            ClearLastError();
+            return await DeleteLink(new CentralLink { href = $"{PublishEventsUrl}/{eventId}" }).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// The compressed manifest bytes as they were uploaded to the event's project_file link.
+        /// </summary>
+        public async Task<byte[]> GetProjectManifest(CentralPublishEvent ev)
+        {
+            ClearLastError();
+            return await GetResponseAsync<byte[]>("GetProjectManifest", ev.project_file.href,
+                response => response.Content.ReadAsByteArrayAsync()).ConfigureAwait(false);
+        }
+
+        public async Task<CentralMissingProjectDataFiles> GetMissingProjectDataFiles(CentralPublishEvent ev, CentralProjectFilesFingerprintsWithSizes fingerprints)
+        {
+            ClearLastError();
+            return await PostTypeFromDictResponse<CentralMissingProjectDataFiles, CentralProjectFilesFingerprintsWithSizes>("GetMissingProjectDataFiles",
+                ev.missing_files_link.href, fingerprints).ConfigureAwait(false);
+        }
+
+        public async Task<Tuple<FileTransferStatus, string, byte[]>> UploadProjectFile(string href, FileInfo file, ICentralFileProgressHandler progress_handler)
+        {
+            ClearLastError();
+            return await UploadTransferFile(href, file, progress_handler).ConfigureAwait(false);
+        }
+
+        public async Task<Tuple<FileTransferStatus, string, byte[]>> UploadProjectDataFile(int id, FileInfo file, ICentralFileProgressHandler progress_handler)
+        {
+            ClearLastError();
+            return await UploadTransferFile(GetProjectDataFileUrl(id), file, progress_handler).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// The contents come back in the result only; the caller writes them to every path the
+        /// manifest lists for the file.
+        /// </summary>
+        public async Task<Tuple<FileTransferStatus, string, byte[]>> DownloadProjectDataFile(int id, FileInfo file, ICentralFileProgressHandler progress_handler)
+        {
+            ClearLastError();
+            return await DownloadTransferFile("DownloadProjectDataFile", GetProjectDataFileUrl(id), null, progress_handler).ConfigureAwait(false);
+        }
+
+        public async Task<Tuple<FileTransferStatus, string, byte[]>> UploadArtifactBlob(string url, FileInfo file, ICentralFileProgressHandler progress_handler)
+        {
+            ClearLastError();
+            return await UploadTransferFile(url, file, progress_handler).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// The blob is written to file and also returned in the result.
+        /// </summary>
+        public async Task<Tuple<FileTransferStatus, string, byte[]>> DownloadArtifactBlob(string url, FileInfo file, ICentralFileProgressHandler progress_handler)
+        {
+            ClearLastError();
+            return await DownloadTransferFile("DownloadArtifactBlob", url, file, progress_handler).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Posts the artifact JSON as it is and returns the server's reply, whose "artifact" root
+        /// marks the blobs still to upload.
+        /// </summary>
+        public async Task<string> PublishArtifact(CentralPublishEvent ev, string json_artifact)
+        {
+            ClearLastError();
+            return await PostResponseAsync("PublishArtifact", ev.artifacts_link.href, new JRaw(json_artifact),
+                response => response.Content.ReadAsStringAsync()).ConfigureAwait(false);
+        }
+
+        public async Task<string> GetArtifact(string href)
+        {
+            ClearLastError();
+            return await GetResponseAsync<string>("GetArtifact", href, response => response.Content.ReadAsStringAsync()).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// UploadStream sends with a client of its own, so the data file's address is made absolute.
+        /// </summary>
+        private string GetProjectDataFileUrl(int id)
+        {
+            return new Uri(request.BaseAddress, GetEndPoint($"{ProjectDataFilesUrl}/{id}")).AbsoluteUri;
+        }
+
+        private async Task<Tuple<FileTransferStatus, string, byte[]>> UploadTransferFile(string url, FileInfo file, ICentralFileProgressHandler progress_handler)
+        {
+            if (await UploadFileAsync(url, file.FullName, progress_handler).ConfigureAwait(false))
+                return Tuple.Create(FileTransferStatus.Complete, string.Empty, (byte[])null);
+            return GetTransferError();
+        }
+
+        private async Task<Tuple<FileTransferStatus, string, byte[]>> DownloadTransferFile(string methodName, string url, FileInfo file, ICentralFileProgressHandler progress_handler)
+        {
+            try
+            {
+                using (var response = await request.GetAsync(GetEndPoint(url), HttpCompletionOption.ResponseHeadersRead, progress_handler.CancellationToken)
+                    .ConfigureAwait(false))
+                {
+                    if (response.IsSuccessStatusCode)
+                    {
+                        var total = response.Content.Headers.ContentLength ?? 0;
+                        using (var source = await response.Content.ReadAsStreamAsync().ConfigureAwait(false))
+                        using (var contents = new MemoryStream())
+                        {
+                            var buffer = new byte[81920];
+                            int read;
+                            while ((read = await source.ReadAsync(buffer, 0, buffer.Length, progress_handler.CancellationToken).ConfigureAwait(false)) > 0)
+                            {
+                                contents.Write(buffer, 0, read);
+                                progress_handler.ReportProgress(contents.Length, total);
+                            }
+                            var bytes = contents.ToArray();
+                            if (file != null)
+                                File.WriteAllBytes(file.FullName, bytes);
+                            return Tuple.Create(FileTransferStatus.Complete, string.Empty, bytes);
+                        }
+                    }
+                    await ReadResponseAsError(methodName, response).ConfigureAwait(false);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogException(methodName, ex);
+            }
+            return GetTransferError();
+        }
+
+        /// <summary>
+        /// A cancelled transfer reads Cancelled; any other failure reads as a server error, with
+        /// the server's message.
+        /// </summary>
+        private Tuple<FileTransferStatus, string, byte[]> GetTransferError()
+        {
+            var status = last_error.WasCancelled ? FileTransferStatus.Cancelled : FileTransferStatus.CentralServerDownloadError;
+            return Tuple.Create(status, last_error.GetErrorMessage(), (byte[])null);
+        }
+
         public async Task<CentralItems> GetItems(CentralLink datastore_parent)
         {
             ClearLastError();
@@ -243,13 +443,13 @@ namespace Garsavia.Central.Client.API
 
         private async Task<bool> UploadFileAsNewItemVersion(CentralNewItemVersionLinks new_version_links, string file_name, ICentralProgressHandler progress_handler)
         {
-            var uploaded = await UploadFileAsync(new_version_links, file_name, progress_handler).ConfigureAwait(false);
+            var uploaded = await UploadFileAsync(new_version_links.links_upload.href, file_name, progress_handler).ConfigureAwait(false);
             if (!uploaded)
                 return false;
-            return await PostUploaded(new_version_links).ConfigureAwait(false);
+            return await PostUploaded(new_version_links.links_uploaded).ConfigureAwait(false);
         }
 
-        private async Task<bool> UploadFileAsync(CentralNewItemVersionLinks new_version_links, string file_name, ICentralProgressHandler progress_handler)
+        private async Task<bool> UploadFileAsync(string url, string file_name, ICentralProgressHandler progress_handler)
         {
             try
             {
@@ -257,7 +457,7 @@ namespace Garsavia.Central.Client.API
                 // because StreamContent reads from it while sending.
                 using (var stream = File.OpenRead(file_name))
                 {
-                    var response = await UploadStream(new_version_links.links_upload.href, stream, progress_handler).ConfigureAwait(false);
+                    var response = await UploadStream(url, stream, progress_handler).ConfigureAwait(false);
                     if (response.IsSuccessStatusCode)
                         return true;
                     await ReadResponseAsError("UploadFileAsync", response).ConfigureAwait(false);
@@ -294,14 +494,14 @@ namespace Garsavia.Central.Client.API
             }
         }
 
-        private async Task<bool> PostUploaded(CentralNewItemVersionLinks new_version_links)
+        private async Task<bool> PostUploaded(CentralLink links_uploaded)
         {
             try
             {
                 // The empty POST to the uploaded link tells the server the file transfer has
                 // finished. The version is only complete after this succeeds.
                 var message = new StringContent("", Encoding.UTF8, TextMimeType);
-                var response = await request.PostAsync(GetEndPoint(new_version_links.links_uploaded.href), message)
+                var response = await request.PostAsync(GetEndPoint(links_uploaded.href), message)
                     .ConfigureAwait(false);
                 if (response.IsSuccessStatusCode)
                     return true;

@@ -3,14 +3,13 @@
  * the URL as given. It then authorizes the identity token against the server's base path when
  * licence tokens are disabled.
  */
-using Garsavia.Central.Client.API;
 using Garsavia.Central.Client.API.DataContracts;
 using System;
 using System.Threading.Tasks;
 
-namespace QualeRo.Services
+namespace Garsavia.Central.Client.API
 {
-    static class CentralAuthorizationUtils
+    public static class CentralAuthorizationUtils
     {
         public static async Task<CentralAuthorization> NegotiateHostedAuthorization(string url, string id_token)
         {
@@ -49,6 +48,17 @@ namespace QualeRo.Services
                 token = token,
                 client_error = client.GetLastError()
             };
+        }
+
+        /// <summary>
+        /// A hosted server answers on the scheme's own port, which is why NegotiateHostedAuthorization
+        /// tries the URL without its port first: https://central.example.org is hosted,
+        /// https://central.example.org:8443 is not.
+        /// </summary>
+        public static bool IsInstanceHosted(string url)
+        {
+            var uri = new Uri(url);
+            return uri.Scheme == Uri.UriSchemeHttps && uri.IsDefaultPort;
         }
     }
 }

@@ -1,0 +1,9 @@
+namespace Garsavia.Central.Client.API.DataContracts
+{
+    /// <summary>
+    /// The body that creates an item.
+    /// </summary>
+    public class CentralNewItem
+    {
+    }
+}

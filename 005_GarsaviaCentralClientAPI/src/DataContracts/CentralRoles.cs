@@ -1,0 +1,9 @@
+namespace Garsavia.Central.Client.API.DataContracts
+{
+    /// <summary>
+    /// The signed-in user's roles.
+    /// </summary>
+    public class CentralRoles
+    {
+    }
+}
