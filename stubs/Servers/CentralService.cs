@@ -2,6 +2,7 @@
 // It keeps in memory what it is sent; its only fixed data are the project stages and the user the events are published by.
 // Every call needs a bearer token (any non-empty token stands for the seeded user), except GET /feature and the
 // upload PUTs, which the client sends through a client of their own without one (as to a storage location).
+// Terms acceptance is kept per token.
 using System;
 using System.Collections.Generic;
 using System.IO;
