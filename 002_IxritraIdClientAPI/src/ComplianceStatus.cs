@@ -10,6 +10,10 @@ namespace Ixritra.Id.Client.API
         Call,
         Error,
         Restrict,
-        ConcurrentSubscriptionUnavailable
+        ConcurrentSubscriptionUnavailable,
+        Compliance,
+        SetAsDefault,
+        SeatUnavailable,
+        Successful
     }
 }

@@ -1,12 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace Ixritra.Id.Client.API
 {
     /// <summary>
-    /// License open and close for one application on one machine. machineId identifies the machine,
-    /// while machineName and pid are for information only. CloseAsync takes isLast to flag the last
-    /// open application.
+    /// License open and close for applications on one machine. machineId identifies the machine,
+    /// while machineName and pid are for information only. Each closed application carries isLast
+    /// to flag the last open application.
     /// </summary>
     public interface IComplianceClient : IBaseClient, IDisposable
     {
@@ -16,11 +17,10 @@ namespace Ixritra.Id.Client.API
         /// <param name="sessionToken"> SessionToken from authentication </param>
         /// <param name="machineId"> Logical MAC address </param>
         /// <param name="machineName"> Machine name for info only </param>
-        /// <param name="applicationName"> Application being opened </param>
-        /// <param name="applicationVersion"> Application verions </param>
-        /// <param name="pid"> Process ID for info only </param>
+        /// <param name="applications"> Applications being opened, each with version, pid and licence </param>
+        /// <param name="sessionParameters"> Session parameters for info only </param>
         Task<bool> OpenAsync(SessionToken sessionToken, string machineId, string machineName,
-            string applicationName, string applicationVersion, string pid);
+            List<ComplianceApplicationOpen> applications, Dictionary<string, string> sessionParameters);
 
         /// <summary> Close a license  </summary>
         /// <remarks>
@@ -28,18 +28,16 @@ namespace Ixritra.Id.Client.API
         /// <param name="sessionToken"> SessionToken from authentication </param>
         /// <param name="machineId"> Logical MAC address </param>
         /// <param name="machineName"> Machine name for info only </param>
-        /// <param name="applicationName"> Application being closed </param>
-        /// <param name="pid"> Process ID for info only </param>
-        /// <param name="isLast"> Is this the last application opened? </param>
+        /// <param name="applications"> Applications being closed, each with pid and whether it is the last open one </param>
         Task<bool> CloseAsync(SessionToken sessionToken, string machineId, string machineName,
-            string applicationName, string pid, bool isLast);
+            List<ComplianceApplicationClose> applications);
 
         /// <summary>
         /// Unlike the other calls, this returns a ComplianceMessage rather than a bool.
         /// </summary>
-        Task<ComplianceMessage> CheckAsync(SessionToken sessionToken, string machineId, string machineName, string applicationName);
+        Task<ComplianceMessage> CheckAsync(SessionToken sessionToken, string machineId, string machineName, List<string> applicationNames);
         Task<bool> SetAsDefaultAsync(SessionToken sessionToken, string machineId, string machineName,
-            string applicationName);
+            List<string> applicationNames);
 
         /// <summary>
         /// Takes only machineId, with no application name.

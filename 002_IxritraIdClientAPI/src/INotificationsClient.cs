@@ -1,60 +1,50 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace Ixritra.Id.Client.API
 {
     /// <summary>
-    /// The mark-read and delete calls act on every notification up to upToDate, which is UTC.
-    /// Passing local time shifts the cutoff. For SetNotificationsAsDeleteOKAsync, a null
-    /// notificationId means all notifications up to that date rather than one.
-    /// GetNotificationsAsync and GetAllNotificationsAsync both return a NotificationMessage.
+    /// Every call takes the notification JWT (not the session token) and the user's identifier.
+    /// The mark-read and delete calls act on the notifications named by id.
     /// </summary>
     public interface INotificationsClient : IBaseClient, IDisposable
     {
-        /// <summary> Set the new notifications as read up to this date  </summary>
-        /// <remarks>
-        /// Set notifications
-        /// </remarks>
-        /// <param name="sessionId"> SessionToken from authentication </param>
-        /// <param name="upToDate"> Date UTC to set the read up to</param>
-        Task<bool> SetNotificationsAsReadAsync(SessionToken sessionId, DateTime upToDate);
-
         /// <summary> Get the count of new notifications  </summary>
         /// <remarks>
         /// Returns the number of notifications that are new (unread)
         /// </remarks>
-        /// <param name="sessionId"> SessionToken from authentication </param>
-        Task<int> GetNewNotificationCountAsync(SessionToken sessionId);
-
-        /// <summary> Return all notifications that are not deleted  </summary>
-        /// <remarks>
-        /// Get notifications
-        /// </remarks>
-        /// <param name="sessionId"> SessionToken from authentication </param>
-        Task<NotificationMessage> GetNotificationsAsync(SessionToken sessionId);
+        /// <param name="notificationJwt"> Notification token from authentication </param>
+        /// <param name="userId"> Identifier of the signed-in user </param>
+        Task<int> GetNewNotificationCountAsync(string notificationJwt, string userId);
 
         /// <summary> Return all notifications that are not deleted  </summary>
         /// <remarks>
         /// Get all notifications
         /// </remarks>
-        /// <param name="sessionId"> SessionToken from authentication </param>
-        Task<NotificationMessage> GetAllNotificationsAsync(SessionToken sessionId);
+        /// <param name="notificationJwt"> Notification token from authentication </param>
+        /// <param name="userId"> Identifier of the signed-in user </param>
+        /// <param name="limit"> Most notifications to return </param>
+        /// <param name="orderBy"> Sort order, or null for the service's own </param>
+        Task<NotificationMessages> GetAllNotificationsAsync(string notificationJwt, string userId, int limit, string orderBy);
 
         /// <summary> Checks for new notifications  </summary>
         /// <remarks>
-        /// Checks for new notifications
+        /// Returns the notifications added since cursor, and the cursor for the next poll
         /// </remarks>
-        /// <param name="sessionId"> SessionToken from authentication </param>
-        Task<int> CheckForNotificationsAsync(SessionToken sessionId);
+        /// <param name="notificationJwt"> Notification token from authentication </param>
+        /// <param name="userId"> Identifier of the signed-in user </param>
+        /// <param name="cursor"> Cursor from the last poll, or null for the first </param>
+        Task<NotificationMessages> GetPollNotificationsAsync(string notificationJwt, string userId, string cursor);
 
-        /// <summary> Delete the notification up to the the date specified  </summary>
-        /// <remarks>
-        /// Delete notifications
-        /// </remarks>
-        /// <param name="sessionId"> SessionToken from authentication </param>
-        /// <param name="upToDate"> Date (UTC) to delete the notifications up to</param>
-        /// <param name="notificationId"> Notification id of notification to delete (null if all)</param>
-        Task<bool> SetNotificationsAsDeleteOKAsync(SessionToken sessionId, DateTime upToDate, string notificationId);
+        /// <summary> Set one notification as read or unread  </summary>
+        Task<bool> SetNotificationAsReadAsync(string notificationJwt, string userId, string notificationId, bool read);
+
+        /// <summary> Delete one notification  </summary>
+        Task<bool> DeleteNotificationAsync(string notificationJwt, string userId, string notificationId);
+
+        /// <summary> Set the listed notifications as read  </summary>
+        Task<bool> BulkSetNotificationsAsReadAsync(string notificationJwt, string userId, List<string> notificationIds);
     }
 
     #region Types

@@ -5,7 +5,8 @@ namespace Ixritra.Id.Client.API.DataContracts
 {
     /// <summary>
     /// One server entry from the entitlements service. host and port locate it, and
-    /// licensed_features lists its features.
+    /// licensed_features and
+    /// licenses list its features and licences.
     /// </summary>
     public class CentralServer
     {
@@ -13,7 +14,8 @@ namespace Ixritra.Id.Client.API.DataContracts
         public Guid entitlement_id { get; set; }
         public string host { get; set; }
         public Guid instance_id { get; set; }
-        public List<CentralFeature> licensed_features { get; set; }
+        public List<License> licensed_features { get; set; }
+        public List<License> licenses { get; set; }
         public int max_user_count { get; set; }
         public string name { get; set; }
         public int num_users { get; set; }
