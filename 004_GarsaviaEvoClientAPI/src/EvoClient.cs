@@ -412,9 +412,10 @@ namespace Garsavia.Evo.Client.API
                         client.DefaultRequestHeaders.Authorization = request.DefaultRequestHeaders.Authorization;
                     }
 
-                    // Copies the shared client's user agent as text. The shared client's other
-                    // default headers, such as the JSON Accept, are not carried over.
-                    client.DefaultRequestHeaders.Add("User-Agent", request.DefaultRequestHeaders.UserAgent.ToString());
+                    // Copies the shared client's user agent as text, unchecked, so an empty one
+                    // does not throw. The shared client's other default headers, such as the JSON
+                    // Accept, are not carried over.
+                    client.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", request.DefaultRequestHeaders.UserAgent.ToString());
                     client.Timeout = new TimeSpan(6, 0, 0);                                               // 6 hour timeout = why not?
                     client.DefaultRequestHeaders.Add("Accept", BinaryMimeType);                           // blob or object file
 
