@@ -10,7 +10,6 @@
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using QualeRo.Exceptions;
 
 namespace QualeRo
 {

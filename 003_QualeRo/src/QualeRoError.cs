@@ -3,7 +3,11 @@ using System.Text;
 using Thrift;
 using Thrift.Collections;
 using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
 using Thrift.Transport;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace QualeRo
 {
@@ -20,7 +24,7 @@ namespace QualeRo
     private string _extraInfo4;
 
     /// <summary>
-    /// Records which fields were assigned, so unset fields are left out of Write.
+    /// Records which fields were assigned, so unset fields are left out of WriteAsync.
     /// </summary>
     [Serializable]
     public struct Isset {
@@ -100,18 +104,18 @@ namespace QualeRo
     }
 
     /// <summary>
-    /// Public and mutable; clearing a flag drops that field from Write even if a value is held.
+    /// Public and mutable; clearing a flag drops that field from WriteAsync even if a value is held.
     /// </summary>
     public Isset __isset;
 
-    public void Read (TProtocol iprot)
+    public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
     {
       TField field;
-      iprot.ReadStructBegin();
+      await iprot.ReadStructBeginAsync(cancellationToken);
       while (true)
       {
         // Fields may come in any order; reading stops at the Stop marker.
-        field = iprot.ReadFieldBegin();
+        field = await iprot.ReadFieldBeginAsync(cancellationToken);
         if (field.Type == TType.Stop) { 
           break;
         }
@@ -121,99 +125,99 @@ namespace QualeRo
             // A field whose id is known but whose type is not a string is skipped instead of
             // failing.
             if (field.Type == TType.String) {
-              InvariantReason = iprot.ReadString();
+              InvariantReason = await iprot.ReadStringAsync(cancellationToken);
             } else { 
-              TProtocolUtil.Skip(iprot, field.Type);
+              await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
             }
             break;
           case 2:
             if (field.Type == TType.String) {
-              ExtraInfo1 = iprot.ReadString();
+              ExtraInfo1 = await iprot.ReadStringAsync(cancellationToken);
             } else { 
-              TProtocolUtil.Skip(iprot, field.Type);
+              await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
             }
             break;
           case 3:
             if (field.Type == TType.String) {
-              ExtraInfo2 = iprot.ReadString();
+              ExtraInfo2 = await iprot.ReadStringAsync(cancellationToken);
             } else { 
-              TProtocolUtil.Skip(iprot, field.Type);
+              await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
             }
             break;
           case 4:
             if (field.Type == TType.String) {
-              ExtraInfo3 = iprot.ReadString();
+              ExtraInfo3 = await iprot.ReadStringAsync(cancellationToken);
             } else { 
-              TProtocolUtil.Skip(iprot, field.Type);
+              await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
             }
             break;
           case 5:
             if (field.Type == TType.String) {
-              ExtraInfo4 = iprot.ReadString();
+              ExtraInfo4 = await iprot.ReadStringAsync(cancellationToken);
             } else { 
-              TProtocolUtil.Skip(iprot, field.Type);
+              await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
             }
             break;
           default: 
             // Unknown field ids are skipped, so newer senders with extra fields can still be read.
-            TProtocolUtil.Skip(iprot, field.Type);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
             break;
         }
-        iprot.ReadFieldEnd();
+        await iprot.ReadFieldEndAsync(cancellationToken);
       }
-      iprot.ReadStructEnd();
+      await iprot.ReadStructEndAsync(cancellationToken);
     }
 
-    public void Write(TProtocol oprot) {
+    public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken) {
       TStruct struc = new TStruct("QualeRoError");
-      oprot.WriteStructBegin(struc);
+      await oprot.WriteStructBeginAsync(struc, cancellationToken);
       // One TField is reused for every field; Name, Type and ID are all reset before each write.
       TField field = new TField();
       if (InvariantReason != null && __isset.invariantReason) {
         field.Name = "invariantReason";
         field.Type = TType.String;
-        // Field ids 1 to 5 must match Read and the other side's definition; changing one breaks
+        // Field ids 1 to 5 must match ReadAsync and the other side's definition; changing one breaks
         // compatibility.
         field.ID = 1;
-        oprot.WriteFieldBegin(field);
-        oprot.WriteString(InvariantReason);
-        oprot.WriteFieldEnd();
+        await oprot.WriteFieldBeginAsync(field, cancellationToken);
+        await oprot.WriteStringAsync(InvariantReason, cancellationToken);
+        await oprot.WriteFieldEndAsync(cancellationToken);
       }
       if (ExtraInfo1 != null && __isset.extraInfo1) {
         field.Name = "extraInfo1";
         field.Type = TType.String;
         field.ID = 2;
-        oprot.WriteFieldBegin(field);
-        oprot.WriteString(ExtraInfo1);
-        oprot.WriteFieldEnd();
+        await oprot.WriteFieldBeginAsync(field, cancellationToken);
+        await oprot.WriteStringAsync(ExtraInfo1, cancellationToken);
+        await oprot.WriteFieldEndAsync(cancellationToken);
       }
       if (ExtraInfo2 != null && __isset.extraInfo2) {
         field.Name = "extraInfo2";
         field.Type = TType.String;
         field.ID = 3;
-        oprot.WriteFieldBegin(field);
-        oprot.WriteString(ExtraInfo2);
-        oprot.WriteFieldEnd();
+        await oprot.WriteFieldBeginAsync(field, cancellationToken);
+        await oprot.WriteStringAsync(ExtraInfo2, cancellationToken);
+        await oprot.WriteFieldEndAsync(cancellationToken);
       }
       if (ExtraInfo3 != null && __isset.extraInfo3) {
         field.Name = "extraInfo3";
         field.Type = TType.String;
         field.ID = 4;
-        oprot.WriteFieldBegin(field);
-        oprot.WriteString(ExtraInfo3);
-        oprot.WriteFieldEnd();
+        await oprot.WriteFieldBeginAsync(field, cancellationToken);
+        await oprot.WriteStringAsync(ExtraInfo3, cancellationToken);
+        await oprot.WriteFieldEndAsync(cancellationToken);
       }
       if (ExtraInfo4 != null && __isset.extraInfo4) {
         field.Name = "extraInfo4";
         field.Type = TType.String;
         field.ID = 5;
-        oprot.WriteFieldBegin(field);
-        oprot.WriteString(ExtraInfo4);
-        oprot.WriteFieldEnd();
+        await oprot.WriteFieldBeginAsync(field, cancellationToken);
+        await oprot.WriteStringAsync(ExtraInfo4, cancellationToken);
+        await oprot.WriteFieldEndAsync(cancellationToken);
       }
-      // The Stop marker ends the struct; Read loops until it finds it.
-      oprot.WriteFieldStop();
-      oprot.WriteStructEnd();
+      // The Stop marker ends the struct; ReadAsync loops until it finds it.
+      await oprot.WriteFieldStopAsync(cancellationToken);
+      await oprot.WriteStructEndAsync(cancellationToken);
     }
 
     public override string ToString() {

@@ -1,0 +1,235 @@
+/*
+ * How a client program reaches one Central instance: its url, base path, portal and token, or the
+ * error that stopped it. A Thrift struct of the local service: fields are numbered from 1 in the
+ * order written, a setter raises the field's __isset flag, and WriteAsync sends only flagged
+ * fields.
+ */
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class CentralAthorization : TBase
+    {
+        private string _url;
+        private string _base_path;
+        private string _portal;
+        private string _token;
+        private string _client_error;
+        private bool _terms_error;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool url;
+            public bool base_path;
+            public bool portal;
+            public bool token;
+            public bool client_error;
+            public bool terms_error;
+        }
+
+        public string Url
+        {
+            get { return _url; }
+            set { __isset.url = true; this._url = value; }
+        }
+
+        public string Base_path
+        {
+            get { return _base_path; }
+            set { __isset.base_path = true; this._base_path = value; }
+        }
+
+        public string Portal
+        {
+            get { return _portal; }
+            set { __isset.portal = true; this._portal = value; }
+        }
+
+        public string Token
+        {
+            get { return _token; }
+            set { __isset.token = true; this._token = value; }
+        }
+
+        public string Client_error
+        {
+            get { return _client_error; }
+            set { __isset.client_error = true; this._client_error = value; }
+        }
+
+        public bool Terms_error
+        {
+            get { return _terms_error; }
+            set { __isset.terms_error = true; this._terms_error = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.String)
+                            {
+                                Url = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 2:
+                            if (field.Type == TType.String)
+                            {
+                                Base_path = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 3:
+                            if (field.Type == TType.String)
+                            {
+                                Portal = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 4:
+                            if (field.Type == TType.String)
+                            {
+                                Token = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 5:
+                            if (field.Type == TType.String)
+                            {
+                                Client_error = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 6:
+                            if (field.Type == TType.Bool)
+                            {
+                                Terms_error = await iprot.ReadBoolAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("CentralAthorization");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (Url != null && __isset.url)
+                {
+                    field.Name = "url";
+                    field.Type = TType.String;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Url, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Base_path != null && __isset.base_path)
+                {
+                    field.Name = "base_path";
+                    field.Type = TType.String;
+                    field.ID = 2;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Base_path, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Portal != null && __isset.portal)
+                {
+                    field.Name = "portal";
+                    field.Type = TType.String;
+                    field.ID = 3;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Portal, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Token != null && __isset.token)
+                {
+                    field.Name = "token";
+                    field.Type = TType.String;
+                    field.ID = 4;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Token, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Client_error != null && __isset.client_error)
+                {
+                    field.Name = "client_error";
+                    field.Type = TType.String;
+                    field.ID = 5;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Client_error, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (__isset.terms_error)
+                {
+                    field.Name = "terms_error";
+                    field.Type = TType.Bool;
+                    field.ID = 6;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteBoolAsync(Terms_error, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}

@@ -1,0 +1,210 @@
+/*
+ * A Central project on its server. A Thrift struct of the local service: fields are numbered from
+ * 1 in the order written, a setter raises the field's __isset flag, and WriteAsync sends only
+ * flagged fields.
+ */
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class CentralProject : TBase
+    {
+        private CentralServer _server;
+        private string _uuid;
+        private string _name;
+        private string _url;
+        private string _crs;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool server;
+            public bool uuid;
+            public bool name;
+            public bool url;
+            public bool crs;
+        }
+
+        public CentralServer Server
+        {
+            get { return _server; }
+            set { __isset.server = true; this._server = value; }
+        }
+
+        public string Uuid
+        {
+            get { return _uuid; }
+            set { __isset.uuid = true; this._uuid = value; }
+        }
+
+        public string Name
+        {
+            get { return _name; }
+            set { __isset.name = true; this._name = value; }
+        }
+
+        public string Url
+        {
+            get { return _url; }
+            set { __isset.url = true; this._url = value; }
+        }
+
+        public string Crs
+        {
+            get { return _crs; }
+            set { __isset.crs = true; this._crs = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.Struct)
+                            {
+                                CentralServer _server;
+                                _server = new CentralServer();
+                                await _server.ReadAsync(iprot, cancellationToken);
+                                Server = _server;
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 2:
+                            if (field.Type == TType.String)
+                            {
+                                Uuid = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 3:
+                            if (field.Type == TType.String)
+                            {
+                                Name = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 4:
+                            if (field.Type == TType.String)
+                            {
+                                Url = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 5:
+                            if (field.Type == TType.String)
+                            {
+                                Crs = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("CentralProject");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (Server != null && __isset.server)
+                {
+                    field.Name = "server";
+                    field.Type = TType.Struct;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await Server.WriteAsync(oprot, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Uuid != null && __isset.uuid)
+                {
+                    field.Name = "uuid";
+                    field.Type = TType.String;
+                    field.ID = 2;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Uuid, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Name != null && __isset.name)
+                {
+                    field.Name = "name";
+                    field.Type = TType.String;
+                    field.ID = 3;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Name, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Url != null && __isset.url)
+                {
+                    field.Name = "url";
+                    field.Type = TType.String;
+                    field.ID = 4;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Url, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Crs != null && __isset.crs)
+                {
+                    field.Name = "crs";
+                    field.Type = TType.String;
+                    field.ID = 5;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Crs, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}

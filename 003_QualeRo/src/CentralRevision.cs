@@ -1,0 +1,237 @@
+/*
+ * A published revision of a Central branch. A Thrift struct of the local service: fields are
+ * numbered from 1 in the order written, a setter raises the field's __isset flag, and WriteAsync
+ * sends only flagged fields.
+ */
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class CentralRevision : TBase
+    {
+        private CentralBranch _branch;
+        private string _id;
+        private string _date;
+        private string _author;
+        private string _note;
+        private string _stage;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool branch;
+            public bool id;
+            public bool date;
+            public bool author;
+            public bool note;
+            public bool stage;
+        }
+
+        public CentralBranch Branch
+        {
+            get { return _branch; }
+            set { __isset.branch = true; this._branch = value; }
+        }
+
+        public string Id
+        {
+            get { return _id; }
+            set { __isset.id = true; this._id = value; }
+        }
+
+        public string Date
+        {
+            get { return _date; }
+            set { __isset.date = true; this._date = value; }
+        }
+
+        public string Author
+        {
+            get { return _author; }
+            set { __isset.author = true; this._author = value; }
+        }
+
+        public string Note
+        {
+            get { return _note; }
+            set { __isset.note = true; this._note = value; }
+        }
+
+        public string Stage
+        {
+            get { return _stage; }
+            set { __isset.stage = true; this._stage = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.Struct)
+                            {
+                                CentralBranch _branch;
+                                _branch = new CentralBranch();
+                                await _branch.ReadAsync(iprot, cancellationToken);
+                                Branch = _branch;
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 2:
+                            if (field.Type == TType.String)
+                            {
+                                Id = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 3:
+                            if (field.Type == TType.String)
+                            {
+                                Date = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 4:
+                            if (field.Type == TType.String)
+                            {
+                                Author = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 5:
+                            if (field.Type == TType.String)
+                            {
+                                Note = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 6:
+                            if (field.Type == TType.String)
+                            {
+                                Stage = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("CentralRevision");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (Branch != null && __isset.branch)
+                {
+                    field.Name = "branch";
+                    field.Type = TType.Struct;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await Branch.WriteAsync(oprot, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Id != null && __isset.id)
+                {
+                    field.Name = "id";
+                    field.Type = TType.String;
+                    field.ID = 2;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Id, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Date != null && __isset.date)
+                {
+                    field.Name = "date";
+                    field.Type = TType.String;
+                    field.ID = 3;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Date, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Author != null && __isset.author)
+                {
+                    field.Name = "author";
+                    field.Type = TType.String;
+                    field.ID = 4;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Author, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Note != null && __isset.note)
+                {
+                    field.Name = "note";
+                    field.Type = TType.String;
+                    field.ID = 5;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Note, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Stage != null && __isset.stage)
+                {
+                    field.Name = "stage";
+                    field.Type = TType.String;
+                    field.ID = 6;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Stage, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}

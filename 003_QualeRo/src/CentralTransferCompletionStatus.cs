@@ -1,0 +1,11 @@
+/*
+ * Thrift enum of the local service, sent as its int value.
+ */
+namespace QualeRo
+{
+    internal enum CentralTransferCompletionStatus
+    {
+        Unknown = 0,
+        InProgress = 1,
+    }
+}

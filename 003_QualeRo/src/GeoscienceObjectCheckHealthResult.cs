@@ -1,0 +1,126 @@
+/*
+ * Whether the geoscience object service of an organisation answers, and what it said. A Thrift
+ * struct of the local service: fields are numbered from 1 in the order written, a setter raises
+ * the field's __isset flag, and WriteAsync sends only flagged fields.
+ */
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class GeoscienceObjectCheckHealthResult : TBase
+    {
+        private bool _health;
+        private string _content;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool health;
+            public bool content;
+        }
+
+        public bool Health
+        {
+            get { return _health; }
+            set { __isset.health = true; this._health = value; }
+        }
+
+        public string Content
+        {
+            get { return _content; }
+            set { __isset.content = true; this._content = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.Bool)
+                            {
+                                Health = await iprot.ReadBoolAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 2:
+                            if (field.Type == TType.String)
+                            {
+                                Content = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("GeoscienceObjectCheckHealthResult");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (__isset.health)
+                {
+                    field.Name = "health";
+                    field.Type = TType.Bool;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteBoolAsync(Health, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Content != null && __isset.content)
+                {
+                    field.Name = "content";
+                    field.Type = TType.String;
+                    field.ID = 2;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Content, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}

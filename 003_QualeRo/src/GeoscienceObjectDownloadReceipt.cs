@@ -1,0 +1,171 @@
+/*
+ * A download that started: its status and the folder to poll. A Thrift struct of the local
+ * service: fields are numbered from 1 in the order written, a setter raises the field's __isset
+ * flag, and WriteAsync sends only flagged fields.
+ */
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class GeoscienceObjectDownloadReceipt : TBase
+    {
+        private GeoscienceObjectTransferCompletionStatus _status;
+        private string _downloadpath;
+        private List<string> _files;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool status;
+            public bool downloadpath;
+            public bool files;
+        }
+
+        public GeoscienceObjectTransferCompletionStatus Status
+        {
+            get { return _status; }
+            set { __isset.status = true; this._status = value; }
+        }
+
+        public string Downloadpath
+        {
+            get { return _downloadpath; }
+            set { __isset.downloadpath = true; this._downloadpath = value; }
+        }
+
+        public List<string> Files
+        {
+            get { return _files; }
+            set { __isset.files = true; this._files = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.I32)
+                            {
+                                Status = (GeoscienceObjectTransferCompletionStatus)await iprot.ReadI32Async(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 2:
+                            if (field.Type == TType.String)
+                            {
+                                Downloadpath = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 3:
+                            if (field.Type == TType.List)
+                            {
+                                List<string> _files;
+                                {
+                                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
+                                    _files = new List<string>(_list0.Count);
+                                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
+                                    {
+                                        string _elem0;
+                                        _elem0 = await iprot.ReadStringAsync(cancellationToken);
+                                        _files.Add(_elem0);
+                                    }
+                                    await iprot.ReadListEndAsync(cancellationToken);
+                                }
+                                Files = _files;
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("GeoscienceObjectDownloadReceipt");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (__isset.status)
+                {
+                    field.Name = "status";
+                    field.Type = TType.I32;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteI32Async((int)Status, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Downloadpath != null && __isset.downloadpath)
+                {
+                    field.Name = "downloadpath";
+                    field.Type = TType.String;
+                    field.ID = 2;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Downloadpath, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Files != null && __isset.files)
+                {
+                    field.Name = "files";
+                    field.Type = TType.List;
+                    field.ID = 3;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteListBeginAsync(new TList(TType.String, Files.Count), cancellationToken);
+                    foreach (string _iter0 in Files)
+                    {
+                        await oprot.WriteStringAsync(_iter0, cancellationToken);
+                    }
+                    await oprot.WriteListEndAsync(cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}

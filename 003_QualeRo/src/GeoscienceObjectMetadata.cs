@@ -1,0 +1,237 @@
+/*
+ * The stored version of one uploaded geoscience object. A Thrift struct of the local service:
+ * fields are numbered from 1 in the order written, a setter raises the field's __isset flag, and
+ * WriteAsync sends only flagged fields.
+ */
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class GeoscienceObjectMetadata : TBase
+    {
+        private string _object_path;
+        private string _object_id;
+        private string _version_id;
+        private string _created_at;
+        private EvoUser _created_by;
+        private string _etag;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool object_path;
+            public bool object_id;
+            public bool version_id;
+            public bool created_at;
+            public bool created_by;
+            public bool etag;
+        }
+
+        public string Object_path
+        {
+            get { return _object_path; }
+            set { __isset.object_path = true; this._object_path = value; }
+        }
+
+        public string Object_id
+        {
+            get { return _object_id; }
+            set { __isset.object_id = true; this._object_id = value; }
+        }
+
+        public string Version_id
+        {
+            get { return _version_id; }
+            set { __isset.version_id = true; this._version_id = value; }
+        }
+
+        public string Created_at
+        {
+            get { return _created_at; }
+            set { __isset.created_at = true; this._created_at = value; }
+        }
+
+        public EvoUser Created_by
+        {
+            get { return _created_by; }
+            set { __isset.created_by = true; this._created_by = value; }
+        }
+
+        public string Etag
+        {
+            get { return _etag; }
+            set { __isset.etag = true; this._etag = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.String)
+                            {
+                                Object_path = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 2:
+                            if (field.Type == TType.String)
+                            {
+                                Object_id = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 3:
+                            if (field.Type == TType.String)
+                            {
+                                Version_id = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 4:
+                            if (field.Type == TType.String)
+                            {
+                                Created_at = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 5:
+                            if (field.Type == TType.Struct)
+                            {
+                                EvoUser _created_by;
+                                _created_by = new EvoUser();
+                                await _created_by.ReadAsync(iprot, cancellationToken);
+                                Created_by = _created_by;
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 6:
+                            if (field.Type == TType.String)
+                            {
+                                Etag = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("GeoscienceObjectMetadata");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (Object_path != null && __isset.object_path)
+                {
+                    field.Name = "object_path";
+                    field.Type = TType.String;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Object_path, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Object_id != null && __isset.object_id)
+                {
+                    field.Name = "object_id";
+                    field.Type = TType.String;
+                    field.ID = 2;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Object_id, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Version_id != null && __isset.version_id)
+                {
+                    field.Name = "version_id";
+                    field.Type = TType.String;
+                    field.ID = 3;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Version_id, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Created_at != null && __isset.created_at)
+                {
+                    field.Name = "created_at";
+                    field.Type = TType.String;
+                    field.ID = 4;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Created_at, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Created_by != null && __isset.created_by)
+                {
+                    field.Name = "created_by";
+                    field.Type = TType.Struct;
+                    field.ID = 5;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await Created_by.WriteAsync(oprot, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Etag != null && __isset.etag)
+                {
+                    field.Name = "etag";
+                    field.Type = TType.String;
+                    field.ID = 6;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Etag, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}

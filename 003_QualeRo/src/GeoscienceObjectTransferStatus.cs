@@ -1,0 +1,175 @@
+/*
+ * The state of an upload or download, with the objects it stored by file. A Thrift struct of the
+ * local service: fields are numbered from 1 in the order written, a setter raises the field's
+ * __isset flag, and WriteAsync sends only flagged fields.
+ */
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class GeoscienceObjectTransferStatus : TBase
+    {
+        private GeoscienceObjectTransferCompletionStatus _status;
+        private string _error;
+        private Dictionary<string, GeoscienceObjectMetadata> _objectMetadata;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool status;
+            public bool error;
+            public bool objectMetadata;
+        }
+
+        public GeoscienceObjectTransferCompletionStatus Status
+        {
+            get { return _status; }
+            set { __isset.status = true; this._status = value; }
+        }
+
+        public string Error
+        {
+            get { return _error; }
+            set { __isset.error = true; this._error = value; }
+        }
+
+        public Dictionary<string, GeoscienceObjectMetadata> ObjectMetadata
+        {
+            get { return _objectMetadata; }
+            set { __isset.objectMetadata = true; this._objectMetadata = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.I32)
+                            {
+                                Status = (GeoscienceObjectTransferCompletionStatus)await iprot.ReadI32Async(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 2:
+                            if (field.Type == TType.String)
+                            {
+                                Error = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 3:
+                            if (field.Type == TType.Map)
+                            {
+                                Dictionary<string, GeoscienceObjectMetadata> _objectMetadata;
+                                {
+                                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                                    _objectMetadata = new Dictionary<string, GeoscienceObjectMetadata>(_map0.Count);
+                                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                                    {
+                                        string _key0;
+                                        GeoscienceObjectMetadata _val0;
+                                        _key0 = await iprot.ReadStringAsync(cancellationToken);
+                                        _val0 = new GeoscienceObjectMetadata();
+                                        await _val0.ReadAsync(iprot, cancellationToken);
+                                        _objectMetadata[_key0] = _val0;
+                                    }
+                                    await iprot.ReadMapEndAsync(cancellationToken);
+                                }
+                                ObjectMetadata = _objectMetadata;
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("GeoscienceObjectTransferStatus");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (__isset.status)
+                {
+                    field.Name = "status";
+                    field.Type = TType.I32;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteI32Async((int)Status, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Error != null && __isset.error)
+                {
+                    field.Name = "error";
+                    field.Type = TType.String;
+                    field.ID = 2;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Error, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (ObjectMetadata != null && __isset.objectMetadata)
+                {
+                    field.Name = "objectMetadata";
+                    field.Type = TType.Map;
+                    field.ID = 3;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteMapBeginAsync(new TMap(TType.String, TType.Struct, ObjectMetadata.Count), cancellationToken);
+                    foreach (var _iter0 in ObjectMetadata)
+                    {
+                        await oprot.WriteStringAsync(_iter0.Key, cancellationToken);
+                        await _iter0.Value.WriteAsync(oprot, cancellationToken);
+                    }
+                    await oprot.WriteMapEndAsync(cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}

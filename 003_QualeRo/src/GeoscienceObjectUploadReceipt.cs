@@ -1,0 +1,226 @@
+/*
+ * An upload that started: its status, hub, organisation and the folder to poll. A Thrift struct of
+ * the local service: fields are numbered from 1 in the order written, a setter raises the field's
+ * __isset flag, and WriteAsync sends only flagged fields.
+ */
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class GeoscienceObjectUploadReceipt : TBase
+    {
+        private GeoscienceObjectTransferCompletionStatus _status;
+        private string _hubCode;
+        private string _organizationUUID;
+        private string _uploadPath;
+        private List<GeoscienceObjectUploadFileRemoteInfo> _fileRemoteInfos;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool status;
+            public bool hubCode;
+            public bool organizationUUID;
+            public bool uploadPath;
+            public bool fileRemoteInfos;
+        }
+
+        public GeoscienceObjectTransferCompletionStatus Status
+        {
+            get { return _status; }
+            set { __isset.status = true; this._status = value; }
+        }
+
+        public string HubCode
+        {
+            get { return _hubCode; }
+            set { __isset.hubCode = true; this._hubCode = value; }
+        }
+
+        public string OrganizationUUID
+        {
+            get { return _organizationUUID; }
+            set { __isset.organizationUUID = true; this._organizationUUID = value; }
+        }
+
+        public string UploadPath
+        {
+            get { return _uploadPath; }
+            set { __isset.uploadPath = true; this._uploadPath = value; }
+        }
+
+        public List<GeoscienceObjectUploadFileRemoteInfo> FileRemoteInfos
+        {
+            get { return _fileRemoteInfos; }
+            set { __isset.fileRemoteInfos = true; this._fileRemoteInfos = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.I32)
+                            {
+                                Status = (GeoscienceObjectTransferCompletionStatus)await iprot.ReadI32Async(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 2:
+                            if (field.Type == TType.String)
+                            {
+                                HubCode = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 3:
+                            if (field.Type == TType.String)
+                            {
+                                OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 4:
+                            if (field.Type == TType.String)
+                            {
+                                UploadPath = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 5:
+                            if (field.Type == TType.List)
+                            {
+                                List<GeoscienceObjectUploadFileRemoteInfo> _fileRemoteInfos;
+                                {
+                                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
+                                    _fileRemoteInfos = new List<GeoscienceObjectUploadFileRemoteInfo>(_list0.Count);
+                                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
+                                    {
+                                        GeoscienceObjectUploadFileRemoteInfo _elem0;
+                                        _elem0 = new GeoscienceObjectUploadFileRemoteInfo();
+                                        await _elem0.ReadAsync(iprot, cancellationToken);
+                                        _fileRemoteInfos.Add(_elem0);
+                                    }
+                                    await iprot.ReadListEndAsync(cancellationToken);
+                                }
+                                FileRemoteInfos = _fileRemoteInfos;
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("GeoscienceObjectUploadReceipt");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (__isset.status)
+                {
+                    field.Name = "status";
+                    field.Type = TType.I32;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteI32Async((int)Status, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (HubCode != null && __isset.hubCode)
+                {
+                    field.Name = "hubCode";
+                    field.Type = TType.String;
+                    field.ID = 2;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(HubCode, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (OrganizationUUID != null && __isset.organizationUUID)
+                {
+                    field.Name = "organizationUUID";
+                    field.Type = TType.String;
+                    field.ID = 3;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(OrganizationUUID, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (UploadPath != null && __isset.uploadPath)
+                {
+                    field.Name = "uploadPath";
+                    field.Type = TType.String;
+                    field.ID = 4;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(UploadPath, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (FileRemoteInfos != null && __isset.fileRemoteInfos)
+                {
+                    field.Name = "fileRemoteInfos";
+                    field.Type = TType.List;
+                    field.ID = 5;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteListBeginAsync(new TList(TType.Struct, FileRemoteInfos.Count), cancellationToken);
+                    foreach (GeoscienceObjectUploadFileRemoteInfo _iter0 in FileRemoteInfos)
+                    {
+                        await _iter0.WriteAsync(oprot, cancellationToken);
+                    }
+                    await oprot.WriteListEndAsync(cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}

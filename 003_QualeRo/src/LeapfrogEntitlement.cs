@@ -1,0 +1,198 @@
+/*
+ * The Leapfrog entitlement selected on this machine and its features. A Thrift struct of the local
+ * service: fields are numbered from 1 in the order written, a setter raises the field's __isset
+ * flag, and WriteAsync sends only flagged fields.
+ */
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class LeapfrogEntitlement : TBase
+    {
+        private bool _valid;
+        private string _entitlement_id;
+        private List<string> _features;
+        private int _refresh_interval;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool valid;
+            public bool entitlement_id;
+            public bool features;
+            public bool refresh_interval;
+        }
+
+        public bool Valid
+        {
+            get { return _valid; }
+            set { __isset.valid = true; this._valid = value; }
+        }
+
+        public string Entitlement_id
+        {
+            get { return _entitlement_id; }
+            set { __isset.entitlement_id = true; this._entitlement_id = value; }
+        }
+
+        public List<string> Features
+        {
+            get { return _features; }
+            set { __isset.features = true; this._features = value; }
+        }
+
+        public int Refresh_interval
+        {
+            get { return _refresh_interval; }
+            set { __isset.refresh_interval = true; this._refresh_interval = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.Bool)
+                            {
+                                Valid = await iprot.ReadBoolAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 2:
+                            if (field.Type == TType.String)
+                            {
+                                Entitlement_id = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 3:
+                            if (field.Type == TType.List)
+                            {
+                                List<string> _features;
+                                {
+                                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
+                                    _features = new List<string>(_list0.Count);
+                                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
+                                    {
+                                        string _elem0;
+                                        _elem0 = await iprot.ReadStringAsync(cancellationToken);
+                                        _features.Add(_elem0);
+                                    }
+                                    await iprot.ReadListEndAsync(cancellationToken);
+                                }
+                                Features = _features;
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 4:
+                            if (field.Type == TType.I32)
+                            {
+                                Refresh_interval = await iprot.ReadI32Async(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("LeapfrogEntitlement");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (__isset.valid)
+                {
+                    field.Name = "valid";
+                    field.Type = TType.Bool;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteBoolAsync(Valid, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Entitlement_id != null && __isset.entitlement_id)
+                {
+                    field.Name = "entitlement_id";
+                    field.Type = TType.String;
+                    field.ID = 2;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Entitlement_id, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Features != null && __isset.features)
+                {
+                    field.Name = "features";
+                    field.Type = TType.List;
+                    field.ID = 3;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteListBeginAsync(new TList(TType.String, Features.Count), cancellationToken);
+                    foreach (string _iter0 in Features)
+                    {
+                        await oprot.WriteStringAsync(_iter0, cancellationToken);
+                    }
+                    await oprot.WriteListEndAsync(cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (__isset.refresh_interval)
+                {
+                    field.Name = "refresh_interval";
+                    field.Type = TType.I32;
+                    field.ID = 4;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteI32Async(Refresh_interval, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}

@@ -1,0 +1,336 @@
+/*
+ * One subscription of the signed-in user. A Thrift struct of the local service: fields are
+ * numbered from 1 in the order written, a setter raises the field's __isset flag, and WriteAsync
+ * sends only flagged fields.
+ */
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class License : TBase
+    {
+        private string _name;
+        private string _productName;
+        private string _serial;
+        private string _expiryDate;
+        private string _upgradeDate;
+        private bool _isSupported;
+        private PoolType _pool;
+        private LicenseType _type;
+        private Dictionary<string, string> _rights;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool name;
+            public bool productName;
+            public bool serial;
+            public bool expiryDate;
+            public bool upgradeDate;
+            public bool isSupported;
+            public bool pool;
+            public bool type;
+            public bool rights;
+        }
+
+        public string Name
+        {
+            get { return _name; }
+            set { __isset.name = true; this._name = value; }
+        }
+
+        public string ProductName
+        {
+            get { return _productName; }
+            set { __isset.productName = true; this._productName = value; }
+        }
+
+        public string Serial
+        {
+            get { return _serial; }
+            set { __isset.serial = true; this._serial = value; }
+        }
+
+        public string ExpiryDate
+        {
+            get { return _expiryDate; }
+            set { __isset.expiryDate = true; this._expiryDate = value; }
+        }
+
+        public string UpgradeDate
+        {
+            get { return _upgradeDate; }
+            set { __isset.upgradeDate = true; this._upgradeDate = value; }
+        }
+
+        public bool IsSupported
+        {
+            get { return _isSupported; }
+            set { __isset.isSupported = true; this._isSupported = value; }
+        }
+
+        public PoolType Pool
+        {
+            get { return _pool; }
+            set { __isset.pool = true; this._pool = value; }
+        }
+
+        public LicenseType Type
+        {
+            get { return _type; }
+            set { __isset.type = true; this._type = value; }
+        }
+
+        public Dictionary<string, string> Rights
+        {
+            get { return _rights; }
+            set { __isset.rights = true; this._rights = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.String)
+                            {
+                                Name = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 2:
+                            if (field.Type == TType.String)
+                            {
+                                ProductName = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 3:
+                            if (field.Type == TType.String)
+                            {
+                                Serial = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 4:
+                            if (field.Type == TType.String)
+                            {
+                                ExpiryDate = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 5:
+                            if (field.Type == TType.String)
+                            {
+                                UpgradeDate = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 6:
+                            if (field.Type == TType.Bool)
+                            {
+                                IsSupported = await iprot.ReadBoolAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 7:
+                            if (field.Type == TType.I32)
+                            {
+                                Pool = (PoolType)await iprot.ReadI32Async(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 8:
+                            if (field.Type == TType.I32)
+                            {
+                                Type = (LicenseType)await iprot.ReadI32Async(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 9:
+                            if (field.Type == TType.Map)
+                            {
+                                Dictionary<string, string> _rights;
+                                {
+                                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                                    _rights = new Dictionary<string, string>(_map0.Count);
+                                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                                    {
+                                        string _key0;
+                                        string _val0;
+                                        _key0 = await iprot.ReadStringAsync(cancellationToken);
+                                        _val0 = await iprot.ReadStringAsync(cancellationToken);
+                                        _rights[_key0] = _val0;
+                                    }
+                                    await iprot.ReadMapEndAsync(cancellationToken);
+                                }
+                                Rights = _rights;
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("License");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (Name != null && __isset.name)
+                {
+                    field.Name = "name";
+                    field.Type = TType.String;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Name, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (ProductName != null && __isset.productName)
+                {
+                    field.Name = "productName";
+                    field.Type = TType.String;
+                    field.ID = 2;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(ProductName, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Serial != null && __isset.serial)
+                {
+                    field.Name = "serial";
+                    field.Type = TType.String;
+                    field.ID = 3;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Serial, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (ExpiryDate != null && __isset.expiryDate)
+                {
+                    field.Name = "expiryDate";
+                    field.Type = TType.String;
+                    field.ID = 4;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(ExpiryDate, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (UpgradeDate != null && __isset.upgradeDate)
+                {
+                    field.Name = "upgradeDate";
+                    field.Type = TType.String;
+                    field.ID = 5;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(UpgradeDate, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (__isset.isSupported)
+                {
+                    field.Name = "isSupported";
+                    field.Type = TType.Bool;
+                    field.ID = 6;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteBoolAsync(IsSupported, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (__isset.pool)
+                {
+                    field.Name = "pool";
+                    field.Type = TType.I32;
+                    field.ID = 7;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteI32Async((int)Pool, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (__isset.type)
+                {
+                    field.Name = "type";
+                    field.Type = TType.I32;
+                    field.ID = 8;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteI32Async((int)Type, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Rights != null && __isset.rights)
+                {
+                    field.Name = "rights";
+                    field.Type = TType.Map;
+                    field.ID = 9;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteMapBeginAsync(new TMap(TType.String, TType.String, Rights.Count), cancellationToken);
+                    foreach (var _iter0 in Rights)
+                    {
+                        await oprot.WriteStringAsync(_iter0.Key, cancellationToken);
+                        await oprot.WriteStringAsync(_iter0.Value, cancellationToken);
+                    }
+                    await oprot.WriteMapEndAsync(cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}

@@ -1,0 +1,442 @@
+/*
+ * The subscription checked out for one product. A Thrift struct of the local service: fields are
+ * numbered from 1 in the order written, a setter raises the field's __isset flag, and WriteAsync
+ * sends only flagged fields.
+ */
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class LicenseCheckout : TBase
+    {
+        private string _productName;
+        private bool _valid;
+        private string _name;
+        private string _expiryDate;
+        private string _upgradeDate;
+        private bool _isSupported;
+        private PoolType _pool;
+        private Dictionary<string, string> _rights;
+        private string _serial;
+        private List<string> _publicCodes;
+        private Dictionary<string, List<string>> _codesByDate;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool productName;
+            public bool valid;
+            public bool name;
+            public bool expiryDate;
+            public bool upgradeDate;
+            public bool isSupported;
+            public bool pool;
+            public bool rights;
+            public bool serial;
+            public bool publicCodes;
+            public bool codesByDate;
+        }
+
+        public string ProductName
+        {
+            get { return _productName; }
+            set { __isset.productName = true; this._productName = value; }
+        }
+
+        public bool Valid
+        {
+            get { return _valid; }
+            set { __isset.valid = true; this._valid = value; }
+        }
+
+        public string Name
+        {
+            get { return _name; }
+            set { __isset.name = true; this._name = value; }
+        }
+
+        public string ExpiryDate
+        {
+            get { return _expiryDate; }
+            set { __isset.expiryDate = true; this._expiryDate = value; }
+        }
+
+        public string UpgradeDate
+        {
+            get { return _upgradeDate; }
+            set { __isset.upgradeDate = true; this._upgradeDate = value; }
+        }
+
+        public bool IsSupported
+        {
+            get { return _isSupported; }
+            set { __isset.isSupported = true; this._isSupported = value; }
+        }
+
+        public PoolType Pool
+        {
+            get { return _pool; }
+            set { __isset.pool = true; this._pool = value; }
+        }
+
+        public Dictionary<string, string> Rights
+        {
+            get { return _rights; }
+            set { __isset.rights = true; this._rights = value; }
+        }
+
+        public string Serial
+        {
+            get { return _serial; }
+            set { __isset.serial = true; this._serial = value; }
+        }
+
+        public List<string> PublicCodes
+        {
+            get { return _publicCodes; }
+            set { __isset.publicCodes = true; this._publicCodes = value; }
+        }
+
+        public Dictionary<string, List<string>> CodesByDate
+        {
+            get { return _codesByDate; }
+            set { __isset.codesByDate = true; this._codesByDate = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.String)
+                            {
+                                ProductName = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 2:
+                            if (field.Type == TType.Bool)
+                            {
+                                Valid = await iprot.ReadBoolAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 3:
+                            if (field.Type == TType.String)
+                            {
+                                Name = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 4:
+                            if (field.Type == TType.String)
+                            {
+                                ExpiryDate = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 5:
+                            if (field.Type == TType.String)
+                            {
+                                UpgradeDate = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 6:
+                            if (field.Type == TType.Bool)
+                            {
+                                IsSupported = await iprot.ReadBoolAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 7:
+                            if (field.Type == TType.I32)
+                            {
+                                Pool = (PoolType)await iprot.ReadI32Async(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 8:
+                            if (field.Type == TType.Map)
+                            {
+                                Dictionary<string, string> _rights;
+                                {
+                                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                                    _rights = new Dictionary<string, string>(_map0.Count);
+                                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                                    {
+                                        string _key0;
+                                        string _val0;
+                                        _key0 = await iprot.ReadStringAsync(cancellationToken);
+                                        _val0 = await iprot.ReadStringAsync(cancellationToken);
+                                        _rights[_key0] = _val0;
+                                    }
+                                    await iprot.ReadMapEndAsync(cancellationToken);
+                                }
+                                Rights = _rights;
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 9:
+                            if (field.Type == TType.String)
+                            {
+                                Serial = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 10:
+                            if (field.Type == TType.List)
+                            {
+                                List<string> _publicCodes;
+                                {
+                                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
+                                    _publicCodes = new List<string>(_list0.Count);
+                                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
+                                    {
+                                        string _elem0;
+                                        _elem0 = await iprot.ReadStringAsync(cancellationToken);
+                                        _publicCodes.Add(_elem0);
+                                    }
+                                    await iprot.ReadListEndAsync(cancellationToken);
+                                }
+                                PublicCodes = _publicCodes;
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 11:
+                            if (field.Type == TType.Map)
+                            {
+                                Dictionary<string, List<string>> _codesByDate;
+                                {
+                                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                                    _codesByDate = new Dictionary<string, List<string>>(_map0.Count);
+                                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                                    {
+                                        string _key0;
+                                        List<string> _val0;
+                                        _key0 = await iprot.ReadStringAsync(cancellationToken);
+                                        {
+                                            var _list1 = await iprot.ReadListBeginAsync(cancellationToken);
+                                            _val0 = new List<string>(_list1.Count);
+                                            for (int _i1 = 0; _i1 < _list1.Count; ++_i1)
+                                            {
+                                                string _elem1;
+                                                _elem1 = await iprot.ReadStringAsync(cancellationToken);
+                                                _val0.Add(_elem1);
+                                            }
+                                            await iprot.ReadListEndAsync(cancellationToken);
+                                        }
+                                        _codesByDate[_key0] = _val0;
+                                    }
+                                    await iprot.ReadMapEndAsync(cancellationToken);
+                                }
+                                CodesByDate = _codesByDate;
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("LicenseCheckout");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (ProductName != null && __isset.productName)
+                {
+                    field.Name = "productName";
+                    field.Type = TType.String;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(ProductName, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (__isset.valid)
+                {
+                    field.Name = "valid";
+                    field.Type = TType.Bool;
+                    field.ID = 2;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteBoolAsync(Valid, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Name != null && __isset.name)
+                {
+                    field.Name = "name";
+                    field.Type = TType.String;
+                    field.ID = 3;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Name, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (ExpiryDate != null && __isset.expiryDate)
+                {
+                    field.Name = "expiryDate";
+                    field.Type = TType.String;
+                    field.ID = 4;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(ExpiryDate, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (UpgradeDate != null && __isset.upgradeDate)
+                {
+                    field.Name = "upgradeDate";
+                    field.Type = TType.String;
+                    field.ID = 5;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(UpgradeDate, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (__isset.isSupported)
+                {
+                    field.Name = "isSupported";
+                    field.Type = TType.Bool;
+                    field.ID = 6;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteBoolAsync(IsSupported, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (__isset.pool)
+                {
+                    field.Name = "pool";
+                    field.Type = TType.I32;
+                    field.ID = 7;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteI32Async((int)Pool, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Rights != null && __isset.rights)
+                {
+                    field.Name = "rights";
+                    field.Type = TType.Map;
+                    field.ID = 8;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteMapBeginAsync(new TMap(TType.String, TType.String, Rights.Count), cancellationToken);
+                    foreach (var _iter0 in Rights)
+                    {
+                        await oprot.WriteStringAsync(_iter0.Key, cancellationToken);
+                        await oprot.WriteStringAsync(_iter0.Value, cancellationToken);
+                    }
+                    await oprot.WriteMapEndAsync(cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Serial != null && __isset.serial)
+                {
+                    field.Name = "serial";
+                    field.Type = TType.String;
+                    field.ID = 9;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Serial, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (PublicCodes != null && __isset.publicCodes)
+                {
+                    field.Name = "publicCodes";
+                    field.Type = TType.List;
+                    field.ID = 10;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteListBeginAsync(new TList(TType.String, PublicCodes.Count), cancellationToken);
+                    foreach (string _iter0 in PublicCodes)
+                    {
+                        await oprot.WriteStringAsync(_iter0, cancellationToken);
+                    }
+                    await oprot.WriteListEndAsync(cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (CodesByDate != null && __isset.codesByDate)
+                {
+                    field.Name = "codesByDate";
+                    field.Type = TType.Map;
+                    field.ID = 11;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteMapBeginAsync(new TMap(TType.String, TType.List, CodesByDate.Count), cancellationToken);
+                    foreach (var _iter0 in CodesByDate)
+                    {
+                        await oprot.WriteStringAsync(_iter0.Key, cancellationToken);
+                        await oprot.WriteListBeginAsync(new TList(TType.String, _iter0.Value.Count), cancellationToken);
+                        foreach (string _iter1 in _iter0.Value)
+                        {
+                            await oprot.WriteStringAsync(_iter1, cancellationToken);
+                        }
+                        await oprot.WriteListEndAsync(cancellationToken);
+                    }
+                    await oprot.WriteMapEndAsync(cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}

@@ -1,0 +1,234 @@
+/*
+ * Where and how a client program reaches MX Deposit for the user. A Thrift struct of the local
+ * service: fields are numbered from 1 in the order written, a setter raises the field's __isset
+ * flag, and WriteAsync sends only flagged fields.
+ */
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class MXDepositInfo : TBase
+    {
+        private string _baseUrl;
+        private string _apiVersionPrefix;
+        private string _userKey;
+        private string _apiKey;
+        private string _databaseID;
+        private bool _hasMXDepositRight;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool baseUrl;
+            public bool apiVersionPrefix;
+            public bool userKey;
+            public bool apiKey;
+            public bool databaseID;
+            public bool hasMXDepositRight;
+        }
+
+        public string BaseUrl
+        {
+            get { return _baseUrl; }
+            set { __isset.baseUrl = true; this._baseUrl = value; }
+        }
+
+        public string ApiVersionPrefix
+        {
+            get { return _apiVersionPrefix; }
+            set { __isset.apiVersionPrefix = true; this._apiVersionPrefix = value; }
+        }
+
+        public string UserKey
+        {
+            get { return _userKey; }
+            set { __isset.userKey = true; this._userKey = value; }
+        }
+
+        public string ApiKey
+        {
+            get { return _apiKey; }
+            set { __isset.apiKey = true; this._apiKey = value; }
+        }
+
+        public string DatabaseID
+        {
+            get { return _databaseID; }
+            set { __isset.databaseID = true; this._databaseID = value; }
+        }
+
+        public bool HasMXDepositRight
+        {
+            get { return _hasMXDepositRight; }
+            set { __isset.hasMXDepositRight = true; this._hasMXDepositRight = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.String)
+                            {
+                                BaseUrl = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 2:
+                            if (field.Type == TType.String)
+                            {
+                                ApiVersionPrefix = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 3:
+                            if (field.Type == TType.String)
+                            {
+                                UserKey = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 4:
+                            if (field.Type == TType.String)
+                            {
+                                ApiKey = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 5:
+                            if (field.Type == TType.String)
+                            {
+                                DatabaseID = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 6:
+                            if (field.Type == TType.Bool)
+                            {
+                                HasMXDepositRight = await iprot.ReadBoolAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("MXDepositInfo");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (BaseUrl != null && __isset.baseUrl)
+                {
+                    field.Name = "baseUrl";
+                    field.Type = TType.String;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(BaseUrl, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (ApiVersionPrefix != null && __isset.apiVersionPrefix)
+                {
+                    field.Name = "apiVersionPrefix";
+                    field.Type = TType.String;
+                    field.ID = 2;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(ApiVersionPrefix, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (UserKey != null && __isset.userKey)
+                {
+                    field.Name = "userKey";
+                    field.Type = TType.String;
+                    field.ID = 3;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(UserKey, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (ApiKey != null && __isset.apiKey)
+                {
+                    field.Name = "apiKey";
+                    field.Type = TType.String;
+                    field.ID = 4;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(ApiKey, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (DatabaseID != null && __isset.databaseID)
+                {
+                    field.Name = "databaseID";
+                    field.Type = TType.String;
+                    field.ID = 5;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(DatabaseID, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (__isset.hasMXDepositRight)
+                {
+                    field.Name = "hasMXDepositRight";
+                    field.Type = TType.Bool;
+                    field.ID = 6;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteBoolAsync(HasMXDepositRight, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}

@@ -1,0 +1,120 @@
+/*
+ * The rights of a product, each with the years left before it expires. A Thrift struct of the
+ * local service: fields are numbered from 1 in the order written, a setter raises the field's
+ * __isset flag, and WriteAsync sends only flagged fields.
+ */
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class Rights : TBase
+    {
+        private Dictionary<string, double> _listOfRightsAndDaysLeft;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool listOfRightsAndDaysLeft;
+        }
+
+        public Dictionary<string, double> ListOfRightsAndDaysLeft
+        {
+            get { return _listOfRightsAndDaysLeft; }
+            set { __isset.listOfRightsAndDaysLeft = true; this._listOfRightsAndDaysLeft = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.Map)
+                            {
+                                Dictionary<string, double> _listOfRightsAndDaysLeft;
+                                {
+                                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                                    _listOfRightsAndDaysLeft = new Dictionary<string, double>(_map0.Count);
+                                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                                    {
+                                        string _key0;
+                                        double _val0;
+                                        _key0 = await iprot.ReadStringAsync(cancellationToken);
+                                        _val0 = await iprot.ReadDoubleAsync(cancellationToken);
+                                        _listOfRightsAndDaysLeft[_key0] = _val0;
+                                    }
+                                    await iprot.ReadMapEndAsync(cancellationToken);
+                                }
+                                ListOfRightsAndDaysLeft = _listOfRightsAndDaysLeft;
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("Rights");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (ListOfRightsAndDaysLeft != null && __isset.listOfRightsAndDaysLeft)
+                {
+                    field.Name = "listOfRightsAndDaysLeft";
+                    field.Type = TType.Map;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteMapBeginAsync(new TMap(TType.String, TType.Double, ListOfRightsAndDaysLeft.Count), cancellationToken);
+                    foreach (var _iter0 in ListOfRightsAndDaysLeft)
+                    {
+                        await oprot.WriteStringAsync(_iter0.Key, cancellationToken);
+                        await oprot.WriteDoubleAsync(_iter0.Value, cancellationToken);
+                    }
+                    await oprot.WriteMapEndAsync(cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}

@@ -1,0 +1,198 @@
+/*
+ * A ticket the identity service issued for a service, or the rights that are missing for it. A
+ * Thrift struct of the local service: fields are numbered from 1 in the order written, a setter
+ * raises the field's __isset flag, and WriteAsync sends only flagged fields.
+ */
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
+
+namespace QualeRo
+{
+    internal class Ticket : TBase
+    {
+        private bool _valid;
+        private string _identifier;
+        private List<string> _missingRights;
+        private string _missingRightsMessage;
+
+        public Isset __isset;
+        public struct Isset
+        {
+            public bool valid;
+            public bool identifier;
+            public bool missingRights;
+            public bool missingRightsMessage;
+        }
+
+        public bool Valid
+        {
+            get { return _valid; }
+            set { __isset.valid = true; this._valid = value; }
+        }
+
+        public string Identifier
+        {
+            get { return _identifier; }
+            set { __isset.identifier = true; this._identifier = value; }
+        }
+
+        public List<string> MissingRights
+        {
+            get { return _missingRights; }
+            set { __isset.missingRights = true; this._missingRights = value; }
+        }
+
+        public string MissingRightsMessage
+        {
+            get { return _missingRightsMessage; }
+            set { __isset.missingRightsMessage = true; this._missingRightsMessage = value; }
+        }
+
+        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
+        {
+            iprot.IncrementRecursionDepth();
+            try
+            {
+                TField field;
+                await iprot.ReadStructBeginAsync(cancellationToken);
+                while (true)
+                {
+                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
+                    if (field.Type == TType.Stop)
+                    {
+                        break;
+                    }
+
+                    switch (field.ID)
+                    {
+                        case 1:
+                            if (field.Type == TType.Bool)
+                            {
+                                Valid = await iprot.ReadBoolAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 2:
+                            if (field.Type == TType.String)
+                            {
+                                Identifier = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 3:
+                            if (field.Type == TType.List)
+                            {
+                                List<string> _missingRights;
+                                {
+                                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
+                                    _missingRights = new List<string>(_list0.Count);
+                                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
+                                    {
+                                        string _elem0;
+                                        _elem0 = await iprot.ReadStringAsync(cancellationToken);
+                                        _missingRights.Add(_elem0);
+                                    }
+                                    await iprot.ReadListEndAsync(cancellationToken);
+                                }
+                                MissingRights = _missingRights;
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        case 4:
+                            if (field.Type == TType.String)
+                            {
+                                MissingRightsMessage = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
+                            break;
+                        default:
+                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            break;
+                    }
+
+                    await iprot.ReadFieldEndAsync(cancellationToken);
+                }
+
+                await iprot.ReadStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                iprot.DecrementRecursionDepth();
+            }
+        }
+
+        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
+        {
+            oprot.IncrementRecursionDepth();
+            try
+            {
+                var struc = new TStruct("Ticket");
+                await oprot.WriteStructBeginAsync(struc, cancellationToken);
+                var field = new TField();
+                if (__isset.valid)
+                {
+                    field.Name = "valid";
+                    field.Type = TType.Bool;
+                    field.ID = 1;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteBoolAsync(Valid, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (Identifier != null && __isset.identifier)
+                {
+                    field.Name = "identifier";
+                    field.Type = TType.String;
+                    field.ID = 2;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(Identifier, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (MissingRights != null && __isset.missingRights)
+                {
+                    field.Name = "missingRights";
+                    field.Type = TType.List;
+                    field.ID = 3;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteListBeginAsync(new TList(TType.String, MissingRights.Count), cancellationToken);
+                    foreach (string _iter0 in MissingRights)
+                    {
+                        await oprot.WriteStringAsync(_iter0, cancellationToken);
+                    }
+                    await oprot.WriteListEndAsync(cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                if (MissingRightsMessage != null && __isset.missingRightsMessage)
+                {
+                    field.Name = "missingRightsMessage";
+                    field.Type = TType.String;
+                    field.ID = 4;
+                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteStringAsync(MissingRightsMessage, cancellationToken);
+                    await oprot.WriteFieldEndAsync(cancellationToken);
+                }
+                await oprot.WriteFieldStopAsync(cancellationToken);
+                await oprot.WriteStructEndAsync(cancellationToken);
+            }
+            finally
+            {
+                oprot.DecrementRecursionDepth();
+            }
+        }
+    }
+}
