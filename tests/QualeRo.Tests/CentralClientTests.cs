@@ -10,6 +10,8 @@ using Xunit;
 
 namespace QualeRo.Tests
 {
+    using CentralProject = Garsavia.Central.Client.API.DataContracts.CentralProject;
+
     public class CentralClientTests
     {
         private static string Url => $"https://127.0.0.1:{StandInServer.Shared.HttpsPort}";
