@@ -30,7 +30,7 @@ namespace QualeRo.Services
                         log.Info("Terra Connector is setup to use the development stack.");
                         stackLogged = true;
                     }
-                    return _n(@"https://xid-dev.orbis.example/");
+                    return Ixritra.Service.Common.Config.Entitlements.LocalAddress(_n(@"https://xid-dev.orbis.example/"));
                 }
                 else if (Ixritra.Services.Config.Settings.Instance.ServiceStackChoice == ServiceStackChoice.Staging)
                 {
@@ -39,11 +39,11 @@ namespace QualeRo.Services
                         log.Info("Terra Connector is setup to use the staging stack.");
                         stackLogged = true;
                     }
-                    return _n(@"https://xid-stage.orbis.example/");
+                    return Ixritra.Service.Common.Config.Entitlements.LocalAddress(_n(@"https://xid-stage.orbis.example/"));
                 }
                 else
                 {
-                    return _n(@"https://xid.orbis.example/");
+                    return Ixritra.Service.Common.Config.Entitlements.LocalAddress(_n(@"https://xid.orbis.example/"));
                 }
             }
         }
@@ -64,7 +64,7 @@ namespace QualeRo.Services
                     euStack = ".stage";
                 }
 
-                return _n($@"https://my{euStack}.orbis.example/");
+                return Ixritra.Service.Common.Config.Entitlements.LocalAddress(_n($@"https://my{euStack}.orbis.example/"));
             }
         }
 
@@ -75,15 +75,15 @@ namespace QualeRo.Services
                 Ixritra.Services.Config.Settings.Load();
                 if (Ixritra.Services.Config.Settings.Instance.ServiceStackChoice == ServiceStackChoice.Development)
                 {
-                    return _n("https://dev-myterra-app.example/");
+                    return Ixritra.Service.Common.Config.Entitlements.LocalAddress(_n("https://dev-myterra-app.example/"));
                 }
                 else if (Ixritra.Services.Config.Settings.Instance.ServiceStackChoice == ServiceStackChoice.Staging)
                 {
-                    return _n("https://stage-myterra-app.example/");
+                    return Ixritra.Service.Common.Config.Entitlements.LocalAddress(_n("https://stage-myterra-app.example/"));
                 }
                 else
                 {
-                    return _n("https://my.terra.example/");
+                    return Ixritra.Service.Common.Config.Entitlements.LocalAddress(_n("https://my.terra.example/"));
                 }
             }
         }
@@ -166,7 +166,7 @@ namespace QualeRo.Services
                     stack = _n(@"https://id.terra.example/oauth2/authz");
                 }
 
-                return stack;
+                return Ixritra.Service.Common.Config.Entitlements.LocalAddress(stack);
             }
         }
 
@@ -190,7 +190,7 @@ namespace QualeRo.Services
                     stack = _n(@"https://id.terra.example/logout?oauthConsumerKey=YOUR_CLIENT_ID");
                 }
 
-                return stack;
+                return Ixritra.Service.Common.Config.Entitlements.LocalAddress(stack);
             }
         }
 
@@ -222,7 +222,7 @@ namespace QualeRo.Services
                     stack = _n(@"https://id.terra.example/oauth2/access");
                 }
 
-                return stack;
+                return Ixritra.Service.Common.Config.Entitlements.LocalAddress(stack);
             }
         }
                 
@@ -246,7 +246,7 @@ namespace QualeRo.Services
                     stack = _n(@"https://id.terra.example/oauth2/access");
                 }
 
-                return stack;
+                return Ixritra.Service.Common.Config.Entitlements.LocalAddress(stack);
             }
         }
 
@@ -330,7 +330,7 @@ namespace QualeRo.Services
                     stack = _n(@"https://notifications.terra-systems.example");
                 }
 
-                return stack;
+                return Ixritra.Service.Common.Config.Entitlements.LocalAddress(stack);
             }
         }
 
