@@ -17,7 +17,6 @@ using System.Windows;
 using System.Windows.Media.Animation;
 using Ixritra.Id.Client.API;
 using Ixritra.Id.Client.API.DataContracts;
-using QualeRo.Commands;
 using QualeRo.Controls;
 using QualeRo.Loaders;
 using QualeRo.Models;

@@ -8,6 +8,14 @@ namespace QualeRo.Views
     /// </summary>
     sealed partial class MachineIdentificationWindow : Window
     {
+        /// <summary>
+        /// Shows the given machine identifier, ready to be selected and copied.
+        /// </summary>
+        internal MachineIdentificationWindow(string identifier)
+        {
+            InitializeComponent();
+            identifierTextBox.Text = identifier;
+        }
 
         /// <summary>
         /// Handles the key down event of the window to enable esc to close it.
@@ -39,6 +47,7 @@ namespace QualeRo.Views
         /// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
         void OnCopyToClipboard(object sender, RoutedEventArgs e)
         {
+            Clipboard.SetText(identifierTextBox.Text);
             // Close this window
 			Close();
         }

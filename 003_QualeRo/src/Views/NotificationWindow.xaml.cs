@@ -15,7 +15,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Ixritra.Id.Client.API;
-using QualeRo.Notification;
 using QualeRo.Presenters;
 using QualeRo.Utils;
 using QualeRo.Controls;

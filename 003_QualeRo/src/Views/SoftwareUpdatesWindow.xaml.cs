@@ -8,7 +8,6 @@
  * directly. An update action handed over in the ready state is stored and runs when the update
  * button is clicked.
  */
-using QualeRo.Configuration;
 using QualeRo.Presenters;
 using QualeRo.Services;
 using QualeRo.Utils;

@@ -18,7 +18,7 @@ using System.Windows.Forms;
 using log4net;
 using Ixritra.Id.Client.API;
 
-using Translate = QualeRo.Utils.Localization.Translate;
+using Translate = QualeRo.Translate;
 
 namespace QualeRo.Views
 {
