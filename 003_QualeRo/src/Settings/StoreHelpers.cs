@@ -362,7 +362,7 @@ namespace QualeRo.Settings
             }
         }
 
-        private static string MakeFilename(string name)
+        internal static string MakeFilename(string name)
         {
             // Example: the name "session" gives SettingsDir\session.store. SettingsDir is
             // evaluated again on each call, so a change to the override takes effect on the next
