@@ -409,6 +409,7 @@ If the issue persists please contact support@vendor.example for assistance.");
                         Store.Instance.Email = token.email;
                         Store.Instance.ExternalId = token.sub;
                         Store.Instance.Name = MakeName(token.email, token.given_name, token.family_name);
+                        Store.IsSignedInByFile = true;
                         log.Info("Signed in from stored session key.");
                         return true;
                     }
@@ -419,6 +420,7 @@ If the issue persists please contact support@vendor.example for assistance.");
                 log.Warn("Failed signin from stored session key.", e);
             }
 
+            Store.IsSignedInByFile = false;
             return false;
         }
 

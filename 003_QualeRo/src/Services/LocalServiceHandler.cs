@@ -1782,11 +1782,11 @@ namespace QualeRo.Services
                 }
 
                 var stackChoice = Ixritra.Services.Config.Settings.Instance.ServiceStackChoice;
-                if (stackChoice == ServiceStackChoice.DevelopmentStack)
+                if (stackChoice == ServiceStackChoice.Development)
                 {
                     baseUrl = _n("https://dev.records.example/");
                 }
-                else if (stackChoice == ServiceStackChoice.StagingStack)
+                else if (stackChoice == ServiceStackChoice.Staging)
                 {
                     baseUrl = _n("https://apistaging.records.example/");
                 }

@@ -198,7 +198,7 @@ namespace QualeRo.Services
         {
             get
             {
-                return _n(@"com.terra.connector://auth/login");
+                return _n(@"com.garsavia.connector://auth/login");
             }
         }
 

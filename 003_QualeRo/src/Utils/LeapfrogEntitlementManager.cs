@@ -28,9 +28,9 @@ namespace QualeRo.Utils
         internal static string BuildUrl()
         {
             var stack = Ixritra.Services.Config.Settings.Instance.ServiceStackChoice;
-            if (stack == ServiceStackChoice.Pear)
+            if (stack == ServiceStackChoice.Development)
                 return "https://pear-identity-licensing.test.vendor.example/entitlements/v3";
-            else if (stack == ServiceStackChoice.Uat)
+            else if (stack == ServiceStackChoice.Staging)
                 return "https://uat-identity-licensing.test.vendor.example/entitlements/v3";
             else
                 return "https://identity-licensing.vendor.example/entitlements/v3";
