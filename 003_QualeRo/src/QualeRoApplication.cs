@@ -1057,7 +1057,7 @@ namespace QualeRo
         {
             if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
             {
-                string applicationPath = Assembly.GetExecutingAssembly().Location;
+                string applicationPath = Environment.ProcessPath;
                 // Same String is used in Leapfrog and to Identify our login.
                 string urlProtocolMarker = "URL Protocol";
                 string friendlyNameMarker = "FriendlyAppName";
@@ -1197,7 +1197,7 @@ namespace QualeRo
         {
             if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
             {
-                string applicationPath = Assembly.GetExecutingAssembly().Location;
+                string applicationPath = Environment.ProcessPath;
                 string subKeyPath = $@"Software\Microsoft\Windows\CurrentVersion\Run";
                 string value = "GarsaviaConnector";
                 string filePath = $@"{Registry.CurrentUser.Name ?? ""}\{subKeyPath}";

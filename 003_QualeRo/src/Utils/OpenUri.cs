@@ -8,7 +8,8 @@ namespace QualeRo.Utils
         {
             Process p = Process.Start(new ProcessStartInfo(uri)
             {
-                WorkingDirectory = System.IO.Path.GetTempPath()
+                WorkingDirectory = System.IO.Path.GetTempPath(),
+                UseShellExecute = true
             }
             );
         }

@@ -73,7 +73,7 @@ namespace QualeRo.Views
 		{
 			// Hands the link's URI to the shell, which opens it with the default handler for that
 			// scheme.
-			Process.Start(e.Uri.ToString());
+			Process.Start(new ProcessStartInfo(e.Uri.ToString()) { UseShellExecute = true });
 		}
 
 		private string _n(string text)

@@ -11,6 +11,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -19,6 +20,7 @@ using log4net;
 using Ixritra.Id.Client.API;
 
 using Translate = QualeRo.Translate;
+using MenuItem = System.Windows.Forms.ToolStripMenuItem;
 
 namespace QualeRo.Views
 {
@@ -317,8 +319,8 @@ namespace QualeRo.Views
             notifyIcon = new NotifyIcon();            
             notifyIcon.Visible = true;
             notifyIcon.Icon = Properties.Resources.app;
-            notifyIcon.ContextMenu = GetContextMenu();
-            notifyIcon.ContextMenu.Popup += new EventHandler(ContextMenu_Popup);
+            notifyIcon.ContextMenuStrip = GetContextMenu();
+            notifyIcon.ContextMenuStrip.Opening += new CancelEventHandler(ContextMenu_Popup);
             notifyIcon.BalloonTipClicked += new EventHandler(notifyIcon_BalloonTipClicked);
             notifyIcon.MouseUp += new MouseEventHandler(icon_Click);            
             if (signedIn)
@@ -336,7 +338,7 @@ namespace QualeRo.Views
         /// </summary>
         private void ContextMenu_Popup(object sender, EventArgs e)
         {
-            foreach (MenuItem menuItem in notifyIcon.ContextMenu.MenuItems)
+            foreach (MenuItem menuItem in notifyIcon.ContextMenuStrip.Items.OfType<MenuItem>())
             {
                 if(menuItem.Tag is string)
                 {
@@ -352,34 +354,34 @@ namespace QualeRo.Views
         /// "-" entries, which Windows Forms draws as separators. Each factory also stores its item
         /// in the matching field.
         /// </summary>
-        private ContextMenu GetContextMenu()
+        private ContextMenuStrip GetContextMenu()
         {
-            ContextMenu cm = new ContextMenu();
+            ContextMenuStrip cm = new ContextMenuStrip();
 
             if(Settings.Store.IsSignedInByFile)
             {
-                cm.MenuItems.Add(GetExitMenuItem());
+                cm.Items.Add(GetExitMenuItem());
             }
             else
             {
-                cm.MenuItems.Add(GetSignInMenuItem());
-                cm.MenuItems.Add(GetNotificationMenuItem());
-                cm.MenuItems.Add(new MenuItem("-"));
-                cm.MenuItems.Add(GetLaunchAtStartupMenuItem());
-                cm.MenuItems.Add(GetCachePathMenuItem());
-                cm.MenuItems.Add(GetCheckForSoftwareUpdatesMenuItem());
-                cm.MenuItems.Add(GetSoftwareUpdateOptionsMenuItem());
-                cm.MenuItems.Add(GetRunGenericChecksMenuItem());
-                cm.MenuItems.Add(new MenuItem("-"));
-                cm.MenuItems.Add(GetWorkOfflineOverrideMenuItem());
-                cm.MenuItems.Add(GetSubscriptionsMenuItem());
-                cm.MenuItems.Add(GetRefreshSubscriptionsMenuItem());
-                cm.MenuItems.Add(GetReleaseSeatsMenuItem());
-                cm.MenuItems.Add(new MenuItem("-"));
-                cm.MenuItems.Add(GetLanguageMenuItem());
-                cm.MenuItems.Add(new MenuItem("-"));
-                cm.MenuItems.Add(GetSignOutMenuItem());
-                cm.MenuItems.Add(GetExitMenuItem());
+                cm.Items.Add(GetSignInMenuItem());
+                cm.Items.Add(GetNotificationMenuItem());
+                cm.Items.Add("-");
+                cm.Items.Add(GetLaunchAtStartupMenuItem());
+                cm.Items.Add(GetCachePathMenuItem());
+                cm.Items.Add(GetCheckForSoftwareUpdatesMenuItem());
+                cm.Items.Add(GetSoftwareUpdateOptionsMenuItem());
+                cm.Items.Add(GetRunGenericChecksMenuItem());
+                cm.Items.Add("-");
+                cm.Items.Add(GetWorkOfflineOverrideMenuItem());
+                cm.Items.Add(GetSubscriptionsMenuItem());
+                cm.Items.Add(GetRefreshSubscriptionsMenuItem());
+                cm.Items.Add(GetReleaseSeatsMenuItem());
+                cm.Items.Add("-");
+                cm.Items.Add(GetLanguageMenuItem());
+                cm.Items.Add("-");
+                cm.Items.Add(GetSignOutMenuItem());
+                cm.Items.Add(GetExitMenuItem());
             }
 
             return cm;
@@ -495,7 +497,7 @@ namespace QualeRo.Views
                 Tag = _n("Check for Update Options"),
             Name = "softwareUpdateOptions"
             };
-            retVal.Popup += new EventHandler(softwareUpdateOptionsMenu_Popup);
+            retVal.DropDownOpening += new EventHandler(softwareUpdateOptionsMenu_Popup);
             AddSoftwareUpdateOptionsMenuItems(retVal);
             softwareUpdateOptionsMenuItem = retVal;
             return retVal;
@@ -543,7 +545,7 @@ namespace QualeRo.Views
                 };
                 subMenuItem.Click += new EventHandler(softwareUpdateOptionsItem_Click);
                 RegisterMenuActivityLogger(subMenuItem);
-                parentMenuItem.MenuItems.Add(subMenuItem);
+                parentMenuItem.DropDownItems.Add(subMenuItem);
             }
         }
 
@@ -655,7 +657,7 @@ namespace QualeRo.Views
                 Tag = _n("Language Options"),
                 Name = "languageOptions"
             };
-            retVal.Popup += new EventHandler(languageMenuOption_Popup);
+            retVal.DropDownOpening += new EventHandler(languageMenuOption_Popup);
             AddLanguageMenuItems(retVal);
             languageMenuItem = retVal;
             return retVal;
@@ -676,7 +678,7 @@ namespace QualeRo.Views
                 };
                 subMenuItem.Click += new EventHandler(languageOption_Click);
                 RegisterMenuActivityLogger(subMenuItem);
-                languageMenuItem.MenuItems.Add(subMenuItem);
+                languageMenuItem.DropDownItems.Add(subMenuItem);
             }
         }
 
@@ -760,7 +762,7 @@ namespace QualeRo.Views
         private void softwareUpdateOptionsMenu_Popup(object sender, EventArgs e)
         {
             MenuItem parentMenuItem = (MenuItem) sender;
-            foreach (MenuItem m in parentMenuItem.MenuItems)
+            foreach (MenuItem m in parentMenuItem.DropDownItems)
             {
                 object tag = m.Tag;
                 int tagValue = 0;
@@ -921,7 +923,7 @@ namespace QualeRo.Views
         private void languageMenuOption_Popup(object sender, EventArgs e)
         {
             MenuItem parentMenuItem = (MenuItem)sender;
-            foreach (MenuItem m in parentMenuItem.MenuItems)
+            foreach (MenuItem m in parentMenuItem.DropDownItems)
             {
                 m.Checked = Translate.IsLanguageCurrentlySet(m.Name);
             }
