@@ -750,7 +750,7 @@ namespace QualeRo
                     try
                     {
                         // Only look for new notifications if the needed UI or XIDConnect are not visible
-                        if (!WindowViewLoader.IsViewVisible && SystemTrayIconPresenter.Value.IsConnected && !IxritraIDUtil.SignedInByFile())
+                        if (!WindowViewLoader.IsViewVisible && SystemTrayIconPresenter.Value?.IsConnected == true && !IxritraIDUtil.SignedInByFile())
                         {
                             NotificationTransaction notificationTransaction = TransactionFactory.Instance.MakeNotificationTransaction();
                             lastNotificationsCall = DateTime.UtcNow;
