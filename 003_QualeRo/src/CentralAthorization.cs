@@ -32,41 +32,12 @@ namespace QualeRo
             public bool terms_error;
         }
 
-        public string Url
-        {
-            get { return _url; }
-            set { __isset.url = true; this._url = value; }
-        }
-
-        public string Base_path
-        {
-            get { return _base_path; }
-            set { __isset.base_path = true; this._base_path = value; }
-        }
-
-        public string Portal
-        {
-            get { return _portal; }
-            set { __isset.portal = true; this._portal = value; }
-        }
-
-        public string Token
-        {
-            get { return _token; }
-            set { __isset.token = true; this._token = value; }
-        }
-
-        public string Client_error
-        {
-            get { return _client_error; }
-            set { __isset.client_error = true; this._client_error = value; }
-        }
-
-        public bool Terms_error
-        {
-            get { return _terms_error; }
-            set { __isset.terms_error = true; this._terms_error = value; }
-        }
+        public string Url { get { return _url; } set { __isset.url = true; this._url = value; } }
+        public string Base_path { get { return _base_path; } set { __isset.base_path = true; this._base_path = value; } }
+        public string Portal { get { return _portal; } set { __isset.portal = true; this._portal = value; } }
+        public string Token { get { return _token; } set { __isset.token = true; this._token = value; } }
+        public string Client_error { get { return _client_error; } set { __isset.client_error = true; this._client_error = value; } }
+        public bool Terms_error { get { return _terms_error; } set { __isset.terms_error = true; this._terms_error = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -86,64 +57,28 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                Url = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Url = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Base_path = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Base_path = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                Portal = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Portal = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                Token = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Token = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 5:
-                            if (field.Type == TType.String)
-                            {
-                                Client_error = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Client_error = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 6:
-                            if (field.Type == TType.Bool)
-                            {
-                                Terms_error = await iprot.ReadBoolAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.Bool) Terms_error = await iprot.ReadBoolAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -168,58 +103,39 @@ namespace QualeRo
             {
                 var struc = new TStruct("CentralAthorization");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Url != null && __isset.url)
                 {
-                    field.Name = "url";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("url", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(Url, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Base_path != null && __isset.base_path)
                 {
-                    field.Name = "base_path";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("base_path", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Base_path, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Portal != null && __isset.portal)
                 {
-                    field.Name = "portal";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("portal", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(Portal, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Token != null && __isset.token)
                 {
-                    field.Name = "token";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("token", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(Token, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Client_error != null && __isset.client_error)
                 {
-                    field.Name = "client_error";
-                    field.Type = TType.String;
-                    field.ID = 5;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("client_error", TType.String, 5), cancellationToken);
                     await oprot.WriteStringAsync(Client_error, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.terms_error)
                 {
-                    field.Name = "terms_error";
-                    field.Type = TType.Bool;
-                    field.ID = 6;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("terms_error", TType.Bool, 6), cancellationToken);
                     await oprot.WriteBoolAsync(Terms_error, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

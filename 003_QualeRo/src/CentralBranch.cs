@@ -27,29 +27,10 @@ namespace QualeRo
             public bool description;
         }
 
-        public CentralProject Project
-        {
-            get { return _project; }
-            set { __isset.project = true; this._project = value; }
-        }
-
-        public string Id
-        {
-            get { return _id; }
-            set { __isset.id = true; this._id = value; }
-        }
-
-        public string Name
-        {
-            get { return _name; }
-            set { __isset.name = true; this._name = value; }
-        }
-
-        public string Description
-        {
-            get { return _description; }
-            set { __isset.description = true; this._description = value; }
-        }
+        public CentralProject Project { get { return _project; } set { __isset.project = true; this._project = value; } }
+        public string Id { get { return _id; } set { __isset.id = true; this._id = value; } }
+        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
+        public string Description { get { return _description; } set { __isset.description = true; this._description = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -82,34 +63,16 @@ namespace QualeRo
                             }
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Id = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Id = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                Name = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Name = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                Description = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Description = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -134,40 +97,27 @@ namespace QualeRo
             {
                 var struc = new TStruct("CentralBranch");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Project != null && __isset.project)
                 {
-                    field.Name = "project";
-                    field.Type = TType.Struct;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("project", TType.Struct, 1), cancellationToken);
                     await Project.WriteAsync(oprot, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Id != null && __isset.id)
                 {
-                    field.Name = "id";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("id", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Id, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Name != null && __isset.name)
                 {
-                    field.Name = "name";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("name", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(Name, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Description != null && __isset.description)
                 {
-                    field.Name = "description";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("description", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(Description, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

@@ -25,23 +25,9 @@ namespace QualeRo
             public bool downloadpath;
         }
 
-        public CentralRevision Revision
-        {
-            get { return _revision; }
-            set { __isset.revision = true; this._revision = value; }
-        }
-
-        public string EventId
-        {
-            get { return _eventId; }
-            set { __isset.eventId = true; this._eventId = value; }
-        }
-
-        public string Downloadpath
-        {
-            get { return _downloadpath; }
-            set { __isset.downloadpath = true; this._downloadpath = value; }
-        }
+        public CentralRevision Revision { get { return _revision; } set { __isset.revision = true; this._revision = value; } }
+        public string EventId { get { return _eventId; } set { __isset.eventId = true; this._eventId = value; } }
+        public string Downloadpath { get { return _downloadpath; } set { __isset.downloadpath = true; this._downloadpath = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -74,24 +60,12 @@ namespace QualeRo
                             }
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                EventId = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) EventId = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                Downloadpath = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Downloadpath = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -116,31 +90,21 @@ namespace QualeRo
             {
                 var struc = new TStruct("CentralDownloadReceipt");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Revision != null && __isset.revision)
                 {
-                    field.Name = "revision";
-                    field.Type = TType.Struct;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("revision", TType.Struct, 1), cancellationToken);
                     await Revision.WriteAsync(oprot, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (EventId != null && __isset.eventId)
                 {
-                    field.Name = "eventId";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("eventId", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(EventId, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Downloadpath != null && __isset.downloadpath)
                 {
-                    field.Name = "downloadpath";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("downloadpath", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(Downloadpath, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

@@ -27,29 +27,10 @@ namespace QualeRo
             public bool max_count;
         }
 
-        public string Name
-        {
-            get { return _name; }
-            set { __isset.name = true; this._name = value; }
-        }
-
-        public string Display_name
-        {
-            get { return _display_name; }
-            set { __isset.display_name = true; this._display_name = value; }
-        }
-
-        public string Id
-        {
-            get { return _id; }
-            set { __isset.id = true; this._id = value; }
-        }
-
-        public int Max_count
-        {
-            get { return _max_count; }
-            set { __isset.max_count = true; this._max_count = value; }
-        }
+        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
+        public string Display_name { get { return _display_name; } set { __isset.display_name = true; this._display_name = value; } }
+        public string Id { get { return _id; } set { __isset.id = true; this._id = value; } }
+        public int Max_count { get { return _max_count; } set { __isset.max_count = true; this._max_count = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -69,44 +50,20 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                Name = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Name = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Display_name = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Display_name = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                Id = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Id = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.I32)
-                            {
-                                Max_count = await iprot.ReadI32Async(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.I32) Max_count = await iprot.ReadI32Async(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -131,40 +88,27 @@ namespace QualeRo
             {
                 var struc = new TStruct("CentralFeature");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Name != null && __isset.name)
                 {
-                    field.Name = "name";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("name", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(Name, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Display_name != null && __isset.display_name)
                 {
-                    field.Name = "display_name";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("display_name", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Display_name, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Id != null && __isset.id)
                 {
-                    field.Name = "id";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("id", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(Id, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.max_count)
                 {
-                    field.Name = "max_count";
-                    field.Type = TType.I32;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("max_count", TType.I32, 4), cancellationToken);
                     await oprot.WriteI32Async(Max_count, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

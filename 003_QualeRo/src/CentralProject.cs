@@ -29,35 +29,11 @@ namespace QualeRo
             public bool crs;
         }
 
-        public CentralServer Server
-        {
-            get { return _server; }
-            set { __isset.server = true; this._server = value; }
-        }
-
-        public string Uuid
-        {
-            get { return _uuid; }
-            set { __isset.uuid = true; this._uuid = value; }
-        }
-
-        public string Name
-        {
-            get { return _name; }
-            set { __isset.name = true; this._name = value; }
-        }
-
-        public string Url
-        {
-            get { return _url; }
-            set { __isset.url = true; this._url = value; }
-        }
-
-        public string Crs
-        {
-            get { return _crs; }
-            set { __isset.crs = true; this._crs = value; }
-        }
+        public CentralServer Server { get { return _server; } set { __isset.server = true; this._server = value; } }
+        public string Uuid { get { return _uuid; } set { __isset.uuid = true; this._uuid = value; } }
+        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
+        public string Url { get { return _url; } set { __isset.url = true; this._url = value; } }
+        public string Crs { get { return _crs; } set { __isset.crs = true; this._crs = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -90,44 +66,20 @@ namespace QualeRo
                             }
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Uuid = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Uuid = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                Name = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Name = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                Url = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Url = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 5:
-                            if (field.Type == TType.String)
-                            {
-                                Crs = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Crs = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -152,49 +104,33 @@ namespace QualeRo
             {
                 var struc = new TStruct("CentralProject");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Server != null && __isset.server)
                 {
-                    field.Name = "server";
-                    field.Type = TType.Struct;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("server", TType.Struct, 1), cancellationToken);
                     await Server.WriteAsync(oprot, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Uuid != null && __isset.uuid)
                 {
-                    field.Name = "uuid";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("uuid", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Uuid, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Name != null && __isset.name)
                 {
-                    field.Name = "name";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("name", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(Name, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Url != null && __isset.url)
                 {
-                    field.Name = "url";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("url", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(Url, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Crs != null && __isset.crs)
                 {
-                    field.Name = "crs";
-                    field.Type = TType.String;
-                    field.ID = 5;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("crs", TType.String, 5), cancellationToken);
                     await oprot.WriteStringAsync(Crs, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

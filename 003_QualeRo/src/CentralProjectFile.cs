@@ -26,23 +26,9 @@ namespace QualeRo
             public bool dataFiles;
         }
 
-        public string Filename
-        {
-            get { return _filename; }
-            set { __isset.filename = true; this._filename = value; }
-        }
-
-        public bool GenericObject
-        {
-            get { return _genericObject; }
-            set { __isset.genericObject = true; this._genericObject = value; }
-        }
-
-        public Dictionary<string, string> DataFiles
-        {
-            get { return _dataFiles; }
-            set { __isset.dataFiles = true; this._dataFiles = value; }
-        }
+        public string Filename { get { return _filename; } set { __isset.filename = true; this._filename = value; } }
+        public bool GenericObject { get { return _genericObject; } set { __isset.genericObject = true; this._genericObject = value; } }
+        public Dictionary<string, string> DataFiles { get { return _dataFiles; } set { __isset.dataFiles = true; this._dataFiles = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -62,24 +48,12 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                Filename = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Filename = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.Bool)
-                            {
-                                GenericObject = await iprot.ReadBoolAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.Bool) GenericObject = await iprot.ReadBoolAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
                             if (field.Type == TType.Map)
@@ -128,31 +102,21 @@ namespace QualeRo
             {
                 var struc = new TStruct("CentralProjectFile");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Filename != null && __isset.filename)
                 {
-                    field.Name = "filename";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("filename", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(Filename, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.genericObject)
                 {
-                    field.Name = "genericObject";
-                    field.Type = TType.Bool;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("genericObject", TType.Bool, 2), cancellationToken);
                     await oprot.WriteBoolAsync(GenericObject, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (DataFiles != null && __isset.dataFiles)
                 {
-                    field.Name = "dataFiles";
-                    field.Type = TType.Map;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("dataFiles", TType.Map, 3), cancellationToken);
                     await oprot.WriteMapBeginAsync(new TMap(TType.String, TType.String, DataFiles.Count), cancellationToken);
                     foreach (var _iter0 in DataFiles)
                     {

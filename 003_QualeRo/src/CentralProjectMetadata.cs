@@ -34,47 +34,13 @@ namespace QualeRo
             public bool files;
         }
 
-        public string CoordinateSystem
-        {
-            get { return _coordinateSystem; }
-            set { __isset.coordinateSystem = true; this._coordinateSystem = value; }
-        }
-
-        public BoundingBox Extents
-        {
-            get { return _extents; }
-            set { __isset.extents = true; this._extents = value; }
-        }
-
-        public string ApplicationKey
-        {
-            get { return _applicationKey; }
-            set { __isset.applicationKey = true; this._applicationKey = value; }
-        }
-
-        public string ApplicationVersion
-        {
-            get { return _applicationVersion; }
-            set { __isset.applicationVersion = true; this._applicationVersion = value; }
-        }
-
-        public string ProjectVersion
-        {
-            get { return _projectVersion; }
-            set { __isset.projectVersion = true; this._projectVersion = value; }
-        }
-
-        public string Image
-        {
-            get { return _image; }
-            set { __isset.image = true; this._image = value; }
-        }
-
-        public List<CentralProjectFile> Files
-        {
-            get { return _files; }
-            set { __isset.files = true; this._files = value; }
-        }
+        public string CoordinateSystem { get { return _coordinateSystem; } set { __isset.coordinateSystem = true; this._coordinateSystem = value; } }
+        public BoundingBox Extents { get { return _extents; } set { __isset.extents = true; this._extents = value; } }
+        public string ApplicationKey { get { return _applicationKey; } set { __isset.applicationKey = true; this._applicationKey = value; } }
+        public string ApplicationVersion { get { return _applicationVersion; } set { __isset.applicationVersion = true; this._applicationVersion = value; } }
+        public string ProjectVersion { get { return _projectVersion; } set { __isset.projectVersion = true; this._projectVersion = value; } }
+        public string Image { get { return _image; } set { __isset.image = true; this._image = value; } }
+        public List<CentralProjectFile> Files { get { return _files; } set { __isset.files = true; this._files = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -94,14 +60,8 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                CoordinateSystem = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) CoordinateSystem = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
                             if (field.Type == TType.Struct)
@@ -117,44 +77,20 @@ namespace QualeRo
                             }
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                ApplicationKey = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ApplicationKey = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                ApplicationVersion = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ApplicationVersion = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 5:
-                            if (field.Type == TType.String)
-                            {
-                                ProjectVersion = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ProjectVersion = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 6:
-                            if (field.Type == TType.String)
-                            {
-                                Image = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Image = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 7:
                             if (field.Type == TType.List)
@@ -202,67 +138,45 @@ namespace QualeRo
             {
                 var struc = new TStruct("CentralProjectMetadata");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (CoordinateSystem != null && __isset.coordinateSystem)
                 {
-                    field.Name = "coordinateSystem";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("coordinateSystem", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(CoordinateSystem, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Extents != null && __isset.extents)
                 {
-                    field.Name = "extents";
-                    field.Type = TType.Struct;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("extents", TType.Struct, 2), cancellationToken);
                     await Extents.WriteAsync(oprot, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ApplicationKey != null && __isset.applicationKey)
                 {
-                    field.Name = "applicationKey";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("applicationKey", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(ApplicationKey, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ApplicationVersion != null && __isset.applicationVersion)
                 {
-                    field.Name = "applicationVersion";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("applicationVersion", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(ApplicationVersion, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ProjectVersion != null && __isset.projectVersion)
                 {
-                    field.Name = "projectVersion";
-                    field.Type = TType.String;
-                    field.ID = 5;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("projectVersion", TType.String, 5), cancellationToken);
                     await oprot.WriteStringAsync(ProjectVersion, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Image != null && __isset.image)
                 {
-                    field.Name = "image";
-                    field.Type = TType.String;
-                    field.ID = 6;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("image", TType.String, 6), cancellationToken);
                     await oprot.WriteStringAsync(Image, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Files != null && __isset.files)
                 {
-                    field.Name = "files";
-                    field.Type = TType.List;
-                    field.ID = 7;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("files", TType.List, 7), cancellationToken);
                     await oprot.WriteListBeginAsync(new TList(TType.Struct, Files.Count), cancellationToken);
                     foreach (CentralProjectFile _iter0 in Files)
                     {

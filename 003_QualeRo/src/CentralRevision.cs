@@ -31,41 +31,12 @@ namespace QualeRo
             public bool stage;
         }
 
-        public CentralBranch Branch
-        {
-            get { return _branch; }
-            set { __isset.branch = true; this._branch = value; }
-        }
-
-        public string Id
-        {
-            get { return _id; }
-            set { __isset.id = true; this._id = value; }
-        }
-
-        public string Date
-        {
-            get { return _date; }
-            set { __isset.date = true; this._date = value; }
-        }
-
-        public string Author
-        {
-            get { return _author; }
-            set { __isset.author = true; this._author = value; }
-        }
-
-        public string Note
-        {
-            get { return _note; }
-            set { __isset.note = true; this._note = value; }
-        }
-
-        public string Stage
-        {
-            get { return _stage; }
-            set { __isset.stage = true; this._stage = value; }
-        }
+        public CentralBranch Branch { get { return _branch; } set { __isset.branch = true; this._branch = value; } }
+        public string Id { get { return _id; } set { __isset.id = true; this._id = value; } }
+        public string Date { get { return _date; } set { __isset.date = true; this._date = value; } }
+        public string Author { get { return _author; } set { __isset.author = true; this._author = value; } }
+        public string Note { get { return _note; } set { __isset.note = true; this._note = value; } }
+        public string Stage { get { return _stage; } set { __isset.stage = true; this._stage = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -98,54 +69,24 @@ namespace QualeRo
                             }
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Id = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Id = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                Date = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Date = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                Author = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Author = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 5:
-                            if (field.Type == TType.String)
-                            {
-                                Note = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Note = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 6:
-                            if (field.Type == TType.String)
-                            {
-                                Stage = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Stage = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -170,58 +111,39 @@ namespace QualeRo
             {
                 var struc = new TStruct("CentralRevision");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Branch != null && __isset.branch)
                 {
-                    field.Name = "branch";
-                    field.Type = TType.Struct;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("branch", TType.Struct, 1), cancellationToken);
                     await Branch.WriteAsync(oprot, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Id != null && __isset.id)
                 {
-                    field.Name = "id";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("id", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Id, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Date != null && __isset.date)
                 {
-                    field.Name = "date";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("date", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(Date, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Author != null && __isset.author)
                 {
-                    field.Name = "author";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("author", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(Author, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Note != null && __isset.note)
                 {
-                    field.Name = "note";
-                    field.Type = TType.String;
-                    field.ID = 5;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("note", TType.String, 5), cancellationToken);
                     await oprot.WriteStringAsync(Note, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Stage != null && __isset.stage)
                 {
-                    field.Name = "stage";
-                    field.Type = TType.String;
-                    field.ID = 6;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("stage", TType.String, 6), cancellationToken);
                     await oprot.WriteStringAsync(Stage, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

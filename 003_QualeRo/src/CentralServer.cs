@@ -44,77 +44,18 @@ namespace QualeRo
             public bool licenses;
         }
 
-        public string Name
-        {
-            get { return _name; }
-            set { __isset.name = true; this._name = value; }
-        }
-
-        public string Display_name
-        {
-            get { return _display_name; }
-            set { __isset.display_name = true; this._display_name = value; }
-        }
-
-        public string Host
-        {
-            get { return _host; }
-            set { __isset.host = true; this._host = value; }
-        }
-
-        public string Entitlement_id
-        {
-            get { return _entitlement_id; }
-            set { __isset.entitlement_id = true; this._entitlement_id = value; }
-        }
-
-        public string Instance_id
-        {
-            get { return _instance_id; }
-            set { __isset.instance_id = true; this._instance_id = value; }
-        }
-
-        public int Max_user_count
-        {
-            get { return _max_user_count; }
-            set { __isset.max_user_count = true; this._max_user_count = value; }
-        }
-
-        public int Num_users
-        {
-            get { return _num_users; }
-            set { __isset.num_users = true; this._num_users = value; }
-        }
-
-        public string Organization_name
-        {
-            get { return _organization_name; }
-            set { __isset.organization_name = true; this._organization_name = value; }
-        }
-
-        public int Port
-        {
-            get { return _port; }
-            set { __isset.port = true; this._port = value; }
-        }
-
-        public string Valid_to
-        {
-            get { return _valid_to; }
-            set { __isset.valid_to = true; this._valid_to = value; }
-        }
-
-        public List<CentralFeature> Licensed_features
-        {
-            get { return _licensed_features; }
-            set { __isset.licensed_features = true; this._licensed_features = value; }
-        }
-
-        public List<CentralFeature> Licenses
-        {
-            get { return _licenses; }
-            set { __isset.licenses = true; this._licenses = value; }
-        }
+        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
+        public string Display_name { get { return _display_name; } set { __isset.display_name = true; this._display_name = value; } }
+        public string Host { get { return _host; } set { __isset.host = true; this._host = value; } }
+        public string Entitlement_id { get { return _entitlement_id; } set { __isset.entitlement_id = true; this._entitlement_id = value; } }
+        public string Instance_id { get { return _instance_id; } set { __isset.instance_id = true; this._instance_id = value; } }
+        public int Max_user_count { get { return _max_user_count; } set { __isset.max_user_count = true; this._max_user_count = value; } }
+        public int Num_users { get { return _num_users; } set { __isset.num_users = true; this._num_users = value; } }
+        public string Organization_name { get { return _organization_name; } set { __isset.organization_name = true; this._organization_name = value; } }
+        public int Port { get { return _port; } set { __isset.port = true; this._port = value; } }
+        public string Valid_to { get { return _valid_to; } set { __isset.valid_to = true; this._valid_to = value; } }
+        public List<CentralFeature> Licensed_features { get { return _licensed_features; } set { __isset.licensed_features = true; this._licensed_features = value; } }
+        public List<CentralFeature> Licenses { get { return _licenses; } set { __isset.licenses = true; this._licenses = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -134,104 +75,44 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                Name = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Name = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Display_name = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Display_name = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                Host = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Host = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                Entitlement_id = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Entitlement_id = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 5:
-                            if (field.Type == TType.String)
-                            {
-                                Instance_id = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Instance_id = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 6:
-                            if (field.Type == TType.I32)
-                            {
-                                Max_user_count = await iprot.ReadI32Async(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.I32) Max_user_count = await iprot.ReadI32Async(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 7:
-                            if (field.Type == TType.I32)
-                            {
-                                Num_users = await iprot.ReadI32Async(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.I32) Num_users = await iprot.ReadI32Async(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 8:
-                            if (field.Type == TType.String)
-                            {
-                                Organization_name = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Organization_name = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 9:
-                            if (field.Type == TType.I32)
-                            {
-                                Port = await iprot.ReadI32Async(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.I32) Port = await iprot.ReadI32Async(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 10:
-                            if (field.Type == TType.String)
-                            {
-                                Valid_to = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Valid_to = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 11:
                             if (field.Type == TType.List)
@@ -302,103 +183,69 @@ namespace QualeRo
             {
                 var struc = new TStruct("CentralServer");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Name != null && __isset.name)
                 {
-                    field.Name = "name";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("name", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(Name, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Display_name != null && __isset.display_name)
                 {
-                    field.Name = "display_name";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("display_name", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Display_name, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Host != null && __isset.host)
                 {
-                    field.Name = "host";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("host", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(Host, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Entitlement_id != null && __isset.entitlement_id)
                 {
-                    field.Name = "entitlement_id";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("entitlement_id", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(Entitlement_id, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Instance_id != null && __isset.instance_id)
                 {
-                    field.Name = "instance_id";
-                    field.Type = TType.String;
-                    field.ID = 5;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("instance_id", TType.String, 5), cancellationToken);
                     await oprot.WriteStringAsync(Instance_id, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.max_user_count)
                 {
-                    field.Name = "max_user_count";
-                    field.Type = TType.I32;
-                    field.ID = 6;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("max_user_count", TType.I32, 6), cancellationToken);
                     await oprot.WriteI32Async(Max_user_count, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.num_users)
                 {
-                    field.Name = "num_users";
-                    field.Type = TType.I32;
-                    field.ID = 7;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("num_users", TType.I32, 7), cancellationToken);
                     await oprot.WriteI32Async(Num_users, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Organization_name != null && __isset.organization_name)
                 {
-                    field.Name = "organization_name";
-                    field.Type = TType.String;
-                    field.ID = 8;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("organization_name", TType.String, 8), cancellationToken);
                     await oprot.WriteStringAsync(Organization_name, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.port)
                 {
-                    field.Name = "port";
-                    field.Type = TType.I32;
-                    field.ID = 9;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("port", TType.I32, 9), cancellationToken);
                     await oprot.WriteI32Async(Port, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Valid_to != null && __isset.valid_to)
                 {
-                    field.Name = "valid_to";
-                    field.Type = TType.String;
-                    field.ID = 10;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("valid_to", TType.String, 10), cancellationToken);
                     await oprot.WriteStringAsync(Valid_to, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Licensed_features != null && __isset.licensed_features)
                 {
-                    field.Name = "licensed_features";
-                    field.Type = TType.List;
-                    field.ID = 11;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("licensed_features", TType.List, 11), cancellationToken);
                     await oprot.WriteListBeginAsync(new TList(TType.Struct, Licensed_features.Count), cancellationToken);
                     foreach (CentralFeature _iter0 in Licensed_features)
                     {
@@ -409,10 +256,7 @@ namespace QualeRo
                 }
                 if (Licenses != null && __isset.licenses)
                 {
-                    field.Name = "licenses";
-                    field.Type = TType.List;
-                    field.ID = 12;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("licenses", TType.List, 12), cancellationToken);
                     await oprot.WriteListBeginAsync(new TList(TType.Struct, Licenses.Count), cancellationToken);
                     foreach (CentralFeature _iter0 in Licenses)
                     {

@@ -24,17 +24,8 @@ namespace QualeRo
             public bool error;
         }
 
-        public List<CentralServer> Servers
-        {
-            get { return _servers; }
-            set { __isset.servers = true; this._servers = value; }
-        }
-
-        public string Error
-        {
-            get { return _error; }
-            set { __isset.error = true; this._error = value; }
-        }
+        public List<CentralServer> Servers { get { return _servers; } set { __isset.servers = true; this._servers = value; } }
+        public string Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -77,14 +68,8 @@ namespace QualeRo
                             }
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Error = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Error = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -109,13 +94,9 @@ namespace QualeRo
             {
                 var struc = new TStruct("CentralServers");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Servers != null && __isset.servers)
                 {
-                    field.Name = "servers";
-                    field.Type = TType.List;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("servers", TType.List, 1), cancellationToken);
                     await oprot.WriteListBeginAsync(new TList(TType.Struct, Servers.Count), cancellationToken);
                     foreach (CentralServer _iter0 in Servers)
                     {
@@ -126,10 +107,7 @@ namespace QualeRo
                 }
                 if (Error != null && __isset.error)
                 {
-                    field.Name = "error";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("error", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Error, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

@@ -25,23 +25,9 @@ namespace QualeRo
             public bool pid;
         }
 
-        public string ApplicationName
-        {
-            get { return _applicationName; }
-            set { __isset.applicationName = true; this._applicationName = value; }
-        }
-
-        public string ApplicationVersion
-        {
-            get { return _applicationVersion; }
-            set { __isset.applicationVersion = true; this._applicationVersion = value; }
-        }
-
-        public int Pid
-        {
-            get { return _pid; }
-            set { __isset.pid = true; this._pid = value; }
-        }
+        public string ApplicationName { get { return _applicationName; } set { __isset.applicationName = true; this._applicationName = value; } }
+        public string ApplicationVersion { get { return _applicationVersion; } set { __isset.applicationVersion = true; this._applicationVersion = value; } }
+        public int Pid { get { return _pid; } set { __isset.pid = true; this._pid = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -61,34 +47,16 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                ApplicationName = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ApplicationName = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                ApplicationVersion = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ApplicationVersion = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.I32)
-                            {
-                                Pid = await iprot.ReadI32Async(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.I32) Pid = await iprot.ReadI32Async(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -113,31 +81,21 @@ namespace QualeRo
             {
                 var struc = new TStruct("ComplianceApplication");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (ApplicationName != null && __isset.applicationName)
                 {
-                    field.Name = "applicationName";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("applicationName", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(ApplicationName, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ApplicationVersion != null && __isset.applicationVersion)
                 {
-                    field.Name = "applicationVersion";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("applicationVersion", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(ApplicationVersion, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.pid)
                 {
-                    field.Name = "pid";
-                    field.Type = TType.I32;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("pid", TType.I32, 3), cancellationToken);
                     await oprot.WriteI32Async(Pid, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

@@ -46,83 +46,19 @@ namespace QualeRo
             public bool organization_uuid;
         }
 
-        public string Id
-        {
-            get { return _id; }
-            set { __isset.id = true; this._id = value; }
-        }
-
-        public string Self_link
-        {
-            get { return _self_link; }
-            set { __isset.self_link = true; this._self_link = value; }
-        }
-
-        public string Name
-        {
-            get { return _name; }
-            set { __isset.name = true; this._name = value; }
-        }
-
-        public string Description
-        {
-            get { return _description; }
-            set { __isset.description = true; this._description = value; }
-        }
-
-        public string Default_coordinate_system
-        {
-            get { return _default_coordinate_system; }
-            set { __isset.default_coordinate_system = true; this._default_coordinate_system = value; }
-        }
-
-        public string Bounding_box
-        {
-            get { return _bounding_box; }
-            set { __isset.bounding_box = true; this._bounding_box = value; }
-        }
-
-        public string Current_user_role
-        {
-            get { return _current_user_role; }
-            set { __isset.current_user_role = true; this._current_user_role = value; }
-        }
-
-        public string Created_at
-        {
-            get { return _created_at; }
-            set { __isset.created_at = true; this._created_at = value; }
-        }
-
-        public EvoUser Created_by
-        {
-            get { return _created_by; }
-            set { __isset.created_by = true; this._created_by = value; }
-        }
-
-        public string Updated_at
-        {
-            get { return _updated_at; }
-            set { __isset.updated_at = true; this._updated_at = value; }
-        }
-
-        public EvoUser Updated_by
-        {
-            get { return _updated_by; }
-            set { __isset.updated_by = true; this._updated_by = value; }
-        }
-
-        public List<string> Labels
-        {
-            get { return _labels; }
-            set { __isset.labels = true; this._labels = value; }
-        }
-
-        public string Organization_uuid
-        {
-            get { return _organization_uuid; }
-            set { __isset.organization_uuid = true; this._organization_uuid = value; }
-        }
+        public string Id { get { return _id; } set { __isset.id = true; this._id = value; } }
+        public string Self_link { get { return _self_link; } set { __isset.self_link = true; this._self_link = value; } }
+        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
+        public string Description { get { return _description; } set { __isset.description = true; this._description = value; } }
+        public string Default_coordinate_system { get { return _default_coordinate_system; } set { __isset.default_coordinate_system = true; this._default_coordinate_system = value; } }
+        public string Bounding_box { get { return _bounding_box; } set { __isset.bounding_box = true; this._bounding_box = value; } }
+        public string Current_user_role { get { return _current_user_role; } set { __isset.current_user_role = true; this._current_user_role = value; } }
+        public string Created_at { get { return _created_at; } set { __isset.created_at = true; this._created_at = value; } }
+        public EvoUser Created_by { get { return _created_by; } set { __isset.created_by = true; this._created_by = value; } }
+        public string Updated_at { get { return _updated_at; } set { __isset.updated_at = true; this._updated_at = value; } }
+        public EvoUser Updated_by { get { return _updated_by; } set { __isset.updated_by = true; this._updated_by = value; } }
+        public List<string> Labels { get { return _labels; } set { __isset.labels = true; this._labels = value; } }
+        public string Organization_uuid { get { return _organization_uuid; } set { __isset.organization_uuid = true; this._organization_uuid = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -142,84 +78,36 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                Id = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Id = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Self_link = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Self_link = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                Name = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Name = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                Description = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Description = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 5:
-                            if (field.Type == TType.String)
-                            {
-                                Default_coordinate_system = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Default_coordinate_system = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 6:
-                            if (field.Type == TType.String)
-                            {
-                                Bounding_box = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Bounding_box = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 7:
-                            if (field.Type == TType.String)
-                            {
-                                Current_user_role = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Current_user_role = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 8:
-                            if (field.Type == TType.String)
-                            {
-                                Created_at = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Created_at = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 9:
                             if (field.Type == TType.Struct)
@@ -235,14 +123,8 @@ namespace QualeRo
                             }
                             break;
                         case 10:
-                            if (field.Type == TType.String)
-                            {
-                                Updated_at = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Updated_at = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 11:
                             if (field.Type == TType.Struct)
@@ -280,14 +162,8 @@ namespace QualeRo
                             }
                             break;
                         case 13:
-                            if (field.Type == TType.String)
-                            {
-                                Organization_uuid = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Organization_uuid = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -312,112 +188,75 @@ namespace QualeRo
             {
                 var struc = new TStruct("EvoWorkspace");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Id != null && __isset.id)
                 {
-                    field.Name = "id";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("id", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(Id, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Self_link != null && __isset.self_link)
                 {
-                    field.Name = "self_link";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("self_link", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Self_link, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Name != null && __isset.name)
                 {
-                    field.Name = "name";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("name", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(Name, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Description != null && __isset.description)
                 {
-                    field.Name = "description";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("description", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(Description, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Default_coordinate_system != null && __isset.default_coordinate_system)
                 {
-                    field.Name = "default_coordinate_system";
-                    field.Type = TType.String;
-                    field.ID = 5;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("default_coordinate_system", TType.String, 5), cancellationToken);
                     await oprot.WriteStringAsync(Default_coordinate_system, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Bounding_box != null && __isset.bounding_box)
                 {
-                    field.Name = "bounding_box";
-                    field.Type = TType.String;
-                    field.ID = 6;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("bounding_box", TType.String, 6), cancellationToken);
                     await oprot.WriteStringAsync(Bounding_box, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Current_user_role != null && __isset.current_user_role)
                 {
-                    field.Name = "current_user_role";
-                    field.Type = TType.String;
-                    field.ID = 7;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("current_user_role", TType.String, 7), cancellationToken);
                     await oprot.WriteStringAsync(Current_user_role, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Created_at != null && __isset.created_at)
                 {
-                    field.Name = "created_at";
-                    field.Type = TType.String;
-                    field.ID = 8;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("created_at", TType.String, 8), cancellationToken);
                     await oprot.WriteStringAsync(Created_at, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Created_by != null && __isset.created_by)
                 {
-                    field.Name = "created_by";
-                    field.Type = TType.Struct;
-                    field.ID = 9;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("created_by", TType.Struct, 9), cancellationToken);
                     await Created_by.WriteAsync(oprot, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Updated_at != null && __isset.updated_at)
                 {
-                    field.Name = "updated_at";
-                    field.Type = TType.String;
-                    field.ID = 10;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("updated_at", TType.String, 10), cancellationToken);
                     await oprot.WriteStringAsync(Updated_at, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Updated_by != null && __isset.updated_by)
                 {
-                    field.Name = "updated_by";
-                    field.Type = TType.Struct;
-                    field.ID = 11;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("updated_by", TType.Struct, 11), cancellationToken);
                     await Updated_by.WriteAsync(oprot, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Labels != null && __isset.labels)
                 {
-                    field.Name = "labels";
-                    field.Type = TType.List;
-                    field.ID = 12;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("labels", TType.List, 12), cancellationToken);
                     await oprot.WriteListBeginAsync(new TList(TType.String, Labels.Count), cancellationToken);
                     foreach (string _iter0 in Labels)
                     {
@@ -428,10 +267,7 @@ namespace QualeRo
                 }
                 if (Organization_uuid != null && __isset.organization_uuid)
                 {
-                    field.Name = "organization_uuid";
-                    field.Type = TType.String;
-                    field.ID = 13;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("organization_uuid", TType.String, 13), cancellationToken);
                     await oprot.WriteStringAsync(Organization_uuid, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

@@ -29,5 +29,23 @@ namespace QualeRo
             // the UI thread itself, the action runs directly.
             control.Dispatcher.Invoke(action);
         }
+
+        /// <summary>
+        /// The product name of a kind of calling program, as sent to the services.
+        /// </summary>
+        public static string GetProductString(this ClientApplicationType application)
+        {
+            switch (application)
+            {
+                case ClientApplicationType.Leapfrog:
+                    return "Leapfrog";
+                case ClientApplicationType.Geoslope:
+                    return "GeoStudio";
+                case ClientApplicationType.Oasismontaj:
+                    return "Oasis montaj";
+                default:
+                    return "Unknown";
+            }
+        }
     }
 }

@@ -23,17 +23,8 @@ namespace QualeRo
             public bool errorMessage;
         }
 
-        public bool ReturnCode
-        {
-            get { return _returnCode; }
-            set { __isset.returnCode = true; this._returnCode = value; }
-        }
-
-        public string ErrorMessage
-        {
-            get { return _errorMessage; }
-            set { __isset.errorMessage = true; this._errorMessage = value; }
-        }
+        public bool ReturnCode { get { return _returnCode; } set { __isset.returnCode = true; this._returnCode = value; } }
+        public string ErrorMessage { get { return _errorMessage; } set { __isset.errorMessage = true; this._errorMessage = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -53,24 +44,12 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.Bool)
-                            {
-                                ReturnCode = await iprot.ReadBoolAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.Bool) ReturnCode = await iprot.ReadBoolAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                ErrorMessage = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ErrorMessage = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -95,22 +74,15 @@ namespace QualeRo
             {
                 var struc = new TStruct("ForceSignIn");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (__isset.returnCode)
                 {
-                    field.Name = "returnCode";
-                    field.Type = TType.Bool;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("returnCode", TType.Bool, 1), cancellationToken);
                     await oprot.WriteBoolAsync(ReturnCode, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ErrorMessage != null && __isset.errorMessage)
                 {
-                    field.Name = "errorMessage";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("errorMessage", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(ErrorMessage, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

@@ -23,17 +23,8 @@ namespace QualeRo
             public bool content;
         }
 
-        public bool Health
-        {
-            get { return _health; }
-            set { __isset.health = true; this._health = value; }
-        }
-
-        public string Content
-        {
-            get { return _content; }
-            set { __isset.content = true; this._content = value; }
-        }
+        public bool Health { get { return _health; } set { __isset.health = true; this._health = value; } }
+        public string Content { get { return _content; } set { __isset.content = true; this._content = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -53,24 +44,12 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.Bool)
-                            {
-                                Health = await iprot.ReadBoolAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.Bool) Health = await iprot.ReadBoolAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Content = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Content = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -95,22 +74,15 @@ namespace QualeRo
             {
                 var struc = new TStruct("GeoscienceObjectCheckHealthResult");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (__isset.health)
                 {
-                    field.Name = "health";
-                    field.Type = TType.Bool;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("health", TType.Bool, 1), cancellationToken);
                     await oprot.WriteBoolAsync(Health, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Content != null && __isset.content)
                 {
-                    field.Name = "content";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("content", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Content, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

@@ -25,23 +25,9 @@ namespace QualeRo
             public bool objectUUID;
         }
 
-        public string Filename
-        {
-            get { return _filename; }
-            set { __isset.filename = true; this._filename = value; }
-        }
-
-        public string ObjectType
-        {
-            get { return _objectType; }
-            set { __isset.objectType = true; this._objectType = value; }
-        }
-
-        public string ObjectUUID
-        {
-            get { return _objectUUID; }
-            set { __isset.objectUUID = true; this._objectUUID = value; }
-        }
+        public string Filename { get { return _filename; } set { __isset.filename = true; this._filename = value; } }
+        public string ObjectType { get { return _objectType; } set { __isset.objectType = true; this._objectType = value; } }
+        public string ObjectUUID { get { return _objectUUID; } set { __isset.objectUUID = true; this._objectUUID = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -61,34 +47,16 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                Filename = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Filename = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                ObjectType = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ObjectType = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                ObjectUUID = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ObjectUUID = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -113,31 +81,21 @@ namespace QualeRo
             {
                 var struc = new TStruct("GeoscienceObjectDataset");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Filename != null && __isset.filename)
                 {
-                    field.Name = "filename";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("filename", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(Filename, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ObjectType != null && __isset.objectType)
                 {
-                    field.Name = "objectType";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("objectType", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(ObjectType, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ObjectUUID != null && __isset.objectUUID)
                 {
-                    field.Name = "objectUUID";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("objectUUID", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(ObjectUUID, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

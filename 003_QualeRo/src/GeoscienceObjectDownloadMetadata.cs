@@ -26,23 +26,9 @@ namespace QualeRo
             public bool projectUUID;
         }
 
-        public string OrganizationUUID
-        {
-            get { return _organizationUUID; }
-            set { __isset.organizationUUID = true; this._organizationUUID = value; }
-        }
-
-        public List<string> ObjectUUIDs
-        {
-            get { return _objectUUIDs; }
-            set { __isset.objectUUIDs = true; this._objectUUIDs = value; }
-        }
-
-        public string ProjectUUID
-        {
-            get { return _projectUUID; }
-            set { __isset.projectUUID = true; this._projectUUID = value; }
-        }
+        public string OrganizationUUID { get { return _organizationUUID; } set { __isset.organizationUUID = true; this._organizationUUID = value; } }
+        public List<string> ObjectUUIDs { get { return _objectUUIDs; } set { __isset.objectUUIDs = true; this._objectUUIDs = value; } }
+        public string ProjectUUID { get { return _projectUUID; } set { __isset.projectUUID = true; this._projectUUID = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -62,14 +48,8 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
                             if (field.Type == TType.List)
@@ -94,14 +74,8 @@ namespace QualeRo
                             }
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -126,22 +100,15 @@ namespace QualeRo
             {
                 var struc = new TStruct("GeoscienceObjectDownloadMetadata");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (OrganizationUUID != null && __isset.organizationUUID)
                 {
-                    field.Name = "organizationUUID";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("organizationUUID", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(OrganizationUUID, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ObjectUUIDs != null && __isset.objectUUIDs)
                 {
-                    field.Name = "objectUUIDs";
-                    field.Type = TType.List;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("objectUUIDs", TType.List, 2), cancellationToken);
                     await oprot.WriteListBeginAsync(new TList(TType.String, ObjectUUIDs.Count), cancellationToken);
                     foreach (string _iter0 in ObjectUUIDs)
                     {
@@ -152,10 +119,7 @@ namespace QualeRo
                 }
                 if (ProjectUUID != null && __isset.projectUUID)
                 {
-                    field.Name = "projectUUID";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("projectUUID", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(ProjectUUID, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

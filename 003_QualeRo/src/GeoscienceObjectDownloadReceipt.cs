@@ -26,23 +26,9 @@ namespace QualeRo
             public bool files;
         }
 
-        public GeoscienceObjectTransferCompletionStatus Status
-        {
-            get { return _status; }
-            set { __isset.status = true; this._status = value; }
-        }
-
-        public string Downloadpath
-        {
-            get { return _downloadpath; }
-            set { __isset.downloadpath = true; this._downloadpath = value; }
-        }
-
-        public List<string> Files
-        {
-            get { return _files; }
-            set { __isset.files = true; this._files = value; }
-        }
+        public GeoscienceObjectTransferCompletionStatus Status { get { return _status; } set { __isset.status = true; this._status = value; } }
+        public string Downloadpath { get { return _downloadpath; } set { __isset.downloadpath = true; this._downloadpath = value; } }
+        public List<string> Files { get { return _files; } set { __isset.files = true; this._files = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -62,24 +48,12 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.I32)
-                            {
-                                Status = (GeoscienceObjectTransferCompletionStatus)await iprot.ReadI32Async(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.I32) Status = (GeoscienceObjectTransferCompletionStatus)await iprot.ReadI32Async(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Downloadpath = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Downloadpath = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
                             if (field.Type == TType.List)
@@ -126,31 +100,21 @@ namespace QualeRo
             {
                 var struc = new TStruct("GeoscienceObjectDownloadReceipt");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (__isset.status)
                 {
-                    field.Name = "status";
-                    field.Type = TType.I32;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("status", TType.I32, 1), cancellationToken);
                     await oprot.WriteI32Async((int)Status, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Downloadpath != null && __isset.downloadpath)
                 {
-                    field.Name = "downloadpath";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("downloadpath", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Downloadpath, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Files != null && __isset.files)
                 {
-                    field.Name = "files";
-                    field.Type = TType.List;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("files", TType.List, 3), cancellationToken);
                     await oprot.WriteListBeginAsync(new TList(TType.String, Files.Count), cancellationToken);
                     foreach (string _iter0 in Files)
                     {

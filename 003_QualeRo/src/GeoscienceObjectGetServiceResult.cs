@@ -22,11 +22,7 @@ namespace QualeRo
             public bool organizations;
         }
 
-        public List<GeoscienceObjectOrganizationInfo> Organizations
-        {
-            get { return _organizations; }
-            set { __isset.organizations = true; this._organizations = value; }
-        }
+        public List<GeoscienceObjectOrganizationInfo> Organizations { get { return _organizations; } set { __isset.organizations = true; this._organizations = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -91,13 +87,9 @@ namespace QualeRo
             {
                 var struc = new TStruct("GeoscienceObjectGetServiceResult");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Organizations != null && __isset.organizations)
                 {
-                    field.Name = "organizations";
-                    field.Type = TType.List;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("organizations", TType.List, 1), cancellationToken);
                     await oprot.WriteListBeginAsync(new TList(TType.Struct, Organizations.Count), cancellationToken);
                     foreach (GeoscienceObjectOrganizationInfo _iter0 in Organizations)
                     {

@@ -31,41 +31,12 @@ namespace QualeRo
             public bool etag;
         }
 
-        public string Object_path
-        {
-            get { return _object_path; }
-            set { __isset.object_path = true; this._object_path = value; }
-        }
-
-        public string Object_id
-        {
-            get { return _object_id; }
-            set { __isset.object_id = true; this._object_id = value; }
-        }
-
-        public string Version_id
-        {
-            get { return _version_id; }
-            set { __isset.version_id = true; this._version_id = value; }
-        }
-
-        public string Created_at
-        {
-            get { return _created_at; }
-            set { __isset.created_at = true; this._created_at = value; }
-        }
-
-        public EvoUser Created_by
-        {
-            get { return _created_by; }
-            set { __isset.created_by = true; this._created_by = value; }
-        }
-
-        public string Etag
-        {
-            get { return _etag; }
-            set { __isset.etag = true; this._etag = value; }
-        }
+        public string Object_path { get { return _object_path; } set { __isset.object_path = true; this._object_path = value; } }
+        public string Object_id { get { return _object_id; } set { __isset.object_id = true; this._object_id = value; } }
+        public string Version_id { get { return _version_id; } set { __isset.version_id = true; this._version_id = value; } }
+        public string Created_at { get { return _created_at; } set { __isset.created_at = true; this._created_at = value; } }
+        public EvoUser Created_by { get { return _created_by; } set { __isset.created_by = true; this._created_by = value; } }
+        public string Etag { get { return _etag; } set { __isset.etag = true; this._etag = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -85,44 +56,20 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                Object_path = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Object_path = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Object_id = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Object_id = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                Version_id = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Version_id = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                Created_at = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Created_at = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 5:
                             if (field.Type == TType.Struct)
@@ -138,14 +85,8 @@ namespace QualeRo
                             }
                             break;
                         case 6:
-                            if (field.Type == TType.String)
-                            {
-                                Etag = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Etag = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -170,58 +111,39 @@ namespace QualeRo
             {
                 var struc = new TStruct("GeoscienceObjectMetadata");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Object_path != null && __isset.object_path)
                 {
-                    field.Name = "object_path";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("object_path", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(Object_path, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Object_id != null && __isset.object_id)
                 {
-                    field.Name = "object_id";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("object_id", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Object_id, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Version_id != null && __isset.version_id)
                 {
-                    field.Name = "version_id";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("version_id", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(Version_id, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Created_at != null && __isset.created_at)
                 {
-                    field.Name = "created_at";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("created_at", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(Created_at, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Created_by != null && __isset.created_by)
                 {
-                    field.Name = "created_by";
-                    field.Type = TType.Struct;
-                    field.ID = 5;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("created_by", TType.Struct, 5), cancellationToken);
                     await Created_by.WriteAsync(oprot, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Etag != null && __isset.etag)
                 {
-                    field.Name = "etag";
-                    field.Type = TType.String;
-                    field.ID = 6;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("etag", TType.String, 6), cancellationToken);
                     await oprot.WriteStringAsync(Etag, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

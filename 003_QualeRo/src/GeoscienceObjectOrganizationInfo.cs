@@ -23,17 +23,8 @@ namespace QualeRo
             public bool displayName;
         }
 
-        public string OrganizationUUID
-        {
-            get { return _organizationUUID; }
-            set { __isset.organizationUUID = true; this._organizationUUID = value; }
-        }
-
-        public string DisplayName
-        {
-            get { return _displayName; }
-            set { __isset.displayName = true; this._displayName = value; }
-        }
+        public string OrganizationUUID { get { return _organizationUUID; } set { __isset.organizationUUID = true; this._organizationUUID = value; } }
+        public string DisplayName { get { return _displayName; } set { __isset.displayName = true; this._displayName = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -53,24 +44,12 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                DisplayName = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) DisplayName = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -95,22 +74,15 @@ namespace QualeRo
             {
                 var struc = new TStruct("GeoscienceObjectOrganizationInfo");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (OrganizationUUID != null && __isset.organizationUUID)
                 {
-                    field.Name = "organizationUUID";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("organizationUUID", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(OrganizationUUID, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (DisplayName != null && __isset.displayName)
                 {
-                    field.Name = "displayName";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("displayName", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(DisplayName, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

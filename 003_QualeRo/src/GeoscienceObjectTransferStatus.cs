@@ -26,23 +26,9 @@ namespace QualeRo
             public bool objectMetadata;
         }
 
-        public GeoscienceObjectTransferCompletionStatus Status
-        {
-            get { return _status; }
-            set { __isset.status = true; this._status = value; }
-        }
-
-        public string Error
-        {
-            get { return _error; }
-            set { __isset.error = true; this._error = value; }
-        }
-
-        public Dictionary<string, GeoscienceObjectMetadata> ObjectMetadata
-        {
-            get { return _objectMetadata; }
-            set { __isset.objectMetadata = true; this._objectMetadata = value; }
-        }
+        public GeoscienceObjectTransferCompletionStatus Status { get { return _status; } set { __isset.status = true; this._status = value; } }
+        public string Error { get { return _error; } set { __isset.error = true; this._error = value; } }
+        public Dictionary<string, GeoscienceObjectMetadata> ObjectMetadata { get { return _objectMetadata; } set { __isset.objectMetadata = true; this._objectMetadata = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -62,24 +48,12 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.I32)
-                            {
-                                Status = (GeoscienceObjectTransferCompletionStatus)await iprot.ReadI32Async(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.I32) Status = (GeoscienceObjectTransferCompletionStatus)await iprot.ReadI32Async(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Error = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Error = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
                             if (field.Type == TType.Map)
@@ -129,31 +103,21 @@ namespace QualeRo
             {
                 var struc = new TStruct("GeoscienceObjectTransferStatus");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (__isset.status)
                 {
-                    field.Name = "status";
-                    field.Type = TType.I32;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("status", TType.I32, 1), cancellationToken);
                     await oprot.WriteI32Async((int)Status, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Error != null && __isset.error)
                 {
-                    field.Name = "error";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("error", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Error, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ObjectMetadata != null && __isset.objectMetadata)
                 {
-                    field.Name = "objectMetadata";
-                    field.Type = TType.Map;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("objectMetadata", TType.Map, 3), cancellationToken);
                     await oprot.WriteMapBeginAsync(new TMap(TType.String, TType.Struct, ObjectMetadata.Count), cancellationToken);
                     foreach (var _iter0 in ObjectMetadata)
                     {

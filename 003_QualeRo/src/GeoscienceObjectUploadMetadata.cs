@@ -28,29 +28,10 @@ namespace QualeRo
             public bool files;
         }
 
-        public string OrganizationUUID
-        {
-            get { return _organizationUUID; }
-            set { __isset.organizationUUID = true; this._organizationUUID = value; }
-        }
-
-        public string ApplicationKey
-        {
-            get { return _applicationKey; }
-            set { __isset.applicationKey = true; this._applicationKey = value; }
-        }
-
-        public string ApplicationVersion
-        {
-            get { return _applicationVersion; }
-            set { __isset.applicationVersion = true; this._applicationVersion = value; }
-        }
-
-        public List<GeoscienceObjectDataset> Files
-        {
-            get { return _files; }
-            set { __isset.files = true; this._files = value; }
-        }
+        public string OrganizationUUID { get { return _organizationUUID; } set { __isset.organizationUUID = true; this._organizationUUID = value; } }
+        public string ApplicationKey { get { return _applicationKey; } set { __isset.applicationKey = true; this._applicationKey = value; } }
+        public string ApplicationVersion { get { return _applicationVersion; } set { __isset.applicationVersion = true; this._applicationVersion = value; } }
+        public List<GeoscienceObjectDataset> Files { get { return _files; } set { __isset.files = true; this._files = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -70,34 +51,16 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                ApplicationKey = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ApplicationKey = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                ApplicationVersion = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ApplicationVersion = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
                             if (field.Type == TType.List)
@@ -145,40 +108,27 @@ namespace QualeRo
             {
                 var struc = new TStruct("GeoscienceObjectUploadMetadata");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (OrganizationUUID != null && __isset.organizationUUID)
                 {
-                    field.Name = "organizationUUID";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("organizationUUID", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(OrganizationUUID, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ApplicationKey != null && __isset.applicationKey)
                 {
-                    field.Name = "applicationKey";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("applicationKey", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(ApplicationKey, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ApplicationVersion != null && __isset.applicationVersion)
                 {
-                    field.Name = "applicationVersion";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("applicationVersion", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(ApplicationVersion, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Files != null && __isset.files)
                 {
-                    field.Name = "files";
-                    field.Type = TType.List;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("files", TType.List, 4), cancellationToken);
                     await oprot.WriteListBeginAsync(new TList(TType.Struct, Files.Count), cancellationToken);
                     foreach (GeoscienceObjectDataset _iter0 in Files)
                     {

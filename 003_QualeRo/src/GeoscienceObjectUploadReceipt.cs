@@ -30,35 +30,11 @@ namespace QualeRo
             public bool fileRemoteInfos;
         }
 
-        public GeoscienceObjectTransferCompletionStatus Status
-        {
-            get { return _status; }
-            set { __isset.status = true; this._status = value; }
-        }
-
-        public string HubCode
-        {
-            get { return _hubCode; }
-            set { __isset.hubCode = true; this._hubCode = value; }
-        }
-
-        public string OrganizationUUID
-        {
-            get { return _organizationUUID; }
-            set { __isset.organizationUUID = true; this._organizationUUID = value; }
-        }
-
-        public string UploadPath
-        {
-            get { return _uploadPath; }
-            set { __isset.uploadPath = true; this._uploadPath = value; }
-        }
-
-        public List<GeoscienceObjectUploadFileRemoteInfo> FileRemoteInfos
-        {
-            get { return _fileRemoteInfos; }
-            set { __isset.fileRemoteInfos = true; this._fileRemoteInfos = value; }
-        }
+        public GeoscienceObjectTransferCompletionStatus Status { get { return _status; } set { __isset.status = true; this._status = value; } }
+        public string HubCode { get { return _hubCode; } set { __isset.hubCode = true; this._hubCode = value; } }
+        public string OrganizationUUID { get { return _organizationUUID; } set { __isset.organizationUUID = true; this._organizationUUID = value; } }
+        public string UploadPath { get { return _uploadPath; } set { __isset.uploadPath = true; this._uploadPath = value; } }
+        public List<GeoscienceObjectUploadFileRemoteInfo> FileRemoteInfos { get { return _fileRemoteInfos; } set { __isset.fileRemoteInfos = true; this._fileRemoteInfos = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -78,44 +54,20 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.I32)
-                            {
-                                Status = (GeoscienceObjectTransferCompletionStatus)await iprot.ReadI32Async(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.I32) Status = (GeoscienceObjectTransferCompletionStatus)await iprot.ReadI32Async(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                HubCode = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) HubCode = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                UploadPath = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) UploadPath = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 5:
                             if (field.Type == TType.List)
@@ -163,49 +115,33 @@ namespace QualeRo
             {
                 var struc = new TStruct("GeoscienceObjectUploadReceipt");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (__isset.status)
                 {
-                    field.Name = "status";
-                    field.Type = TType.I32;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("status", TType.I32, 1), cancellationToken);
                     await oprot.WriteI32Async((int)Status, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (HubCode != null && __isset.hubCode)
                 {
-                    field.Name = "hubCode";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("hubCode", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(HubCode, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (OrganizationUUID != null && __isset.organizationUUID)
                 {
-                    field.Name = "organizationUUID";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("organizationUUID", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(OrganizationUUID, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (UploadPath != null && __isset.uploadPath)
                 {
-                    field.Name = "uploadPath";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("uploadPath", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(UploadPath, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (FileRemoteInfos != null && __isset.fileRemoteInfos)
                 {
-                    field.Name = "fileRemoteInfos";
-                    field.Type = TType.List;
-                    field.ID = 5;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("fileRemoteInfos", TType.List, 5), cancellationToken);
                     await oprot.WriteListBeginAsync(new TList(TType.Struct, FileRemoteInfos.Count), cancellationToken);
                     foreach (GeoscienceObjectUploadFileRemoteInfo _iter0 in FileRemoteInfos)
                     {

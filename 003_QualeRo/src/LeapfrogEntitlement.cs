@@ -28,29 +28,10 @@ namespace QualeRo
             public bool refresh_interval;
         }
 
-        public bool Valid
-        {
-            get { return _valid; }
-            set { __isset.valid = true; this._valid = value; }
-        }
-
-        public string Entitlement_id
-        {
-            get { return _entitlement_id; }
-            set { __isset.entitlement_id = true; this._entitlement_id = value; }
-        }
-
-        public List<string> Features
-        {
-            get { return _features; }
-            set { __isset.features = true; this._features = value; }
-        }
-
-        public int Refresh_interval
-        {
-            get { return _refresh_interval; }
-            set { __isset.refresh_interval = true; this._refresh_interval = value; }
-        }
+        public bool Valid { get { return _valid; } set { __isset.valid = true; this._valid = value; } }
+        public string Entitlement_id { get { return _entitlement_id; } set { __isset.entitlement_id = true; this._entitlement_id = value; } }
+        public List<string> Features { get { return _features; } set { __isset.features = true; this._features = value; } }
+        public int Refresh_interval { get { return _refresh_interval; } set { __isset.refresh_interval = true; this._refresh_interval = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -70,24 +51,12 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.Bool)
-                            {
-                                Valid = await iprot.ReadBoolAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.Bool) Valid = await iprot.ReadBoolAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Entitlement_id = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Entitlement_id = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
                             if (field.Type == TType.List)
@@ -112,14 +81,8 @@ namespace QualeRo
                             }
                             break;
                         case 4:
-                            if (field.Type == TType.I32)
-                            {
-                                Refresh_interval = await iprot.ReadI32Async(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.I32) Refresh_interval = await iprot.ReadI32Async(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -144,31 +107,21 @@ namespace QualeRo
             {
                 var struc = new TStruct("LeapfrogEntitlement");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (__isset.valid)
                 {
-                    field.Name = "valid";
-                    field.Type = TType.Bool;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("valid", TType.Bool, 1), cancellationToken);
                     await oprot.WriteBoolAsync(Valid, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Entitlement_id != null && __isset.entitlement_id)
                 {
-                    field.Name = "entitlement_id";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("entitlement_id", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Entitlement_id, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Features != null && __isset.features)
                 {
-                    field.Name = "features";
-                    field.Type = TType.List;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("features", TType.List, 3), cancellationToken);
                     await oprot.WriteListBeginAsync(new TList(TType.String, Features.Count), cancellationToken);
                     foreach (string _iter0 in Features)
                     {
@@ -179,10 +132,7 @@ namespace QualeRo
                 }
                 if (__isset.refresh_interval)
                 {
-                    field.Name = "refresh_interval";
-                    field.Type = TType.I32;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("refresh_interval", TType.I32, 4), cancellationToken);
                     await oprot.WriteI32Async(Refresh_interval, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

@@ -38,59 +38,15 @@ namespace QualeRo
             public bool rights;
         }
 
-        public string Name
-        {
-            get { return _name; }
-            set { __isset.name = true; this._name = value; }
-        }
-
-        public string ProductName
-        {
-            get { return _productName; }
-            set { __isset.productName = true; this._productName = value; }
-        }
-
-        public string Serial
-        {
-            get { return _serial; }
-            set { __isset.serial = true; this._serial = value; }
-        }
-
-        public string ExpiryDate
-        {
-            get { return _expiryDate; }
-            set { __isset.expiryDate = true; this._expiryDate = value; }
-        }
-
-        public string UpgradeDate
-        {
-            get { return _upgradeDate; }
-            set { __isset.upgradeDate = true; this._upgradeDate = value; }
-        }
-
-        public bool IsSupported
-        {
-            get { return _isSupported; }
-            set { __isset.isSupported = true; this._isSupported = value; }
-        }
-
-        public PoolType Pool
-        {
-            get { return _pool; }
-            set { __isset.pool = true; this._pool = value; }
-        }
-
-        public LicenseType Type
-        {
-            get { return _type; }
-            set { __isset.type = true; this._type = value; }
-        }
-
-        public Dictionary<string, string> Rights
-        {
-            get { return _rights; }
-            set { __isset.rights = true; this._rights = value; }
-        }
+        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
+        public string ProductName { get { return _productName; } set { __isset.productName = true; this._productName = value; } }
+        public string Serial { get { return _serial; } set { __isset.serial = true; this._serial = value; } }
+        public string ExpiryDate { get { return _expiryDate; } set { __isset.expiryDate = true; this._expiryDate = value; } }
+        public string UpgradeDate { get { return _upgradeDate; } set { __isset.upgradeDate = true; this._upgradeDate = value; } }
+        public bool IsSupported { get { return _isSupported; } set { __isset.isSupported = true; this._isSupported = value; } }
+        public PoolType Pool { get { return _pool; } set { __isset.pool = true; this._pool = value; } }
+        public LicenseType Type { get { return _type; } set { __isset.type = true; this._type = value; } }
+        public Dictionary<string, string> Rights { get { return _rights; } set { __isset.rights = true; this._rights = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -110,84 +66,36 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                Name = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Name = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                ProductName = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ProductName = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                Serial = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Serial = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                ExpiryDate = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ExpiryDate = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 5:
-                            if (field.Type == TType.String)
-                            {
-                                UpgradeDate = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) UpgradeDate = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 6:
-                            if (field.Type == TType.Bool)
-                            {
-                                IsSupported = await iprot.ReadBoolAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.Bool) IsSupported = await iprot.ReadBoolAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 7:
-                            if (field.Type == TType.I32)
-                            {
-                                Pool = (PoolType)await iprot.ReadI32Async(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.I32) Pool = (PoolType)await iprot.ReadI32Async(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 8:
-                            if (field.Type == TType.I32)
-                            {
-                                Type = (LicenseType)await iprot.ReadI32Async(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.I32) Type = (LicenseType)await iprot.ReadI32Async(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 9:
                             if (field.Type == TType.Map)
@@ -236,85 +144,57 @@ namespace QualeRo
             {
                 var struc = new TStruct("License");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (Name != null && __isset.name)
                 {
-                    field.Name = "name";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("name", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(Name, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ProductName != null && __isset.productName)
                 {
-                    field.Name = "productName";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("productName", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(ProductName, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Serial != null && __isset.serial)
                 {
-                    field.Name = "serial";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("serial", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(Serial, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ExpiryDate != null && __isset.expiryDate)
                 {
-                    field.Name = "expiryDate";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("expiryDate", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(ExpiryDate, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (UpgradeDate != null && __isset.upgradeDate)
                 {
-                    field.Name = "upgradeDate";
-                    field.Type = TType.String;
-                    field.ID = 5;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("upgradeDate", TType.String, 5), cancellationToken);
                     await oprot.WriteStringAsync(UpgradeDate, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.isSupported)
                 {
-                    field.Name = "isSupported";
-                    field.Type = TType.Bool;
-                    field.ID = 6;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("isSupported", TType.Bool, 6), cancellationToken);
                     await oprot.WriteBoolAsync(IsSupported, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.pool)
                 {
-                    field.Name = "pool";
-                    field.Type = TType.I32;
-                    field.ID = 7;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("pool", TType.I32, 7), cancellationToken);
                     await oprot.WriteI32Async((int)Pool, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.type)
                 {
-                    field.Name = "type";
-                    field.Type = TType.I32;
-                    field.ID = 8;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("type", TType.I32, 8), cancellationToken);
                     await oprot.WriteI32Async((int)Type, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Rights != null && __isset.rights)
                 {
-                    field.Name = "rights";
-                    field.Type = TType.Map;
-                    field.ID = 9;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("rights", TType.Map, 9), cancellationToken);
                     await oprot.WriteMapBeginAsync(new TMap(TType.String, TType.String, Rights.Count), cancellationToken);
                     foreach (var _iter0 in Rights)
                     {

@@ -42,71 +42,17 @@ namespace QualeRo
             public bool codesByDate;
         }
 
-        public string ProductName
-        {
-            get { return _productName; }
-            set { __isset.productName = true; this._productName = value; }
-        }
-
-        public bool Valid
-        {
-            get { return _valid; }
-            set { __isset.valid = true; this._valid = value; }
-        }
-
-        public string Name
-        {
-            get { return _name; }
-            set { __isset.name = true; this._name = value; }
-        }
-
-        public string ExpiryDate
-        {
-            get { return _expiryDate; }
-            set { __isset.expiryDate = true; this._expiryDate = value; }
-        }
-
-        public string UpgradeDate
-        {
-            get { return _upgradeDate; }
-            set { __isset.upgradeDate = true; this._upgradeDate = value; }
-        }
-
-        public bool IsSupported
-        {
-            get { return _isSupported; }
-            set { __isset.isSupported = true; this._isSupported = value; }
-        }
-
-        public PoolType Pool
-        {
-            get { return _pool; }
-            set { __isset.pool = true; this._pool = value; }
-        }
-
-        public Dictionary<string, string> Rights
-        {
-            get { return _rights; }
-            set { __isset.rights = true; this._rights = value; }
-        }
-
-        public string Serial
-        {
-            get { return _serial; }
-            set { __isset.serial = true; this._serial = value; }
-        }
-
-        public List<string> PublicCodes
-        {
-            get { return _publicCodes; }
-            set { __isset.publicCodes = true; this._publicCodes = value; }
-        }
-
-        public Dictionary<string, List<string>> CodesByDate
-        {
-            get { return _codesByDate; }
-            set { __isset.codesByDate = true; this._codesByDate = value; }
-        }
+        public string ProductName { get { return _productName; } set { __isset.productName = true; this._productName = value; } }
+        public bool Valid { get { return _valid; } set { __isset.valid = true; this._valid = value; } }
+        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
+        public string ExpiryDate { get { return _expiryDate; } set { __isset.expiryDate = true; this._expiryDate = value; } }
+        public string UpgradeDate { get { return _upgradeDate; } set { __isset.upgradeDate = true; this._upgradeDate = value; } }
+        public bool IsSupported { get { return _isSupported; } set { __isset.isSupported = true; this._isSupported = value; } }
+        public PoolType Pool { get { return _pool; } set { __isset.pool = true; this._pool = value; } }
+        public Dictionary<string, string> Rights { get { return _rights; } set { __isset.rights = true; this._rights = value; } }
+        public string Serial { get { return _serial; } set { __isset.serial = true; this._serial = value; } }
+        public List<string> PublicCodes { get { return _publicCodes; } set { __isset.publicCodes = true; this._publicCodes = value; } }
+        public Dictionary<string, List<string>> CodesByDate { get { return _codesByDate; } set { __isset.codesByDate = true; this._codesByDate = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -126,74 +72,32 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                ProductName = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ProductName = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.Bool)
-                            {
-                                Valid = await iprot.ReadBoolAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.Bool) Valid = await iprot.ReadBoolAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                Name = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Name = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                ExpiryDate = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ExpiryDate = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 5:
-                            if (field.Type == TType.String)
-                            {
-                                UpgradeDate = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) UpgradeDate = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 6:
-                            if (field.Type == TType.Bool)
-                            {
-                                IsSupported = await iprot.ReadBoolAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.Bool) IsSupported = await iprot.ReadBoolAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 7:
-                            if (field.Type == TType.I32)
-                            {
-                                Pool = (PoolType)await iprot.ReadI32Async(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.I32) Pool = (PoolType)await iprot.ReadI32Async(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 8:
                             if (field.Type == TType.Map)
@@ -220,14 +124,8 @@ namespace QualeRo
                             }
                             break;
                         case 9:
-                            if (field.Type == TType.String)
-                            {
-                                Serial = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Serial = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 10:
                             if (field.Type == TType.List)
@@ -308,76 +206,51 @@ namespace QualeRo
             {
                 var struc = new TStruct("LicenseCheckout");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (ProductName != null && __isset.productName)
                 {
-                    field.Name = "productName";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("productName", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(ProductName, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.valid)
                 {
-                    field.Name = "valid";
-                    field.Type = TType.Bool;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("valid", TType.Bool, 2), cancellationToken);
                     await oprot.WriteBoolAsync(Valid, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Name != null && __isset.name)
                 {
-                    field.Name = "name";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("name", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(Name, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ExpiryDate != null && __isset.expiryDate)
                 {
-                    field.Name = "expiryDate";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("expiryDate", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(ExpiryDate, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (UpgradeDate != null && __isset.upgradeDate)
                 {
-                    field.Name = "upgradeDate";
-                    field.Type = TType.String;
-                    field.ID = 5;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("upgradeDate", TType.String, 5), cancellationToken);
                     await oprot.WriteStringAsync(UpgradeDate, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.isSupported)
                 {
-                    field.Name = "isSupported";
-                    field.Type = TType.Bool;
-                    field.ID = 6;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("isSupported", TType.Bool, 6), cancellationToken);
                     await oprot.WriteBoolAsync(IsSupported, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.pool)
                 {
-                    field.Name = "pool";
-                    field.Type = TType.I32;
-                    field.ID = 7;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("pool", TType.I32, 7), cancellationToken);
                     await oprot.WriteI32Async((int)Pool, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Rights != null && __isset.rights)
                 {
-                    field.Name = "rights";
-                    field.Type = TType.Map;
-                    field.ID = 8;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("rights", TType.Map, 8), cancellationToken);
                     await oprot.WriteMapBeginAsync(new TMap(TType.String, TType.String, Rights.Count), cancellationToken);
                     foreach (var _iter0 in Rights)
                     {
@@ -389,19 +262,13 @@ namespace QualeRo
                 }
                 if (Serial != null && __isset.serial)
                 {
-                    field.Name = "serial";
-                    field.Type = TType.String;
-                    field.ID = 9;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("serial", TType.String, 9), cancellationToken);
                     await oprot.WriteStringAsync(Serial, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (PublicCodes != null && __isset.publicCodes)
                 {
-                    field.Name = "publicCodes";
-                    field.Type = TType.List;
-                    field.ID = 10;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("publicCodes", TType.List, 10), cancellationToken);
                     await oprot.WriteListBeginAsync(new TList(TType.String, PublicCodes.Count), cancellationToken);
                     foreach (string _iter0 in PublicCodes)
                     {
@@ -412,10 +279,7 @@ namespace QualeRo
                 }
                 if (CodesByDate != null && __isset.codesByDate)
                 {
-                    field.Name = "codesByDate";
-                    field.Type = TType.Map;
-                    field.ID = 11;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("codesByDate", TType.Map, 11), cancellationToken);
                     await oprot.WriteMapBeginAsync(new TMap(TType.String, TType.List, CodesByDate.Count), cancellationToken);
                     foreach (var _iter0 in CodesByDate)
                     {

@@ -20,25 +20,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -50,25 +50,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -80,25 +80,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -113,51 +113,39 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ProductName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            Version = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ProductName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) Version = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -172,51 +160,39 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            Email = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            Pwd = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) Email = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) Pwd = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -232,73 +208,61 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ProductName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            Version = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 3:
-                        if (field.Type == TType.List)
-                        {
-                            List<string> _listOfLicenseKeysToSurrender;
-                            {
-                                var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                _listOfLicenseKeysToSurrender = new List<string>(_list0.Count);
-                                for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                {
-                                    string _elem0;
-                                    _elem0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _listOfLicenseKeysToSurrender.Add(_elem0);
-                                }
-                                await iprot.ReadListEndAsync(cancellationToken);
-                            }
-                            ListOfLicenseKeysToSurrender = _listOfLicenseKeysToSurrender;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ProductName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) Version = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 3:
+                if (field.Type == TType.List)
+                {
+                  List<string> _listOfLicenseKeysToSurrender;
+                  {
+                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
+                    _listOfLicenseKeysToSurrender = new List<string>(_list0.Count);
+                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
+                    {
+                      string _elem0;
+                      _elem0 = await iprot.ReadStringAsync(cancellationToken);
+                      _listOfLicenseKeysToSurrender.Add(_elem0);
+                    }
+                    await iprot.ReadListEndAsync(cancellationToken);
+                  }
+                  ListOfLicenseKeysToSurrender = _listOfLicenseKeysToSurrender;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -310,25 +274,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -340,25 +304,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -370,25 +334,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -400,25 +364,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -430,25 +394,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -460,25 +424,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -490,25 +454,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -520,25 +484,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -550,25 +514,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -580,25 +544,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -613,51 +577,39 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            CentralUrl = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            Entitlement_id = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) CentralUrl = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) Entitlement_id = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -675,84 +627,60 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            InstanceUUID = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 3:
-                        if (field.Type == TType.String)
-                        {
-                            ProjectName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 4:
-                        if (field.Type == TType.Struct)
-                        {
-                            CentralProjectMetadata _metadata;
-                            _metadata = new CentralProjectMetadata();
-                            await _metadata.ReadAsync(iprot, cancellationToken);
-                            Metadata = _metadata;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 5:
-                        if (field.Type == TType.String)
-                        {
-                            ParentEventId = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) InstanceUUID = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 3:
+                if (field.Type == TType.String) ProjectName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 4:
+                if (field.Type == TType.Struct)
+                {
+                  CentralProjectMetadata _metadata;
+                  _metadata = new CentralProjectMetadata();
+                  await _metadata.ReadAsync(iprot, cancellationToken);
+                  Metadata = _metadata;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              case 5:
+                if (field.Type == TType.String) ParentEventId = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -766,41 +694,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -815,51 +737,39 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            InstanceUUID = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) InstanceUUID = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -876,71 +786,47 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            InstanceUUID = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 3:
-                        if (field.Type == TType.I32)
-                        {
-                            BranchID = await iprot.ReadI32Async(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 4:
-                        if (field.Type == TType.I32)
-                        {
-                            RevisionID = await iprot.ReadI32Async(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) InstanceUUID = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 3:
+                if (field.Type == TType.I32) BranchID = await iprot.ReadI32Async(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 4:
+                if (field.Type == TType.I32) RevisionID = await iprot.ReadI32Async(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -954,41 +840,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            DownloadPath = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) DownloadPath = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1004,61 +884,43 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ServerUUID = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 3:
-                        if (field.Type == TType.I32)
-                        {
-                            EventID = await iprot.ReadI32Async(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ServerUUID = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 3:
+                if (field.Type == TType.I32) EventID = await iprot.ReadI32Async(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1070,25 +932,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1103,75 +965,69 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ServiceName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.Map)
-                        {
-                            Dictionary<string, List<string>> _parameters;
-                            {
-                                var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                _parameters = new Dictionary<string, List<string>>(_map0.Count);
-                                for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                {
-                                    string _key0;
-                                    List<string> _val0;
-                                    _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                    {
-                                        var _list1 = await iprot.ReadListBeginAsync(cancellationToken);
-                                        _val0 = new List<string>(_list1.Count);
-                                        for (int _i1 = 0; _i1 < _list1.Count; ++_i1)
-                                        {
-                                            string _elem1;
-                                            _elem1 = await iprot.ReadStringAsync(cancellationToken);
-                                            _val0.Add(_elem1);
-                                        }
-                                        await iprot.ReadListEndAsync(cancellationToken);
-                                    }
-                                    _parameters[_key0] = _val0;
-                                }
-                                await iprot.ReadMapEndAsync(cancellationToken);
-                            }
-                            Parameters = _parameters;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ServiceName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.Map)
+                {
+                  Dictionary<string, List<string>> _parameters;
+                  {
+                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                    _parameters = new Dictionary<string, List<string>>(_map0.Count);
+                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                    {
+                      string _key0;
+                      List<string> _val0;
+                      _key0 = await iprot.ReadStringAsync(cancellationToken);
+                      {
+                        var _list1 = await iprot.ReadListBeginAsync(cancellationToken);
+                        _val0 = new List<string>(_list1.Count);
+                        for (int _i1 = 0; _i1 < _list1.Count; ++_i1)
+                        {
+                          string _elem1;
+                          _elem1 = await iprot.ReadStringAsync(cancellationToken);
+                          _val0.Add(_elem1);
+                        }
+                        await iprot.ReadListEndAsync(cancellationToken);
+                      }
+                      _parameters[_key0] = _val0;
+                    }
+                    await iprot.ReadMapEndAsync(cancellationToken);
+                  }
+                  Parameters = _parameters;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1186,75 +1042,69 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ServiceName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.Map)
-                        {
-                            Dictionary<string, List<string>> _parameters;
-                            {
-                                var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                _parameters = new Dictionary<string, List<string>>(_map0.Count);
-                                for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                {
-                                    string _key0;
-                                    List<string> _val0;
-                                    _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                    {
-                                        var _list1 = await iprot.ReadListBeginAsync(cancellationToken);
-                                        _val0 = new List<string>(_list1.Count);
-                                        for (int _i1 = 0; _i1 < _list1.Count; ++_i1)
-                                        {
-                                            string _elem1;
-                                            _elem1 = await iprot.ReadStringAsync(cancellationToken);
-                                            _val0.Add(_elem1);
-                                        }
-                                        await iprot.ReadListEndAsync(cancellationToken);
-                                    }
-                                    _parameters[_key0] = _val0;
-                                }
-                                await iprot.ReadMapEndAsync(cancellationToken);
-                            }
-                            Parameters = _parameters;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ServiceName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.Map)
+                {
+                  Dictionary<string, List<string>> _parameters;
+                  {
+                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                    _parameters = new Dictionary<string, List<string>>(_map0.Count);
+                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                    {
+                      string _key0;
+                      List<string> _val0;
+                      _key0 = await iprot.ReadStringAsync(cancellationToken);
+                      {
+                        var _list1 = await iprot.ReadListBeginAsync(cancellationToken);
+                        _val0 = new List<string>(_list1.Count);
+                        for (int _i1 = 0; _i1 < _list1.Count; ++_i1)
+                        {
+                          string _elem1;
+                          _elem1 = await iprot.ReadStringAsync(cancellationToken);
+                          _val0.Add(_elem1);
+                        }
+                        await iprot.ReadListEndAsync(cancellationToken);
+                      }
+                      _parameters[_key0] = _val0;
+                    }
+                    await iprot.ReadMapEndAsync(cancellationToken);
+                  }
+                  Parameters = _parameters;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1269,75 +1119,69 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ServiceName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.Map)
-                        {
-                            Dictionary<string, List<string>> _parameters;
-                            {
-                                var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                _parameters = new Dictionary<string, List<string>>(_map0.Count);
-                                for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                {
-                                    string _key0;
-                                    List<string> _val0;
-                                    _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                    {
-                                        var _list1 = await iprot.ReadListBeginAsync(cancellationToken);
-                                        _val0 = new List<string>(_list1.Count);
-                                        for (int _i1 = 0; _i1 < _list1.Count; ++_i1)
-                                        {
-                                            string _elem1;
-                                            _elem1 = await iprot.ReadStringAsync(cancellationToken);
-                                            _val0.Add(_elem1);
-                                        }
-                                        await iprot.ReadListEndAsync(cancellationToken);
-                                    }
-                                    _parameters[_key0] = _val0;
-                                }
-                                await iprot.ReadMapEndAsync(cancellationToken);
-                            }
-                            Parameters = _parameters;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ServiceName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.Map)
+                {
+                  Dictionary<string, List<string>> _parameters;
+                  {
+                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                    _parameters = new Dictionary<string, List<string>>(_map0.Count);
+                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                    {
+                      string _key0;
+                      List<string> _val0;
+                      _key0 = await iprot.ReadStringAsync(cancellationToken);
+                      {
+                        var _list1 = await iprot.ReadListBeginAsync(cancellationToken);
+                        _val0 = new List<string>(_list1.Count);
+                        for (int _i1 = 0; _i1 < _list1.Count; ++_i1)
+                        {
+                          string _elem1;
+                          _elem1 = await iprot.ReadStringAsync(cancellationToken);
+                          _val0.Add(_elem1);
+                        }
+                        await iprot.ReadListEndAsync(cancellationToken);
+                      }
+                      _parameters[_key0] = _val0;
+                    }
+                    await iprot.ReadMapEndAsync(cancellationToken);
+                  }
+                  Parameters = _parameters;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1351,41 +1195,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ProductName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ProductName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1400,51 +1238,39 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ProductCode = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            ComputerId = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ProductCode = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) ComputerId = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1460,61 +1286,43 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ProductCode = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            ComputerId = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 3:
-                        if (field.Type == TType.String)
-                        {
-                            SessionId = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ProductCode = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) ComputerId = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 3:
+                if (field.Type == TType.String) SessionId = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1530,61 +1338,43 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ProductName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            Version = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 3:
-                        if (field.Type == TType.Bool)
-                        {
-                            AlwaysShowPoolSelection = await iprot.ReadBoolAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ProductName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) Version = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 3:
+                if (field.Type == TType.Bool) AlwaysShowPoolSelection = await iprot.ReadBoolAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1598,41 +1388,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            FileName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) FileName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1646,53 +1430,53 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.List)
-                        {
-                            List<string> _applications;
-                            {
-                                var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                _applications = new List<string>(_list0.Count);
-                                for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                {
-                                    string _elem0;
-                                    _elem0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _applications.Add(_elem0);
-                                }
-                                await iprot.ReadListEndAsync(cancellationToken);
-                            }
-                            Applications = _applications;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.List)
+                {
+                  List<string> _applications;
+                  {
+                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
+                    _applications = new List<string>(_list0.Count);
+                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
+                    {
+                      string _elem0;
+                      _elem0 = await iprot.ReadStringAsync(cancellationToken);
+                      _applications.Add(_elem0);
+                    }
+                    await iprot.ReadListEndAsync(cancellationToken);
+                  }
+                  Applications = _applications;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1706,55 +1490,55 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.Map)
-                        {
-                            Dictionary<string, string> _applications;
-                            {
-                                var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                _applications = new Dictionary<string, string>(_map0.Count);
-                                for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                {
-                                    string _key0;
-                                    string _val0;
-                                    _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _val0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _applications[_key0] = _val0;
-                                }
-                                await iprot.ReadMapEndAsync(cancellationToken);
-                            }
-                            Applications = _applications;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.Map)
+                {
+                  Dictionary<string, string> _applications;
+                  {
+                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                    _applications = new Dictionary<string, string>(_map0.Count);
+                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                    {
+                      string _key0;
+                      string _val0;
+                      _key0 = await iprot.ReadStringAsync(cancellationToken);
+                      _val0 = await iprot.ReadStringAsync(cancellationToken);
+                      _applications[_key0] = _val0;
+                    }
+                    await iprot.ReadMapEndAsync(cancellationToken);
+                  }
+                  Applications = _applications;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1768,55 +1552,55 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.Map)
-                        {
-                            Dictionary<string, string> _applications;
-                            {
-                                var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                _applications = new Dictionary<string, string>(_map0.Count);
-                                for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                {
-                                    string _key0;
-                                    string _val0;
-                                    _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _val0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _applications[_key0] = _val0;
-                                }
-                                await iprot.ReadMapEndAsync(cancellationToken);
-                            }
-                            Applications = _applications;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.Map)
+                {
+                  Dictionary<string, string> _applications;
+                  {
+                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                    _applications = new Dictionary<string, string>(_map0.Count);
+                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                    {
+                      string _key0;
+                      string _val0;
+                      _key0 = await iprot.ReadStringAsync(cancellationToken);
+                      _val0 = await iprot.ReadStringAsync(cancellationToken);
+                      _applications[_key0] = _val0;
+                    }
+                    await iprot.ReadMapEndAsync(cancellationToken);
+                  }
+                  Applications = _applications;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1830,55 +1614,55 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.Map)
-                        {
-                            Dictionary<string, string> _applications;
-                            {
-                                var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                _applications = new Dictionary<string, string>(_map0.Count);
-                                for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                {
-                                    string _key0;
-                                    string _val0;
-                                    _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _val0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _applications[_key0] = _val0;
-                                }
-                                await iprot.ReadMapEndAsync(cancellationToken);
-                            }
-                            Applications = _applications;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.Map)
+                {
+                  Dictionary<string, string> _applications;
+                  {
+                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                    _applications = new Dictionary<string, string>(_map0.Count);
+                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                    {
+                      string _key0;
+                      string _val0;
+                      _key0 = await iprot.ReadStringAsync(cancellationToken);
+                      _val0 = await iprot.ReadStringAsync(cancellationToken);
+                      _applications[_key0] = _val0;
+                    }
+                    await iprot.ReadMapEndAsync(cancellationToken);
+                  }
+                  Applications = _applications;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1897,117 +1681,93 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            EventClass = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            EventType = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 3:
-                        if (field.Type == TType.String)
-                        {
-                            EventName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 4:
-                        if (field.Type == TType.String)
-                        {
-                            Version = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 5:
-                        if (field.Type == TType.Map)
-                        {
-                            Dictionary<string, string> _parameters;
-                            {
-                                var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                _parameters = new Dictionary<string, string>(_map0.Count);
-                                for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                {
-                                    string _key0;
-                                    string _val0;
-                                    _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _val0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _parameters[_key0] = _val0;
-                                }
-                                await iprot.ReadMapEndAsync(cancellationToken);
-                            }
-                            Parameters = _parameters;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 6:
-                        if (field.Type == TType.List)
-                        {
-                            List<string> _filenames;
-                            {
-                                var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                _filenames = new List<string>(_list0.Count);
-                                for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                {
-                                    string _elem0;
-                                    _elem0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _filenames.Add(_elem0);
-                                }
-                                await iprot.ReadListEndAsync(cancellationToken);
-                            }
-                            Filenames = _filenames;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) EventClass = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) EventType = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 3:
+                if (field.Type == TType.String) EventName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 4:
+                if (field.Type == TType.String) Version = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 5:
+                if (field.Type == TType.Map)
+                {
+                  Dictionary<string, string> _parameters;
+                  {
+                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                    _parameters = new Dictionary<string, string>(_map0.Count);
+                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                    {
+                      string _key0;
+                      string _val0;
+                      _key0 = await iprot.ReadStringAsync(cancellationToken);
+                      _val0 = await iprot.ReadStringAsync(cancellationToken);
+                      _parameters[_key0] = _val0;
+                    }
+                    await iprot.ReadMapEndAsync(cancellationToken);
+                  }
+                  Parameters = _parameters;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              case 6:
+                if (field.Type == TType.List)
+                {
+                  List<string> _filenames;
+                  {
+                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
+                    _filenames = new List<string>(_list0.Count);
+                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
+                    {
+                      string _elem0;
+                      _elem0 = await iprot.ReadStringAsync(cancellationToken);
+                      _filenames.Add(_elem0);
+                    }
+                    await iprot.ReadListEndAsync(cancellationToken);
+                  }
+                  Filenames = _filenames;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2022,65 +1782,59 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ProductCode = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.Map)
-                        {
-                            Dictionary<string, string> _parameters;
-                            {
-                                var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                _parameters = new Dictionary<string, string>(_map0.Count);
-                                for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                {
-                                    string _key0;
-                                    string _val0;
-                                    _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _val0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _parameters[_key0] = _val0;
-                                }
-                                await iprot.ReadMapEndAsync(cancellationToken);
-                            }
-                            Parameters = _parameters;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ProductCode = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.Map)
+                {
+                  Dictionary<string, string> _parameters;
+                  {
+                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                    _parameters = new Dictionary<string, string>(_map0.Count);
+                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                    {
+                      string _key0;
+                      string _val0;
+                      _key0 = await iprot.ReadStringAsync(cancellationToken);
+                      _val0 = await iprot.ReadStringAsync(cancellationToken);
+                      _parameters[_key0] = _val0;
+                    }
+                    await iprot.ReadMapEndAsync(cancellationToken);
+                  }
+                  Parameters = _parameters;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2092,25 +1846,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2122,25 +1876,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2154,41 +1908,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            Rights = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) Rights = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2202,41 +1950,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            Url = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) Url = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2252,61 +1994,43 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ProgID = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            AppExeFile = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 3:
-                        if (field.Type == TType.String)
-                        {
-                            GeoDistDll = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ProgID = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) AppExeFile = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 3:
+                if (field.Type == TType.String) GeoDistDll = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2330,141 +2054,75 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            Type = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            Url = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 3:
-                        if (field.Type == TType.String)
-                        {
-                            LayerId = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 4:
-                        if (field.Type == TType.Double)
-                        {
-                            Minx = await iprot.ReadDoubleAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 5:
-                        if (field.Type == TType.Double)
-                        {
-                            Miny = await iprot.ReadDoubleAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 6:
-                        if (field.Type == TType.Double)
-                        {
-                            Maxx = await iprot.ReadDoubleAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 7:
-                        if (field.Type == TType.Double)
-                        {
-                            Maxy = await iprot.ReadDoubleAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 8:
-                        if (field.Type == TType.String)
-                        {
-                            CoordSystem = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 9:
-                        if (field.Type == TType.String)
-                        {
-                            ImageType = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 10:
-                        if (field.Type == TType.I32)
-                        {
-                            Width = await iprot.ReadI32Async(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 11:
-                        if (field.Type == TType.I32)
-                        {
-                            Height = await iprot.ReadI32Async(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) Type = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) Url = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 3:
+                if (field.Type == TType.String) LayerId = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 4:
+                if (field.Type == TType.Double) Minx = await iprot.ReadDoubleAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 5:
+                if (field.Type == TType.Double) Miny = await iprot.ReadDoubleAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 6:
+                if (field.Type == TType.Double) Maxx = await iprot.ReadDoubleAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 7:
+                if (field.Type == TType.Double) Maxy = await iprot.ReadDoubleAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 8:
+                if (field.Type == TType.String) CoordSystem = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 9:
+                if (field.Type == TType.String) ImageType = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 10:
+                if (field.Type == TType.I32) Width = await iprot.ReadI32Async(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 11:
+                if (field.Type == TType.I32) Height = await iprot.ReadI32Async(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2480,61 +2138,43 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            InstallCode = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            Version = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 3:
-                        if (field.Type == TType.Bool)
-                        {
-                            Silent = await iprot.ReadBoolAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) InstallCode = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) Version = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 3:
+                if (field.Type == TType.Bool) Silent = await iprot.ReadBoolAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2551,85 +2191,67 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ApplicationName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            ApplicationVersion = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 3:
-                        if (field.Type == TType.I32)
-                        {
-                            Pid = await iprot.ReadI32Async(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 4:
-                        if (field.Type == TType.Map)
-                        {
-                            Dictionary<string, string> _metadata;
-                            {
-                                var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                _metadata = new Dictionary<string, string>(_map0.Count);
-                                for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                {
-                                    string _key0;
-                                    string _val0;
-                                    _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _val0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _metadata[_key0] = _val0;
-                                }
-                                await iprot.ReadMapEndAsync(cancellationToken);
-                            }
-                            Metadata = _metadata;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ApplicationName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) ApplicationVersion = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 3:
+                if (field.Type == TType.I32) Pid = await iprot.ReadI32Async(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 4:
+                if (field.Type == TType.Map)
+                {
+                  Dictionary<string, string> _metadata;
+                  {
+                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                    _metadata = new Dictionary<string, string>(_map0.Count);
+                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                    {
+                      string _key0;
+                      string _val0;
+                      _key0 = await iprot.ReadStringAsync(cancellationToken);
+                      _val0 = await iprot.ReadStringAsync(cancellationToken);
+                      _metadata[_key0] = _val0;
+                    }
+                    await iprot.ReadMapEndAsync(cancellationToken);
+                  }
+                  Metadata = _metadata;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2644,78 +2266,78 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.List)
-                        {
-                            List<ComplianceApplication> _applications;
-                            {
-                                var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                _applications = new List<ComplianceApplication>(_list0.Count);
-                                for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                {
-                                    ComplianceApplication _elem0;
-                                    _elem0 = new ComplianceApplication();
-                                    await _elem0.ReadAsync(iprot, cancellationToken);
-                                    _applications.Add(_elem0);
-                                }
-                                await iprot.ReadListEndAsync(cancellationToken);
-                            }
-                            Applications = _applications;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.Map)
-                        {
-                            Dictionary<string, string> _metadata;
-                            {
-                                var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                _metadata = new Dictionary<string, string>(_map0.Count);
-                                for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                {
-                                    string _key0;
-                                    string _val0;
-                                    _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _val0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _metadata[_key0] = _val0;
-                                }
-                                await iprot.ReadMapEndAsync(cancellationToken);
-                            }
-                            Metadata = _metadata;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.List)
+                {
+                  List<ComplianceApplication> _applications;
+                  {
+                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
+                    _applications = new List<ComplianceApplication>(_list0.Count);
+                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
+                    {
+                      ComplianceApplication _elem0;
+                      _elem0 = new ComplianceApplication();
+                      await _elem0.ReadAsync(iprot, cancellationToken);
+                      _applications.Add(_elem0);
+                    }
+                    await iprot.ReadListEndAsync(cancellationToken);
+                  }
+                  Applications = _applications;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              case 2:
+                if (field.Type == TType.Map)
+                {
+                  Dictionary<string, string> _metadata;
+                  {
+                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
+                    _metadata = new Dictionary<string, string>(_map0.Count);
+                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
+                    {
+                      string _key0;
+                      string _val0;
+                      _key0 = await iprot.ReadStringAsync(cancellationToken);
+                      _val0 = await iprot.ReadStringAsync(cancellationToken);
+                      _metadata[_key0] = _val0;
+                    }
+                    await iprot.ReadMapEndAsync(cancellationToken);
+                  }
+                  Metadata = _metadata;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2730,51 +2352,39 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ApplicationName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.I32)
-                        {
-                            Pid = await iprot.ReadI32Async(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ApplicationName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.I32) Pid = await iprot.ReadI32Async(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2788,54 +2398,54 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.List)
-                        {
-                            List<ComplianceApplication> _applications;
-                            {
-                                var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                _applications = new List<ComplianceApplication>(_list0.Count);
-                                for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                {
-                                    ComplianceApplication _elem0;
-                                    _elem0 = new ComplianceApplication();
-                                    await _elem0.ReadAsync(iprot, cancellationToken);
-                                    _applications.Add(_elem0);
-                                }
-                                await iprot.ReadListEndAsync(cancellationToken);
-                            }
-                            Applications = _applications;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.List)
+                {
+                  List<ComplianceApplication> _applications;
+                  {
+                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
+                    _applications = new List<ComplianceApplication>(_list0.Count);
+                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
+                    {
+                      ComplianceApplication _elem0;
+                      _elem0 = new ComplianceApplication();
+                      await _elem0.ReadAsync(iprot, cancellationToken);
+                      _applications.Add(_elem0);
+                    }
+                    await iprot.ReadListEndAsync(cancellationToken);
+                  }
+                  Applications = _applications;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2849,41 +2459,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ApplicationName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ApplicationName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2897,53 +2501,53 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.List)
-                        {
-                            List<string> _applicationName;
-                            {
-                                var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                _applicationName = new List<string>(_list0.Count);
-                                for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                {
-                                    string _elem0;
-                                    _elem0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _applicationName.Add(_elem0);
-                                }
-                                await iprot.ReadListEndAsync(cancellationToken);
-                            }
-                            ApplicationName = _applicationName;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.List)
+                {
+                  List<string> _applicationName;
+                  {
+                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
+                    _applicationName = new List<string>(_list0.Count);
+                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
+                    {
+                      string _elem0;
+                      _elem0 = await iprot.ReadStringAsync(cancellationToken);
+                      _applicationName.Add(_elem0);
+                    }
+                    await iprot.ReadListEndAsync(cancellationToken);
+                  }
+                  ApplicationName = _applicationName;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2957,53 +2561,53 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.List)
-                        {
-                            List<string> _listOfLicenseKeys;
-                            {
-                                var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                _listOfLicenseKeys = new List<string>(_list0.Count);
-                                for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                {
-                                    string _elem0;
-                                    _elem0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _listOfLicenseKeys.Add(_elem0);
-                                }
-                                await iprot.ReadListEndAsync(cancellationToken);
-                            }
-                            ListOfLicenseKeys = _listOfLicenseKeys;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.List)
+                {
+                  List<string> _listOfLicenseKeys;
+                  {
+                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
+                    _listOfLicenseKeys = new List<string>(_list0.Count);
+                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
+                    {
+                      string _elem0;
+                      _elem0 = await iprot.ReadStringAsync(cancellationToken);
+                      _listOfLicenseKeys.Add(_elem0);
+                    }
+                    await iprot.ReadListEndAsync(cancellationToken);
+                  }
+                  ListOfLicenseKeys = _listOfLicenseKeys;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3018,51 +2622,39 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ProductName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            Version = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ProductName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) Version = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3079,71 +2671,47 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ProductName = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            Version = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 3:
-                        if (field.Type == TType.String)
-                        {
-                            Type = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 4:
-                        if (field.Type == TType.String)
-                        {
-                            Id = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ProductName = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) Version = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 3:
+                if (field.Type == TType.String) Type = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 4:
+                if (field.Type == TType.String) Id = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3159,73 +2727,61 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.List)
-                        {
-                            List<string> _features;
-                            {
-                                var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                _features = new List<string>(_list0.Count);
-                                for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                {
-                                    string _elem0;
-                                    _elem0 = await iprot.ReadStringAsync(cancellationToken);
-                                    _features.Add(_elem0);
-                                }
-                                await iprot.ReadListEndAsync(cancellationToken);
-                            }
-                            Features = _features;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            HardwareId = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 3:
-                        if (field.Type == TType.String)
-                        {
-                            AppVersion = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.List)
+                {
+                  List<string> _features;
+                  {
+                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
+                    _features = new List<string>(_list0.Count);
+                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
+                    {
+                      string _elem0;
+                      _elem0 = await iprot.ReadStringAsync(cancellationToken);
+                      _features.Add(_elem0);
+                    }
+                    await iprot.ReadListEndAsync(cancellationToken);
+                  }
+                  Features = _features;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              case 2:
+                if (field.Type == TType.String) HardwareId = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 3:
+                if (field.Type == TType.String) AppVersion = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3237,25 +2793,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3270,51 +2826,39 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            Request = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            RedirectUri = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) Request = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) RedirectUri = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3328,41 +2872,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            RedirectUri = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) RedirectUri = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3377,51 +2915,39 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            MetricsBody = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    case 2:
-                        if (field.Type == TType.String)
-                        {
-                            MetricsHMAC = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) MetricsBody = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              case 2:
+                if (field.Type == TType.String) MetricsHMAC = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3433,25 +2959,25 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3465,41 +2991,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3513,41 +3033,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3561,41 +3075,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3609,44 +3117,44 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.Struct)
-                        {
-                            GeoscienceObjectUploadMetadata _metadata;
-                            _metadata = new GeoscienceObjectUploadMetadata();
-                            await _metadata.ReadAsync(iprot, cancellationToken);
-                            Metadata = _metadata;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.Struct)
+                {
+                  GeoscienceObjectUploadMetadata _metadata;
+                  _metadata = new GeoscienceObjectUploadMetadata();
+                  await _metadata.ReadAsync(iprot, cancellationToken);
+                  Metadata = _metadata;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3660,41 +3168,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            UploadPath = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) UploadPath = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3708,44 +3210,44 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.Struct)
-                        {
-                            GeoscienceObjectDownloadMetadata _metadata;
-                            _metadata = new GeoscienceObjectDownloadMetadata();
-                            await _metadata.ReadAsync(iprot, cancellationToken);
-                            Metadata = _metadata;
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.Struct)
+                {
+                  GeoscienceObjectDownloadMetadata _metadata;
+                  _metadata = new GeoscienceObjectDownloadMetadata();
+                  await _metadata.ReadAsync(iprot, cancellationToken);
+                  Metadata = _metadata;
+                }
+                else
+                {
+                  await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                }
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3759,41 +3261,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            DownloadPath = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) DownloadPath = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3807,41 +3303,35 @@ namespace QualeRo
         iprot.IncrementRecursionDepth();
         try
         {
-            TField field;
-            await iprot.ReadStructBeginAsync(cancellationToken);
-            while (true)
+          TField field;
+          await iprot.ReadStructBeginAsync(cancellationToken);
+          while (true)
+          {
+            field = await iprot.ReadFieldBeginAsync(cancellationToken);
+            if (field.Type == TType.Stop)
             {
-                field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                if (field.Type == TType.Stop)
-                {
-                    break;
-                }
-
-                switch (field.ID)
-                {
-                    case 1:
-                        if (field.Type == TType.String)
-                        {
-                            Organization_uuid = await iprot.ReadStringAsync(cancellationToken);
-                        }
-                        else
-                        {
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        }
-                        break;
-                    default:
-                        await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                        break;
-                }
-
-                await iprot.ReadFieldEndAsync(cancellationToken);
+              break;
             }
 
-            await iprot.ReadStructEndAsync(cancellationToken);
+            switch (field.ID)
+            {
+              case 1:
+                if (field.Type == TType.String) Organization_uuid = await iprot.ReadStringAsync(cancellationToken);
+                else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+              default:
+                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                break;
+            }
+
+            await iprot.ReadFieldEndAsync(cancellationToken);
+          }
+
+          await iprot.ReadStructEndAsync(cancellationToken);
         }
         finally
         {
-            iprot.DecrementRecursionDepth();
+          iprot.DecrementRecursionDepth();
         }
       }
     }

@@ -22,54 +22,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("isSiteOnline_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("isSiteOnline_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -82,54 +66,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("isSignedIn_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("isSignedIn_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -142,54 +110,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("forceSignIn_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("forceSignIn_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -202,54 +154,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("forceSignInForProductAndVersion_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("forceSignInForProductAndVersion_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -262,54 +198,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("signInAsAService_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("signInAsAService_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -322,54 +242,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public ForceSignIn Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public ForceSignIn Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("forceSignInForProductAndVersionWithLicenseSurrender_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("forceSignInForProductAndVersionWithLicenseSurrender_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -382,54 +286,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public string Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public string Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getExternalId_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteStringAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getExternalId_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteStringAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -442,54 +330,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public string Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public string Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getEmail_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteStringAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getEmail_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteStringAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -502,54 +374,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public string Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public string Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getName_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteStringAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getName_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteStringAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -562,54 +418,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public string Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public string Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getAPIKey_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteStringAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getAPIKey_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteStringAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -622,54 +462,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public string Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public string Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getViewUrl_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteStringAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getViewUrl_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteStringAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -682,54 +506,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public string Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public string Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getViewServiceUrl_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteStringAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getViewServiceUrl_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteStringAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -742,54 +550,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public OAuth2Token Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public OAuth2Token Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getOAuth2Token_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getOAuth2Token_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -802,54 +594,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public CentralServers Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public CentralServers Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getCentralServers_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getCentralServers_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -862,54 +638,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public CentralAthorization Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public CentralAthorization Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("authorizeCentralInstance_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("authorizeCentralInstance_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -921,38 +681,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public CentralRevision Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public CentralRevision Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("publishCentralProject_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("publishCentralProject_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -964,38 +716,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public string Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public string Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getCentralPublishPath_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteStringAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getCentralPublishPath_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteStringAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1007,38 +751,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public CentralDownloadReceipt Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public CentralDownloadReceipt Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("selectAndDownloadCentralProject_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("selectAndDownloadCentralProject_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1050,38 +786,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public CentralRevision Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public CentralRevision Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getCentralRevision_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getCentralRevision_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1093,38 +821,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("checkCentralDownloadCompleted_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("checkCentralDownloadCompleted_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1136,38 +856,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public CentralTransferStatus Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public CentralTransferStatus Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("checkCentralUploadComplete_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("checkCentralUploadComplete_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1180,54 +892,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public int Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public int Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getAvailableTokens_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.I32;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteI32Async(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getAvailableTokens_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.I32, 0), cancellationToken);
+            await oprot.WriteI32Async(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1240,54 +936,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public int Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public int Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getQuoteCost_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.I32;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteI32Async(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getQuoteCost_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.I32, 0), cancellationToken);
+            await oprot.WriteI32Async(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1300,54 +980,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public int Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public int Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("acceptQuoteAndGetTicketId_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.I32;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteI32Async(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("acceptQuoteAndGetTicketId_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.I32, 0), cancellationToken);
+            await oprot.WriteI32Async(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1360,54 +1024,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public Ticket Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public Ticket Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getTicket_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getTicket_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1420,54 +1068,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public Rights Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public Rights Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getRights_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getRights_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1480,54 +1112,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public string Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public string Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("registerAsCurrent_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteStringAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("registerAsCurrent_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteStringAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1540,54 +1156,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("checkIfStillCurrent_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("checkIfStillCurrent_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1599,38 +1199,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public Entitlement Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public Entitlement Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getEntitlement_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getEntitlement_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1642,38 +1234,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public Entitlement Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public Entitlement Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getEntitlementForScriptInstall_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getEntitlementForScriptInstall_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1685,43 +1269,35 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public List<License> Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public List<License> Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getLicenses_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
+          var struc = new TStruct("getLicenses_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.List, 0), cancellationToken);
+            await oprot.WriteListBeginAsync(new TList(TType.Struct, Success.Count), cancellationToken);
+            foreach (License _iter0 in Success)
             {
-                field.Name = "success";
-                field.Type = TType.List;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteListBeginAsync(new TList(TType.Struct, Success.Count), cancellationToken);
-                foreach (License _iter0 in Success)
-                {
-                    await _iter0.WriteAsync(oprot, cancellationToken);
-                }
-                await oprot.WriteListEndAsync(cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
+              await _iter0.WriteAsync(oprot, cancellationToken);
             }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+            await oprot.WriteListEndAsync(cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1733,43 +1309,35 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public List<LicenseCheckout> Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public List<LicenseCheckout> Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("acquireLicenses_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
+          var struc = new TStruct("acquireLicenses_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.List, 0), cancellationToken);
+            await oprot.WriteListBeginAsync(new TList(TType.Struct, Success.Count), cancellationToken);
+            foreach (LicenseCheckout _iter0 in Success)
             {
-                field.Name = "success";
-                field.Type = TType.List;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteListBeginAsync(new TList(TType.Struct, Success.Count), cancellationToken);
-                foreach (LicenseCheckout _iter0 in Success)
-                {
-                    await _iter0.WriteAsync(oprot, cancellationToken);
-                }
-                await oprot.WriteListEndAsync(cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
+              await _iter0.WriteAsync(oprot, cancellationToken);
             }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+            await oprot.WriteListEndAsync(cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1781,38 +1349,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("releaseLicenses_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("releaseLicenses_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1824,38 +1384,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("checkinLicenses_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("checkinLicenses_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1867,38 +1419,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool error;
+        public bool error;
       }
 
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("logActivity_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("logActivity_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1910,14 +1454,14 @@ namespace QualeRo
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("logApplicationIsAlive_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("logApplicationIsAlive_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1930,54 +1474,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public string Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public string Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getProfileUrl_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteStringAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getProfileUrl_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteStringAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -1990,54 +1518,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public string Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public string Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getSubscriptionsUrl_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteStringAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getSubscriptionsUrl_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteStringAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2050,54 +1562,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public string Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public string Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getPurchaseUrl_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteStringAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getPurchaseUrl_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteStringAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2109,38 +1605,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool error;
+        public bool error;
       }
 
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("authenticateAndNavigate_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("authenticateAndNavigate_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2153,54 +1641,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public RunPermission Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public RunPermission Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getExternalAppRunPermission_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getExternalAppRunPermission_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2213,54 +1685,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public byte[] Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public byte[] Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("renderServerImage_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBinaryAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("renderServerImage_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteBinaryAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2272,38 +1728,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool error;
+        public bool error;
       }
 
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("checkForSoftwareUpdates_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("checkForSoftwareUpdates_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2315,14 +1763,14 @@ namespace QualeRo
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("openCompliance_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("openCompliance_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2334,14 +1782,14 @@ namespace QualeRo
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("openComplianceEx_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("openComplianceEx_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2353,14 +1801,14 @@ namespace QualeRo
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("closeCompliance_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("closeCompliance_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2372,14 +1820,14 @@ namespace QualeRo
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("closeComplianceEx_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("closeComplianceEx_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2392,54 +1840,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("checkIsCompliant_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("checkIsCompliant_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2452,54 +1884,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("checkIsCompliantEx_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("checkIsCompliantEx_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2511,38 +1927,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public LicenseMigration Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public LicenseMigration Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("surrenderLicenseKeys_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("surrenderLicenseKeys_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2555,54 +1963,38 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
-          public bool error;
+        public bool success;
+        public bool error;
       }
 
-      public MXDepositInfo Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
-
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public MXDepositInfo Success { get { return _success; } set { __isset.success = true; this._success = value; } }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getMXDepositInfo_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            else if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getMXDepositInfo_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          else if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2614,38 +2006,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool error;
+        public bool error;
       }
 
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("navigateToMXDeposit_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("navigateToMXDeposit_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2657,38 +2041,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("selectLeapfrogEntitlement_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("selectLeapfrogEntitlement_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2700,38 +2076,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public LeapfrogEntitlement Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public LeapfrogEntitlement Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getSelectedLeapfrogEntitlement_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getSelectedLeapfrogEntitlement_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2743,38 +2111,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool error;
+        public bool error;
       }
 
-      public QualeRoError Error
-      {
-          get { return _error; }
-          set { __isset.error = true; this._error = value; }
-      }
+      public QualeRoError Error { get { return _error; } set { __isset.error = true; this._error = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("sendGenericRequestToBrowser_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Error != null && __isset.error)
-            {
-                field.Name = "error";
-                field.Type = TType.Struct;
-                field.ID = 1;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Error.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("sendGenericRequestToBrowser_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Error != null && __isset.error)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("error", TType.Struct, 1), cancellationToken);
+            await Error.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2786,38 +2146,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public string Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public string Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getResponseForGenericRequest_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteStringAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getResponseForGenericRequest_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteStringAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2829,38 +2181,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("leapfrogStartupChecks_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("leapfrogStartupChecks_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2872,38 +2216,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public GeoscienceObjectGetServiceResult Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public GeoscienceObjectGetServiceResult Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getGeoscienceObjectService_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getGeoscienceObjectService_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2915,38 +2251,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public GeoscienceObjectCheckHealthResult Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public GeoscienceObjectCheckHealthResult Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("checkGeoscienceObjectServiceHealth_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("checkGeoscienceObjectServiceHealth_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -2958,38 +2286,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public bool Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public bool Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("isGeoscienceObjectServiceUserAuthenticated_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (__isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Bool;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteBoolAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("isGeoscienceObjectServiceUserAuthenticated_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (__isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Bool, 0), cancellationToken);
+            await oprot.WriteBoolAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3001,38 +2321,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public string Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public string Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getGeoscienceObjectPublishCachePath_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.String;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteStringAsync(Success, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("getGeoscienceObjectPublishCachePath_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.String, 0), cancellationToken);
+            await oprot.WriteStringAsync(Success, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3044,38 +2356,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public GeoscienceObjectUploadReceipt Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public GeoscienceObjectUploadReceipt Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("uploadGeoscienceObject_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("uploadGeoscienceObject_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3087,38 +2391,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public GeoscienceObjectTransferStatus Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public GeoscienceObjectTransferStatus Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("checkGeoscienceObjectUploadCompleted_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("checkGeoscienceObjectUploadCompleted_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3130,38 +2426,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public GeoscienceObjectDownloadReceipt Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public GeoscienceObjectDownloadReceipt Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("selectAndDownloadGeoscienceObjects_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("selectAndDownloadGeoscienceObjects_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3173,38 +2461,30 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public GeoscienceObjectTransferStatus Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public GeoscienceObjectTransferStatus Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("checkGeoscienceObjectDownloadCompleted_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
-            {
-                field.Name = "success";
-                field.Type = TType.Struct;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await Success.WriteAsync(oprot, cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
-            }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+          var struc = new TStruct("checkGeoscienceObjectDownloadCompleted_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.Struct, 0), cancellationToken);
+            await Success.WriteAsync(oprot, cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }
@@ -3216,43 +2496,35 @@ namespace QualeRo
       public Isset __isset;
       public struct Isset
       {
-          public bool success;
+        public bool success;
       }
 
-      public List<EvoWorkspace> Success
-      {
-          get { return _success; }
-          set { __isset.success = true; this._success = value; }
-      }
+      public List<EvoWorkspace> Success { get { return _success; } set { __isset.success = true; this._success = value; } }
 
       public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
       {
         oprot.IncrementRecursionDepth();
         try
         {
-            var struc = new TStruct("getWorkspaces_result");
-            await oprot.WriteStructBeginAsync(struc, cancellationToken);
-            var field = new TField();
-            if (Success != null && __isset.success)
+          var struc = new TStruct("getWorkspaces_result");
+          await oprot.WriteStructBeginAsync(struc, cancellationToken);
+          if (Success != null && __isset.success)
+          {
+            await oprot.WriteFieldBeginAsync(new TField("success", TType.List, 0), cancellationToken);
+            await oprot.WriteListBeginAsync(new TList(TType.Struct, Success.Count), cancellationToken);
+            foreach (EvoWorkspace _iter0 in Success)
             {
-                field.Name = "success";
-                field.Type = TType.List;
-                field.ID = 0;
-                await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                await oprot.WriteListBeginAsync(new TList(TType.Struct, Success.Count), cancellationToken);
-                foreach (EvoWorkspace _iter0 in Success)
-                {
-                    await _iter0.WriteAsync(oprot, cancellationToken);
-                }
-                await oprot.WriteListEndAsync(cancellationToken);
-                await oprot.WriteFieldEndAsync(cancellationToken);
+              await _iter0.WriteAsync(oprot, cancellationToken);
             }
-            await oprot.WriteFieldStopAsync(cancellationToken);
-            await oprot.WriteStructEndAsync(cancellationToken);
+            await oprot.WriteListEndAsync(cancellationToken);
+            await oprot.WriteFieldEndAsync(cancellationToken);
+          }
+          await oprot.WriteFieldStopAsync(cancellationToken);
+          await oprot.WriteStructEndAsync(cancellationToken);
         }
         finally
         {
-            oprot.DecrementRecursionDepth();
+          oprot.DecrementRecursionDepth();
         }
       }
     }

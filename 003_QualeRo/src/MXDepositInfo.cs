@@ -31,41 +31,12 @@ namespace QualeRo
             public bool hasMXDepositRight;
         }
 
-        public string BaseUrl
-        {
-            get { return _baseUrl; }
-            set { __isset.baseUrl = true; this._baseUrl = value; }
-        }
-
-        public string ApiVersionPrefix
-        {
-            get { return _apiVersionPrefix; }
-            set { __isset.apiVersionPrefix = true; this._apiVersionPrefix = value; }
-        }
-
-        public string UserKey
-        {
-            get { return _userKey; }
-            set { __isset.userKey = true; this._userKey = value; }
-        }
-
-        public string ApiKey
-        {
-            get { return _apiKey; }
-            set { __isset.apiKey = true; this._apiKey = value; }
-        }
-
-        public string DatabaseID
-        {
-            get { return _databaseID; }
-            set { __isset.databaseID = true; this._databaseID = value; }
-        }
-
-        public bool HasMXDepositRight
-        {
-            get { return _hasMXDepositRight; }
-            set { __isset.hasMXDepositRight = true; this._hasMXDepositRight = value; }
-        }
+        public string BaseUrl { get { return _baseUrl; } set { __isset.baseUrl = true; this._baseUrl = value; } }
+        public string ApiVersionPrefix { get { return _apiVersionPrefix; } set { __isset.apiVersionPrefix = true; this._apiVersionPrefix = value; } }
+        public string UserKey { get { return _userKey; } set { __isset.userKey = true; this._userKey = value; } }
+        public string ApiKey { get { return _apiKey; } set { __isset.apiKey = true; this._apiKey = value; } }
+        public string DatabaseID { get { return _databaseID; } set { __isset.databaseID = true; this._databaseID = value; } }
+        public bool HasMXDepositRight { get { return _hasMXDepositRight; } set { __isset.hasMXDepositRight = true; this._hasMXDepositRight = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -85,64 +56,28 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                BaseUrl = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) BaseUrl = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                ApiVersionPrefix = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ApiVersionPrefix = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.String)
-                            {
-                                UserKey = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) UserKey = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                ApiKey = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ApiKey = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 5:
-                            if (field.Type == TType.String)
-                            {
-                                DatabaseID = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) DatabaseID = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 6:
-                            if (field.Type == TType.Bool)
-                            {
-                                HasMXDepositRight = await iprot.ReadBoolAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.Bool) HasMXDepositRight = await iprot.ReadBoolAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -167,58 +102,39 @@ namespace QualeRo
             {
                 var struc = new TStruct("MXDepositInfo");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (BaseUrl != null && __isset.baseUrl)
                 {
-                    field.Name = "baseUrl";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("baseUrl", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(BaseUrl, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ApiVersionPrefix != null && __isset.apiVersionPrefix)
                 {
-                    field.Name = "apiVersionPrefix";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("apiVersionPrefix", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(ApiVersionPrefix, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (UserKey != null && __isset.userKey)
                 {
-                    field.Name = "userKey";
-                    field.Type = TType.String;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("userKey", TType.String, 3), cancellationToken);
                     await oprot.WriteStringAsync(UserKey, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ApiKey != null && __isset.apiKey)
                 {
-                    field.Name = "apiKey";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("apiKey", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(ApiKey, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (DatabaseID != null && __isset.databaseID)
                 {
-                    field.Name = "databaseID";
-                    field.Type = TType.String;
-                    field.ID = 5;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("databaseID", TType.String, 5), cancellationToken);
                     await oprot.WriteStringAsync(DatabaseID, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.hasMXDepositRight)
                 {
-                    field.Name = "hasMXDepositRight";
-                    field.Type = TType.Bool;
-                    field.ID = 6;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("hasMXDepositRight", TType.Bool, 6), cancellationToken);
                     await oprot.WriteBoolAsync(HasMXDepositRight, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

@@ -27,29 +27,10 @@ namespace QualeRo
             public bool clientId;
         }
 
-        public string AccessToken
-        {
-            get { return _accessToken; }
-            set { __isset.accessToken = true; this._accessToken = value; }
-        }
-
-        public string IdToken
-        {
-            get { return _idToken; }
-            set { __isset.idToken = true; this._idToken = value; }
-        }
-
-        public long Expiry
-        {
-            get { return _expiry; }
-            set { __isset.expiry = true; this._expiry = value; }
-        }
-
-        public string ClientId
-        {
-            get { return _clientId; }
-            set { __isset.clientId = true; this._clientId = value; }
-        }
+        public string AccessToken { get { return _accessToken; } set { __isset.accessToken = true; this._accessToken = value; } }
+        public string IdToken { get { return _idToken; } set { __isset.idToken = true; this._idToken = value; } }
+        public long Expiry { get { return _expiry; } set { __isset.expiry = true; this._expiry = value; } }
+        public string ClientId { get { return _clientId; } set { __isset.clientId = true; this._clientId = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -69,44 +50,20 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                AccessToken = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) AccessToken = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                IdToken = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) IdToken = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
-                            if (field.Type == TType.I64)
-                            {
-                                Expiry = await iprot.ReadI64Async(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.I64) Expiry = await iprot.ReadI64Async(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                ClientId = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) ClientId = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -131,40 +88,27 @@ namespace QualeRo
             {
                 var struc = new TStruct("OAuth2Token");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (AccessToken != null && __isset.accessToken)
                 {
-                    field.Name = "accessToken";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("accessToken", TType.String, 1), cancellationToken);
                     await oprot.WriteStringAsync(AccessToken, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (IdToken != null && __isset.idToken)
                 {
-                    field.Name = "idToken";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("idToken", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(IdToken, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (__isset.expiry)
                 {
-                    field.Name = "expiry";
-                    field.Type = TType.I64;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("expiry", TType.I64, 3), cancellationToken);
                     await oprot.WriteI64Async(Expiry, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (ClientId != null && __isset.clientId)
                 {
-                    field.Name = "clientId";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("clientId", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(ClientId, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

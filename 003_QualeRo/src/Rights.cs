@@ -22,11 +22,7 @@ namespace QualeRo
             public bool listOfRightsAndDaysLeft;
         }
 
-        public Dictionary<string, double> ListOfRightsAndDaysLeft
-        {
-            get { return _listOfRightsAndDaysLeft; }
-            set { __isset.listOfRightsAndDaysLeft = true; this._listOfRightsAndDaysLeft = value; }
-        }
+        public Dictionary<string, double> ListOfRightsAndDaysLeft { get { return _listOfRightsAndDaysLeft; } set { __isset.listOfRightsAndDaysLeft = true; this._listOfRightsAndDaysLeft = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -92,13 +88,9 @@ namespace QualeRo
             {
                 var struc = new TStruct("Rights");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (ListOfRightsAndDaysLeft != null && __isset.listOfRightsAndDaysLeft)
                 {
-                    field.Name = "listOfRightsAndDaysLeft";
-                    field.Type = TType.Map;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("listOfRightsAndDaysLeft", TType.Map, 1), cancellationToken);
                     await oprot.WriteMapBeginAsync(new TMap(TType.String, TType.Double, ListOfRightsAndDaysLeft.Count), cancellationToken);
                     foreach (var _iter0 in ListOfRightsAndDaysLeft)
                     {

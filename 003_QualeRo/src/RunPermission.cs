@@ -23,17 +23,8 @@ namespace QualeRo
             public bool refusalReason;
         }
 
-        public bool IsAllowed
-        {
-            get { return _isAllowed; }
-            set { __isset.isAllowed = true; this._isAllowed = value; }
-        }
-
-        public string RefusalReason
-        {
-            get { return _refusalReason; }
-            set { __isset.refusalReason = true; this._refusalReason = value; }
-        }
+        public bool IsAllowed { get { return _isAllowed; } set { __isset.isAllowed = true; this._isAllowed = value; } }
+        public string RefusalReason { get { return _refusalReason; } set { __isset.refusalReason = true; this._refusalReason = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -53,24 +44,12 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.Bool)
-                            {
-                                IsAllowed = await iprot.ReadBoolAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.Bool) IsAllowed = await iprot.ReadBoolAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                RefusalReason = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) RefusalReason = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -95,22 +74,15 @@ namespace QualeRo
             {
                 var struc = new TStruct("RunPermission");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (__isset.isAllowed)
                 {
-                    field.Name = "isAllowed";
-                    field.Type = TType.Bool;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("isAllowed", TType.Bool, 1), cancellationToken);
                     await oprot.WriteBoolAsync(IsAllowed, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (RefusalReason != null && __isset.refusalReason)
                 {
-                    field.Name = "refusalReason";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("refusalReason", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(RefusalReason, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

@@ -15,6 +15,7 @@ using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
+using QualeRo.Services;
 using QualeRo.Utils;
 using QualeRo.Utils.Network;
 using log4net;

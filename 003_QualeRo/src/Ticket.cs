@@ -28,29 +28,10 @@ namespace QualeRo
             public bool missingRightsMessage;
         }
 
-        public bool Valid
-        {
-            get { return _valid; }
-            set { __isset.valid = true; this._valid = value; }
-        }
-
-        public string Identifier
-        {
-            get { return _identifier; }
-            set { __isset.identifier = true; this._identifier = value; }
-        }
-
-        public List<string> MissingRights
-        {
-            get { return _missingRights; }
-            set { __isset.missingRights = true; this._missingRights = value; }
-        }
-
-        public string MissingRightsMessage
-        {
-            get { return _missingRightsMessage; }
-            set { __isset.missingRightsMessage = true; this._missingRightsMessage = value; }
-        }
+        public bool Valid { get { return _valid; } set { __isset.valid = true; this._valid = value; } }
+        public string Identifier { get { return _identifier; } set { __isset.identifier = true; this._identifier = value; } }
+        public List<string> MissingRights { get { return _missingRights; } set { __isset.missingRights = true; this._missingRights = value; } }
+        public string MissingRightsMessage { get { return _missingRightsMessage; } set { __isset.missingRightsMessage = true; this._missingRightsMessage = value; } }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -70,24 +51,12 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.Bool)
-                            {
-                                Valid = await iprot.ReadBoolAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.Bool) Valid = await iprot.ReadBoolAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.String)
-                            {
-                                Identifier = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Identifier = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
                             if (field.Type == TType.List)
@@ -112,14 +81,8 @@ namespace QualeRo
                             }
                             break;
                         case 4:
-                            if (field.Type == TType.String)
-                            {
-                                MissingRightsMessage = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) MissingRightsMessage = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
@@ -144,31 +107,21 @@ namespace QualeRo
             {
                 var struc = new TStruct("Ticket");
                 await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
                 if (__isset.valid)
                 {
-                    field.Name = "valid";
-                    field.Type = TType.Bool;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("valid", TType.Bool, 1), cancellationToken);
                     await oprot.WriteBoolAsync(Valid, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (Identifier != null && __isset.identifier)
                 {
-                    field.Name = "identifier";
-                    field.Type = TType.String;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("identifier", TType.String, 2), cancellationToken);
                     await oprot.WriteStringAsync(Identifier, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }
                 if (MissingRights != null && __isset.missingRights)
                 {
-                    field.Name = "missingRights";
-                    field.Type = TType.List;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("missingRights", TType.List, 3), cancellationToken);
                     await oprot.WriteListBeginAsync(new TList(TType.String, MissingRights.Count), cancellationToken);
                     foreach (string _iter0 in MissingRights)
                     {
@@ -179,10 +132,7 @@ namespace QualeRo
                 }
                 if (MissingRightsMessage != null && __isset.missingRightsMessage)
                 {
-                    field.Name = "missingRightsMessage";
-                    field.Type = TType.String;
-                    field.ID = 4;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
+                    await oprot.WriteFieldBeginAsync(new TField("missingRightsMessage", TType.String, 4), cancellationToken);
                     await oprot.WriteStringAsync(MissingRightsMessage, cancellationToken);
                     await oprot.WriteFieldEndAsync(cancellationToken);
                 }

@@ -21,6 +21,7 @@ using System;
 
 namespace QualeRo.Loaders
 {
+    using CentralServer = Ixritra.Id.Client.API.DataContracts.CentralServer;
     static class WindowViewLoader
     {
         /// <summary>

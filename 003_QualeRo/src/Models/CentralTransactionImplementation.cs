@@ -34,6 +34,8 @@ using QualeRo.Presenters;
 
 namespace QualeRo.Models
 {
+    using CentralServer = Ixritra.Id.Client.API.DataContracts.CentralServer;
+    using CentralProject = Garsavia.Central.Client.API.DataContracts.CentralProject;
     internal class CentralTransactionImplementation : CentralTransaction, IDisposable
     {
         private static ILog log = LogManager.GetLogger(typeof(CentralTransactionImplementation));

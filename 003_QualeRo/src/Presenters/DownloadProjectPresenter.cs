@@ -24,6 +24,9 @@ using QualeRo.Views;
 
 namespace QualeRo.Presenters
 {
+    using CentralServer = Ixritra.Id.Client.API.DataContracts.CentralServer;
+    using CentralProject = Garsavia.Central.Client.API.DataContracts.CentralProject;
+    using CentralBranch = Garsavia.Central.Client.API.DataContracts.CentralBranch;
     internal class DownloadProjectPresenter : PresenterBase<DownloadProjectView>
     {
         private DownloadProjectView view;

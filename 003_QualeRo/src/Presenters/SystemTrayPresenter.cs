@@ -29,6 +29,7 @@ using log4net;
 
 namespace QualeRo.Presenters
 {
+    using CentralServer = Ixritra.Id.Client.API.DataContracts.CentralServer;
     internal class SystemTrayPresenter
     {
         private SystemTrayView view;

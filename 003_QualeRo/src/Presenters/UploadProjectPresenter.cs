@@ -21,6 +21,8 @@ using Garsavia.Central.Client.API.DataContracts;
 
 namespace QualeRo.Presenters
 {
+    using CentralServer = Ixritra.Id.Client.API.DataContracts.CentralServer;
+    using CentralProject = Garsavia.Central.Client.API.DataContracts.CentralProject;
     internal class UploadProjectPresenter : PresenterBase<UploadProjectView>
     {
         private UploadProjectView view;

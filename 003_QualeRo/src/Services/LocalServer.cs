@@ -1,5 +1,3 @@
-using QualeRo.Services.Client;
-using QualeRo.Thrift.Transport;
 using QualeRo.Utils;
 using log4net;
 using System;
@@ -9,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using Thrift;
 using Thrift.Processor;
 using Thrift.Protocol;
 using Thrift.Server;
@@ -86,7 +85,7 @@ namespace QualeRo.Services
                     try
                     {
                         socketListener = new TcpListener(IPAddress.Loopback, 0);
-                        socketServerTransport = new TServerSocketTransport(socketListener, SERVER_SOCKET_TIMEOUT);
+                        socketServerTransport = new TServerSocketTransport(socketListener, new TConfiguration(), SERVER_SOCKET_TIMEOUT);
 
                         var transportFactory = new TAESTransport.Factory(Key, IV);
                         var protocolFactory = new TBinaryProtocol.Factory();
@@ -201,7 +200,7 @@ namespace QualeRo.Services
         }
 
         public PipeServerTransport()
-            : base(PipeName)
+            : base(PipeName, new TConfiguration(), NamedPipeServerFlags.OnlyLocalClients, 1)
         {
         }
     }

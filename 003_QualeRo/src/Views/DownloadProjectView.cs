@@ -8,6 +8,7 @@ using Ixritra.Id.Client.API.DataContracts;
 
 namespace QualeRo.Views
 {
+    using CentralServer = Ixritra.Id.Client.API.DataContracts.CentralServer;
     internal interface DownloadProjectView
     {
         /*

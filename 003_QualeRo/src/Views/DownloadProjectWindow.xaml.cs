@@ -33,6 +33,7 @@ using Garsavia.Central.Client.API.DataContracts;
 
 namespace QualeRo.Views
 {
+    using CentralProject = Garsavia.Central.Client.API.DataContracts.CentralProject;
     /// <summary>
     /// DownloadProjectWindow class that handles the download revisions/publish events window
     /// </summary>

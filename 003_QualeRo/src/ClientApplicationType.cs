@@ -1,0 +1,13 @@
+/*
+ * The kinds of local program the service tells apart by the path of the calling executable.
+ */
+namespace QualeRo
+{
+    internal enum ClientApplicationType
+    {
+        Unknown,
+        Leapfrog,
+        Geoslope,
+        Oasismontaj
+    }
+}
