@@ -8,11 +8,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Thrift.Protocol;
 using Thrift.Protocol.Entities;
-using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class CentralAthorization : TBase
+    internal class CentralAthorization
     {
         private string _url;
         private string _base_path;
@@ -38,63 +37,6 @@ namespace QualeRo
         public string Token { get { return _token; } set { __isset.token = true; this._token = value; } }
         public string Client_error { get { return _client_error; } set { __isset.client_error = true; this._client_error = value; } }
         public bool Terms_error { get { return _terms_error; } set { __isset.terms_error = true; this._terms_error = value; } }
-
-        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
-        {
-            iprot.IncrementRecursionDepth();
-            try
-            {
-                TField field;
-                await iprot.ReadStructBeginAsync(cancellationToken);
-                while (true)
-                {
-                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                    if (field.Type == TType.Stop)
-                    {
-                        break;
-                    }
-
-                    switch (field.ID)
-                    {
-                        case 1:
-                            if (field.Type == TType.String) Url = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 2:
-                            if (field.Type == TType.String) Base_path = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 3:
-                            if (field.Type == TType.String) Portal = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 4:
-                            if (field.Type == TType.String) Token = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 5:
-                            if (field.Type == TType.String) Client_error = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 6:
-                            if (field.Type == TType.Bool) Terms_error = await iprot.ReadBoolAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        default:
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                    }
-
-                    await iprot.ReadFieldEndAsync(cancellationToken);
-                }
-
-                await iprot.ReadStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                iprot.DecrementRecursionDepth();
-            }
-        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -7,11 +7,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Thrift.Protocol;
 using Thrift.Protocol.Entities;
-using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class CentralDownloadReceipt : TBase
+    internal class CentralDownloadReceipt
     {
         private CentralRevision _revision;
         private string _eventId;
@@ -28,60 +27,6 @@ namespace QualeRo
         public CentralRevision Revision { get { return _revision; } set { __isset.revision = true; this._revision = value; } }
         public string EventId { get { return _eventId; } set { __isset.eventId = true; this._eventId = value; } }
         public string Downloadpath { get { return _downloadpath; } set { __isset.downloadpath = true; this._downloadpath = value; } }
-
-        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
-        {
-            iprot.IncrementRecursionDepth();
-            try
-            {
-                TField field;
-                await iprot.ReadStructBeginAsync(cancellationToken);
-                while (true)
-                {
-                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                    if (field.Type == TType.Stop)
-                    {
-                        break;
-                    }
-
-                    switch (field.ID)
-                    {
-                        case 1:
-                            if (field.Type == TType.Struct)
-                            {
-                                CentralRevision _revision;
-                                _revision = new CentralRevision();
-                                await _revision.ReadAsync(iprot, cancellationToken);
-                                Revision = _revision;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        case 2:
-                            if (field.Type == TType.String) EventId = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 3:
-                            if (field.Type == TType.String) Downloadpath = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        default:
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                    }
-
-                    await iprot.ReadFieldEndAsync(cancellationToken);
-                }
-
-                await iprot.ReadStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                iprot.DecrementRecursionDepth();
-            }
-        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -1,7 +1,7 @@
 /*
  * One file of a project to publish; a generic object names its data files by key. A Thrift struct
- * of the local service: fields are numbered from 1 in the order written, a setter raises the
- * field's __isset flag, and WriteAsync sends only flagged fields.
+ * of the local service: fields are numbered from 1 in the order written, and it is only read from
+ * a call's arguments.
  */
 using System.Collections.Generic;
 using System.Threading;
@@ -12,23 +12,11 @@ using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class CentralProjectFile : TBase
+    internal class CentralProjectFile
     {
-        private string _filename;
-        private bool _genericObject;
-        private Dictionary<string, string> _dataFiles;
-
-        public Isset __isset;
-        public struct Isset
-        {
-            public bool filename;
-            public bool genericObject;
-            public bool dataFiles;
-        }
-
-        public string Filename { get { return _filename; } set { __isset.filename = true; this._filename = value; } }
-        public bool GenericObject { get { return _genericObject; } set { __isset.genericObject = true; this._genericObject = value; } }
-        public Dictionary<string, string> DataFiles { get { return _dataFiles; } set { __isset.dataFiles = true; this._dataFiles = value; } }
+        public string Filename { get; set; }
+        public bool GenericObject { get; set; }
+        public Dictionary<string, string> DataFiles { get; set; }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -92,46 +80,6 @@ namespace QualeRo
             finally
             {
                 iprot.DecrementRecursionDepth();
-            }
-        }
-
-        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
-        {
-            oprot.IncrementRecursionDepth();
-            try
-            {
-                var struc = new TStruct("CentralProjectFile");
-                await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                if (Filename != null && __isset.filename)
-                {
-                    await oprot.WriteFieldBeginAsync(new TField("filename", TType.String, 1), cancellationToken);
-                    await oprot.WriteStringAsync(Filename, cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                if (__isset.genericObject)
-                {
-                    await oprot.WriteFieldBeginAsync(new TField("genericObject", TType.Bool, 2), cancellationToken);
-                    await oprot.WriteBoolAsync(GenericObject, cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                if (DataFiles != null && __isset.dataFiles)
-                {
-                    await oprot.WriteFieldBeginAsync(new TField("dataFiles", TType.Map, 3), cancellationToken);
-                    await oprot.WriteMapBeginAsync(new TMap(TType.String, TType.String, DataFiles.Count), cancellationToken);
-                    foreach (var _iter0 in DataFiles)
-                    {
-                        await oprot.WriteStringAsync(_iter0.Key, cancellationToken);
-                        await oprot.WriteStringAsync(_iter0.Value, cancellationToken);
-                    }
-                    await oprot.WriteMapEndAsync(cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                await oprot.WriteFieldStopAsync(cancellationToken);
-                await oprot.WriteStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                oprot.DecrementRecursionDepth();
             }
         }
     }

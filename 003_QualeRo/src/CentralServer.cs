@@ -8,11 +8,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Thrift.Protocol;
 using Thrift.Protocol.Entities;
-using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class CentralServer : TBase
+    internal class CentralServer
     {
         private string _name;
         private string _display_name;
@@ -56,125 +55,6 @@ namespace QualeRo
         public string Valid_to { get { return _valid_to; } set { __isset.valid_to = true; this._valid_to = value; } }
         public List<CentralFeature> Licensed_features { get { return _licensed_features; } set { __isset.licensed_features = true; this._licensed_features = value; } }
         public List<CentralFeature> Licenses { get { return _licenses; } set { __isset.licenses = true; this._licenses = value; } }
-
-        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
-        {
-            iprot.IncrementRecursionDepth();
-            try
-            {
-                TField field;
-                await iprot.ReadStructBeginAsync(cancellationToken);
-                while (true)
-                {
-                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                    if (field.Type == TType.Stop)
-                    {
-                        break;
-                    }
-
-                    switch (field.ID)
-                    {
-                        case 1:
-                            if (field.Type == TType.String) Name = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 2:
-                            if (field.Type == TType.String) Display_name = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 3:
-                            if (field.Type == TType.String) Host = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 4:
-                            if (field.Type == TType.String) Entitlement_id = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 5:
-                            if (field.Type == TType.String) Instance_id = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 6:
-                            if (field.Type == TType.I32) Max_user_count = await iprot.ReadI32Async(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 7:
-                            if (field.Type == TType.I32) Num_users = await iprot.ReadI32Async(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 8:
-                            if (field.Type == TType.String) Organization_name = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 9:
-                            if (field.Type == TType.I32) Port = await iprot.ReadI32Async(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 10:
-                            if (field.Type == TType.String) Valid_to = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 11:
-                            if (field.Type == TType.List)
-                            {
-                                List<CentralFeature> _licensed_features;
-                                {
-                                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                    _licensed_features = new List<CentralFeature>(_list0.Count);
-                                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                    {
-                                        CentralFeature _elem0;
-                                        _elem0 = new CentralFeature();
-                                        await _elem0.ReadAsync(iprot, cancellationToken);
-                                        _licensed_features.Add(_elem0);
-                                    }
-                                    await iprot.ReadListEndAsync(cancellationToken);
-                                }
-                                Licensed_features = _licensed_features;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        case 12:
-                            if (field.Type == TType.List)
-                            {
-                                List<CentralFeature> _licenses;
-                                {
-                                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                    _licenses = new List<CentralFeature>(_list0.Count);
-                                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                    {
-                                        CentralFeature _elem0;
-                                        _elem0 = new CentralFeature();
-                                        await _elem0.ReadAsync(iprot, cancellationToken);
-                                        _licenses.Add(_elem0);
-                                    }
-                                    await iprot.ReadListEndAsync(cancellationToken);
-                                }
-                                Licenses = _licenses;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        default:
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                    }
-
-                    await iprot.ReadFieldEndAsync(cancellationToken);
-                }
-
-                await iprot.ReadStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                iprot.DecrementRecursionDepth();
-            }
-        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -8,11 +8,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Thrift.Protocol;
 using Thrift.Protocol.Entities;
-using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class CentralServers : TBase
+    internal class CentralServers
     {
         private List<CentralServer> _servers;
         private string _error;
@@ -26,66 +25,6 @@ namespace QualeRo
 
         public List<CentralServer> Servers { get { return _servers; } set { __isset.servers = true; this._servers = value; } }
         public string Error { get { return _error; } set { __isset.error = true; this._error = value; } }
-
-        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
-        {
-            iprot.IncrementRecursionDepth();
-            try
-            {
-                TField field;
-                await iprot.ReadStructBeginAsync(cancellationToken);
-                while (true)
-                {
-                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                    if (field.Type == TType.Stop)
-                    {
-                        break;
-                    }
-
-                    switch (field.ID)
-                    {
-                        case 1:
-                            if (field.Type == TType.List)
-                            {
-                                List<CentralServer> _servers;
-                                {
-                                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                    _servers = new List<CentralServer>(_list0.Count);
-                                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                    {
-                                        CentralServer _elem0;
-                                        _elem0 = new CentralServer();
-                                        await _elem0.ReadAsync(iprot, cancellationToken);
-                                        _servers.Add(_elem0);
-                                    }
-                                    await iprot.ReadListEndAsync(cancellationToken);
-                                }
-                                Servers = _servers;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        case 2:
-                            if (field.Type == TType.String) Error = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        default:
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                    }
-
-                    await iprot.ReadFieldEndAsync(cancellationToken);
-                }
-
-                await iprot.ReadStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                iprot.DecrementRecursionDepth();
-            }
-        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

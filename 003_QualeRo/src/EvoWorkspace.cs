@@ -8,11 +8,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Thrift.Protocol;
 using Thrift.Protocol.Entities;
-using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class EvoWorkspace : TBase
+    internal class EvoWorkspace
     {
         private string _id;
         private string _self_link;
@@ -59,127 +58,6 @@ namespace QualeRo
         public EvoUser Updated_by { get { return _updated_by; } set { __isset.updated_by = true; this._updated_by = value; } }
         public List<string> Labels { get { return _labels; } set { __isset.labels = true; this._labels = value; } }
         public string Organization_uuid { get { return _organization_uuid; } set { __isset.organization_uuid = true; this._organization_uuid = value; } }
-
-        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
-        {
-            iprot.IncrementRecursionDepth();
-            try
-            {
-                TField field;
-                await iprot.ReadStructBeginAsync(cancellationToken);
-                while (true)
-                {
-                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                    if (field.Type == TType.Stop)
-                    {
-                        break;
-                    }
-
-                    switch (field.ID)
-                    {
-                        case 1:
-                            if (field.Type == TType.String) Id = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 2:
-                            if (field.Type == TType.String) Self_link = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 3:
-                            if (field.Type == TType.String) Name = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 4:
-                            if (field.Type == TType.String) Description = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 5:
-                            if (field.Type == TType.String) Default_coordinate_system = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 6:
-                            if (field.Type == TType.String) Bounding_box = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 7:
-                            if (field.Type == TType.String) Current_user_role = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 8:
-                            if (field.Type == TType.String) Created_at = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 9:
-                            if (field.Type == TType.Struct)
-                            {
-                                EvoUser _created_by;
-                                _created_by = new EvoUser();
-                                await _created_by.ReadAsync(iprot, cancellationToken);
-                                Created_by = _created_by;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        case 10:
-                            if (field.Type == TType.String) Updated_at = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 11:
-                            if (field.Type == TType.Struct)
-                            {
-                                EvoUser _updated_by;
-                                _updated_by = new EvoUser();
-                                await _updated_by.ReadAsync(iprot, cancellationToken);
-                                Updated_by = _updated_by;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        case 12:
-                            if (field.Type == TType.List)
-                            {
-                                List<string> _labels;
-                                {
-                                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                    _labels = new List<string>(_list0.Count);
-                                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                    {
-                                        string _elem0;
-                                        _elem0 = await iprot.ReadStringAsync(cancellationToken);
-                                        _labels.Add(_elem0);
-                                    }
-                                    await iprot.ReadListEndAsync(cancellationToken);
-                                }
-                                Labels = _labels;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        case 13:
-                            if (field.Type == TType.String) Organization_uuid = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        default:
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                    }
-
-                    await iprot.ReadFieldEndAsync(cancellationToken);
-                }
-
-                await iprot.ReadStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                iprot.DecrementRecursionDepth();
-            }
-        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -7,11 +7,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Thrift.Protocol;
 using Thrift.Protocol.Entities;
-using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class GeoscienceObjectCheckHealthResult : TBase
+    internal class GeoscienceObjectCheckHealthResult
     {
         private bool _health;
         private string _content;
@@ -25,47 +24,6 @@ namespace QualeRo
 
         public bool Health { get { return _health; } set { __isset.health = true; this._health = value; } }
         public string Content { get { return _content; } set { __isset.content = true; this._content = value; } }
-
-        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
-        {
-            iprot.IncrementRecursionDepth();
-            try
-            {
-                TField field;
-                await iprot.ReadStructBeginAsync(cancellationToken);
-                while (true)
-                {
-                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                    if (field.Type == TType.Stop)
-                    {
-                        break;
-                    }
-
-                    switch (field.ID)
-                    {
-                        case 1:
-                            if (field.Type == TType.Bool) Health = await iprot.ReadBoolAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 2:
-                            if (field.Type == TType.String) Content = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        default:
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                    }
-
-                    await iprot.ReadFieldEndAsync(cancellationToken);
-                }
-
-                await iprot.ReadStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                iprot.DecrementRecursionDepth();
-            }
-        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -1,7 +1,6 @@
 /*
  * One geoscience object file to upload. A Thrift struct of the local service: fields are numbered
- * from 1 in the order written, a setter raises the field's __isset flag, and WriteAsync sends only
- * flagged fields.
+ * from 1 in the order written, and it is only read from a call's arguments.
  */
 using System.Threading;
 using System.Threading.Tasks;
@@ -11,23 +10,11 @@ using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class GeoscienceObjectDataset : TBase
+    internal class GeoscienceObjectDataset
     {
-        private string _filename;
-        private string _objectType;
-        private string _objectUUID;
-
-        public Isset __isset;
-        public struct Isset
-        {
-            public bool filename;
-            public bool objectType;
-            public bool objectUUID;
-        }
-
-        public string Filename { get { return _filename; } set { __isset.filename = true; this._filename = value; } }
-        public string ObjectType { get { return _objectType; } set { __isset.objectType = true; this._objectType = value; } }
-        public string ObjectUUID { get { return _objectUUID; } set { __isset.objectUUID = true; this._objectUUID = value; } }
+        public string Filename { get; set; }
+        public string ObjectType { get; set; }
+        public string ObjectUUID { get; set; }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -71,40 +58,6 @@ namespace QualeRo
             finally
             {
                 iprot.DecrementRecursionDepth();
-            }
-        }
-
-        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
-        {
-            oprot.IncrementRecursionDepth();
-            try
-            {
-                var struc = new TStruct("GeoscienceObjectDataset");
-                await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                if (Filename != null && __isset.filename)
-                {
-                    await oprot.WriteFieldBeginAsync(new TField("filename", TType.String, 1), cancellationToken);
-                    await oprot.WriteStringAsync(Filename, cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                if (ObjectType != null && __isset.objectType)
-                {
-                    await oprot.WriteFieldBeginAsync(new TField("objectType", TType.String, 2), cancellationToken);
-                    await oprot.WriteStringAsync(ObjectType, cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                if (ObjectUUID != null && __isset.objectUUID)
-                {
-                    await oprot.WriteFieldBeginAsync(new TField("objectUUID", TType.String, 3), cancellationToken);
-                    await oprot.WriteStringAsync(ObjectUUID, cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                await oprot.WriteFieldStopAsync(cancellationToken);
-                await oprot.WriteStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                oprot.DecrementRecursionDepth();
             }
         }
     }

@@ -1,7 +1,6 @@
 /*
  * The geoscience objects a client program asks to download. A Thrift struct of the local service:
- * fields are numbered from 1 in the order written, a setter raises the field's __isset flag, and
- * WriteAsync sends only flagged fields.
+ * fields are numbered from 1 in the order written, and it is only read from a call's arguments.
  */
 using System.Collections.Generic;
 using System.Threading;
@@ -12,23 +11,11 @@ using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class GeoscienceObjectDownloadMetadata : TBase
+    internal class GeoscienceObjectDownloadMetadata
     {
-        private string _organizationUUID;
-        private List<string> _objectUUIDs;
-        private string _projectUUID;
-
-        public Isset __isset;
-        public struct Isset
-        {
-            public bool organizationUUID;
-            public bool objectUUIDs;
-            public bool projectUUID;
-        }
-
-        public string OrganizationUUID { get { return _organizationUUID; } set { __isset.organizationUUID = true; this._organizationUUID = value; } }
-        public List<string> ObjectUUIDs { get { return _objectUUIDs; } set { __isset.objectUUIDs = true; this._objectUUIDs = value; } }
-        public string ProjectUUID { get { return _projectUUID; } set { __isset.projectUUID = true; this._projectUUID = value; } }
+        public string OrganizationUUID { get; set; }
+        public List<string> ObjectUUIDs { get; set; }
+        public string ProjectUUID { get; set; }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -90,45 +77,6 @@ namespace QualeRo
             finally
             {
                 iprot.DecrementRecursionDepth();
-            }
-        }
-
-        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
-        {
-            oprot.IncrementRecursionDepth();
-            try
-            {
-                var struc = new TStruct("GeoscienceObjectDownloadMetadata");
-                await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                if (OrganizationUUID != null && __isset.organizationUUID)
-                {
-                    await oprot.WriteFieldBeginAsync(new TField("organizationUUID", TType.String, 1), cancellationToken);
-                    await oprot.WriteStringAsync(OrganizationUUID, cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                if (ObjectUUIDs != null && __isset.objectUUIDs)
-                {
-                    await oprot.WriteFieldBeginAsync(new TField("objectUUIDs", TType.List, 2), cancellationToken);
-                    await oprot.WriteListBeginAsync(new TList(TType.String, ObjectUUIDs.Count), cancellationToken);
-                    foreach (string _iter0 in ObjectUUIDs)
-                    {
-                        await oprot.WriteStringAsync(_iter0, cancellationToken);
-                    }
-                    await oprot.WriteListEndAsync(cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                if (ProjectUUID != null && __isset.projectUUID)
-                {
-                    await oprot.WriteFieldBeginAsync(new TField("projectUUID", TType.String, 3), cancellationToken);
-                    await oprot.WriteStringAsync(ProjectUUID, cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                await oprot.WriteFieldStopAsync(cancellationToken);
-                await oprot.WriteStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                oprot.DecrementRecursionDepth();
             }
         }
     }

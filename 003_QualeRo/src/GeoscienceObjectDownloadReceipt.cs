@@ -8,11 +8,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Thrift.Protocol;
 using Thrift.Protocol.Entities;
-using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class GeoscienceObjectDownloadReceipt : TBase
+    internal class GeoscienceObjectDownloadReceipt
     {
         private GeoscienceObjectTransferCompletionStatus _status;
         private string _downloadpath;
@@ -29,69 +28,6 @@ namespace QualeRo
         public GeoscienceObjectTransferCompletionStatus Status { get { return _status; } set { __isset.status = true; this._status = value; } }
         public string Downloadpath { get { return _downloadpath; } set { __isset.downloadpath = true; this._downloadpath = value; } }
         public List<string> Files { get { return _files; } set { __isset.files = true; this._files = value; } }
-
-        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
-        {
-            iprot.IncrementRecursionDepth();
-            try
-            {
-                TField field;
-                await iprot.ReadStructBeginAsync(cancellationToken);
-                while (true)
-                {
-                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                    if (field.Type == TType.Stop)
-                    {
-                        break;
-                    }
-
-                    switch (field.ID)
-                    {
-                        case 1:
-                            if (field.Type == TType.I32) Status = (GeoscienceObjectTransferCompletionStatus)await iprot.ReadI32Async(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 2:
-                            if (field.Type == TType.String) Downloadpath = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 3:
-                            if (field.Type == TType.List)
-                            {
-                                List<string> _files;
-                                {
-                                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                    _files = new List<string>(_list0.Count);
-                                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                    {
-                                        string _elem0;
-                                        _elem0 = await iprot.ReadStringAsync(cancellationToken);
-                                        _files.Add(_elem0);
-                                    }
-                                    await iprot.ReadListEndAsync(cancellationToken);
-                                }
-                                Files = _files;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        default:
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                    }
-
-                    await iprot.ReadFieldEndAsync(cancellationToken);
-                }
-
-                await iprot.ReadStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                iprot.DecrementRecursionDepth();
-            }
-        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

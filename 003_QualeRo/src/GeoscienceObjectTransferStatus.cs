@@ -8,11 +8,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Thrift.Protocol;
 using Thrift.Protocol.Entities;
-using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class GeoscienceObjectTransferStatus : TBase
+    internal class GeoscienceObjectTransferStatus
     {
         private GeoscienceObjectTransferCompletionStatus _status;
         private string _error;
@@ -29,72 +28,6 @@ namespace QualeRo
         public GeoscienceObjectTransferCompletionStatus Status { get { return _status; } set { __isset.status = true; this._status = value; } }
         public string Error { get { return _error; } set { __isset.error = true; this._error = value; } }
         public Dictionary<string, GeoscienceObjectMetadata> ObjectMetadata { get { return _objectMetadata; } set { __isset.objectMetadata = true; this._objectMetadata = value; } }
-
-        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
-        {
-            iprot.IncrementRecursionDepth();
-            try
-            {
-                TField field;
-                await iprot.ReadStructBeginAsync(cancellationToken);
-                while (true)
-                {
-                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                    if (field.Type == TType.Stop)
-                    {
-                        break;
-                    }
-
-                    switch (field.ID)
-                    {
-                        case 1:
-                            if (field.Type == TType.I32) Status = (GeoscienceObjectTransferCompletionStatus)await iprot.ReadI32Async(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 2:
-                            if (field.Type == TType.String) Error = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 3:
-                            if (field.Type == TType.Map)
-                            {
-                                Dictionary<string, GeoscienceObjectMetadata> _objectMetadata;
-                                {
-                                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                    _objectMetadata = new Dictionary<string, GeoscienceObjectMetadata>(_map0.Count);
-                                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                    {
-                                        string _key0;
-                                        GeoscienceObjectMetadata _val0;
-                                        _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                        _val0 = new GeoscienceObjectMetadata();
-                                        await _val0.ReadAsync(iprot, cancellationToken);
-                                        _objectMetadata[_key0] = _val0;
-                                    }
-                                    await iprot.ReadMapEndAsync(cancellationToken);
-                                }
-                                ObjectMetadata = _objectMetadata;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        default:
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                    }
-
-                    await iprot.ReadFieldEndAsync(cancellationToken);
-                }
-
-                await iprot.ReadStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                iprot.DecrementRecursionDepth();
-            }
-        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -1,7 +1,7 @@
 /*
  * What a client program sends with geoscience objects to upload. A Thrift struct of the local
- * service: fields are numbered from 1 in the order written, a setter raises the field's __isset
- * flag, and WriteAsync sends only flagged fields.
+ * service: fields are numbered from 1 in the order written, and it is only read from a call's
+ * arguments.
  */
 using System.Collections.Generic;
 using System.Threading;
@@ -12,26 +12,12 @@ using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class GeoscienceObjectUploadMetadata : TBase
+    internal class GeoscienceObjectUploadMetadata
     {
-        private string _organizationUUID;
-        private string _applicationKey;
-        private string _applicationVersion;
-        private List<GeoscienceObjectDataset> _files;
-
-        public Isset __isset;
-        public struct Isset
-        {
-            public bool organizationUUID;
-            public bool applicationKey;
-            public bool applicationVersion;
-            public bool files;
-        }
-
-        public string OrganizationUUID { get { return _organizationUUID; } set { __isset.organizationUUID = true; this._organizationUUID = value; } }
-        public string ApplicationKey { get { return _applicationKey; } set { __isset.applicationKey = true; this._applicationKey = value; } }
-        public string ApplicationVersion { get { return _applicationVersion; } set { __isset.applicationVersion = true; this._applicationVersion = value; } }
-        public List<GeoscienceObjectDataset> Files { get { return _files; } set { __isset.files = true; this._files = value; } }
+        public string OrganizationUUID { get; set; }
+        public string ApplicationKey { get; set; }
+        public string ApplicationVersion { get; set; }
+        public List<GeoscienceObjectDataset> Files { get; set; }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -98,51 +84,6 @@ namespace QualeRo
             finally
             {
                 iprot.DecrementRecursionDepth();
-            }
-        }
-
-        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
-        {
-            oprot.IncrementRecursionDepth();
-            try
-            {
-                var struc = new TStruct("GeoscienceObjectUploadMetadata");
-                await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                if (OrganizationUUID != null && __isset.organizationUUID)
-                {
-                    await oprot.WriteFieldBeginAsync(new TField("organizationUUID", TType.String, 1), cancellationToken);
-                    await oprot.WriteStringAsync(OrganizationUUID, cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                if (ApplicationKey != null && __isset.applicationKey)
-                {
-                    await oprot.WriteFieldBeginAsync(new TField("applicationKey", TType.String, 2), cancellationToken);
-                    await oprot.WriteStringAsync(ApplicationKey, cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                if (ApplicationVersion != null && __isset.applicationVersion)
-                {
-                    await oprot.WriteFieldBeginAsync(new TField("applicationVersion", TType.String, 3), cancellationToken);
-                    await oprot.WriteStringAsync(ApplicationVersion, cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                if (Files != null && __isset.files)
-                {
-                    await oprot.WriteFieldBeginAsync(new TField("files", TType.List, 4), cancellationToken);
-                    await oprot.WriteListBeginAsync(new TList(TType.Struct, Files.Count), cancellationToken);
-                    foreach (GeoscienceObjectDataset _iter0 in Files)
-                    {
-                        await _iter0.WriteAsync(oprot, cancellationToken);
-                    }
-                    await oprot.WriteListEndAsync(cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                await oprot.WriteFieldStopAsync(cancellationToken);
-                await oprot.WriteStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                oprot.DecrementRecursionDepth();
             }
         }
     }

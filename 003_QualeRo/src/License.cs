@@ -8,11 +8,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Thrift.Protocol;
 using Thrift.Protocol.Entities;
-using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class License : TBase
+    internal class License
     {
         private string _name;
         private string _productName;
@@ -47,95 +46,6 @@ namespace QualeRo
         public PoolType Pool { get { return _pool; } set { __isset.pool = true; this._pool = value; } }
         public LicenseType Type { get { return _type; } set { __isset.type = true; this._type = value; } }
         public Dictionary<string, string> Rights { get { return _rights; } set { __isset.rights = true; this._rights = value; } }
-
-        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
-        {
-            iprot.IncrementRecursionDepth();
-            try
-            {
-                TField field;
-                await iprot.ReadStructBeginAsync(cancellationToken);
-                while (true)
-                {
-                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                    if (field.Type == TType.Stop)
-                    {
-                        break;
-                    }
-
-                    switch (field.ID)
-                    {
-                        case 1:
-                            if (field.Type == TType.String) Name = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 2:
-                            if (field.Type == TType.String) ProductName = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 3:
-                            if (field.Type == TType.String) Serial = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 4:
-                            if (field.Type == TType.String) ExpiryDate = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 5:
-                            if (field.Type == TType.String) UpgradeDate = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 6:
-                            if (field.Type == TType.Bool) IsSupported = await iprot.ReadBoolAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 7:
-                            if (field.Type == TType.I32) Pool = (PoolType)await iprot.ReadI32Async(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 8:
-                            if (field.Type == TType.I32) Type = (LicenseType)await iprot.ReadI32Async(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 9:
-                            if (field.Type == TType.Map)
-                            {
-                                Dictionary<string, string> _rights;
-                                {
-                                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                    _rights = new Dictionary<string, string>(_map0.Count);
-                                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                    {
-                                        string _key0;
-                                        string _val0;
-                                        _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                        _val0 = await iprot.ReadStringAsync(cancellationToken);
-                                        _rights[_key0] = _val0;
-                                    }
-                                    await iprot.ReadMapEndAsync(cancellationToken);
-                                }
-                                Rights = _rights;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        default:
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                    }
-
-                    await iprot.ReadFieldEndAsync(cancellationToken);
-                }
-
-                await iprot.ReadStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                iprot.DecrementRecursionDepth();
-            }
-        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

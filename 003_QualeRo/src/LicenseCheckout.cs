@@ -8,11 +8,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Thrift.Protocol;
 using Thrift.Protocol.Entities;
-using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class LicenseCheckout : TBase
+    internal class LicenseCheckout
     {
         private string _productName;
         private bool _valid;
@@ -53,151 +52,6 @@ namespace QualeRo
         public string Serial { get { return _serial; } set { __isset.serial = true; this._serial = value; } }
         public List<string> PublicCodes { get { return _publicCodes; } set { __isset.publicCodes = true; this._publicCodes = value; } }
         public Dictionary<string, List<string>> CodesByDate { get { return _codesByDate; } set { __isset.codesByDate = true; this._codesByDate = value; } }
-
-        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
-        {
-            iprot.IncrementRecursionDepth();
-            try
-            {
-                TField field;
-                await iprot.ReadStructBeginAsync(cancellationToken);
-                while (true)
-                {
-                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                    if (field.Type == TType.Stop)
-                    {
-                        break;
-                    }
-
-                    switch (field.ID)
-                    {
-                        case 1:
-                            if (field.Type == TType.String) ProductName = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 2:
-                            if (field.Type == TType.Bool) Valid = await iprot.ReadBoolAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 3:
-                            if (field.Type == TType.String) Name = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 4:
-                            if (field.Type == TType.String) ExpiryDate = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 5:
-                            if (field.Type == TType.String) UpgradeDate = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 6:
-                            if (field.Type == TType.Bool) IsSupported = await iprot.ReadBoolAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 7:
-                            if (field.Type == TType.I32) Pool = (PoolType)await iprot.ReadI32Async(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 8:
-                            if (field.Type == TType.Map)
-                            {
-                                Dictionary<string, string> _rights;
-                                {
-                                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                    _rights = new Dictionary<string, string>(_map0.Count);
-                                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                    {
-                                        string _key0;
-                                        string _val0;
-                                        _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                        _val0 = await iprot.ReadStringAsync(cancellationToken);
-                                        _rights[_key0] = _val0;
-                                    }
-                                    await iprot.ReadMapEndAsync(cancellationToken);
-                                }
-                                Rights = _rights;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        case 9:
-                            if (field.Type == TType.String) Serial = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 10:
-                            if (field.Type == TType.List)
-                            {
-                                List<string> _publicCodes;
-                                {
-                                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                    _publicCodes = new List<string>(_list0.Count);
-                                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                    {
-                                        string _elem0;
-                                        _elem0 = await iprot.ReadStringAsync(cancellationToken);
-                                        _publicCodes.Add(_elem0);
-                                    }
-                                    await iprot.ReadListEndAsync(cancellationToken);
-                                }
-                                PublicCodes = _publicCodes;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        case 11:
-                            if (field.Type == TType.Map)
-                            {
-                                Dictionary<string, List<string>> _codesByDate;
-                                {
-                                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                    _codesByDate = new Dictionary<string, List<string>>(_map0.Count);
-                                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                    {
-                                        string _key0;
-                                        List<string> _val0;
-                                        _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                        {
-                                            var _list1 = await iprot.ReadListBeginAsync(cancellationToken);
-                                            _val0 = new List<string>(_list1.Count);
-                                            for (int _i1 = 0; _i1 < _list1.Count; ++_i1)
-                                            {
-                                                string _elem1;
-                                                _elem1 = await iprot.ReadStringAsync(cancellationToken);
-                                                _val0.Add(_elem1);
-                                            }
-                                            await iprot.ReadListEndAsync(cancellationToken);
-                                        }
-                                        _codesByDate[_key0] = _val0;
-                                    }
-                                    await iprot.ReadMapEndAsync(cancellationToken);
-                                }
-                                CodesByDate = _codesByDate;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        default:
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                    }
-
-                    await iprot.ReadFieldEndAsync(cancellationToken);
-                }
-
-                await iprot.ReadStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                iprot.DecrementRecursionDepth();
-            }
-        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

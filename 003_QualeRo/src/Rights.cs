@@ -8,11 +8,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Thrift.Protocol;
 using Thrift.Protocol.Entities;
-using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class Rights : TBase
+    internal class Rights
     {
         private Dictionary<string, double> _listOfRightsAndDaysLeft;
 
@@ -23,63 +22,6 @@ namespace QualeRo
         }
 
         public Dictionary<string, double> ListOfRightsAndDaysLeft { get { return _listOfRightsAndDaysLeft; } set { __isset.listOfRightsAndDaysLeft = true; this._listOfRightsAndDaysLeft = value; } }
-
-        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
-        {
-            iprot.IncrementRecursionDepth();
-            try
-            {
-                TField field;
-                await iprot.ReadStructBeginAsync(cancellationToken);
-                while (true)
-                {
-                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                    if (field.Type == TType.Stop)
-                    {
-                        break;
-                    }
-
-                    switch (field.ID)
-                    {
-                        case 1:
-                            if (field.Type == TType.Map)
-                            {
-                                Dictionary<string, double> _listOfRightsAndDaysLeft;
-                                {
-                                    var _map0 = await iprot.ReadMapBeginAsync(cancellationToken);
-                                    _listOfRightsAndDaysLeft = new Dictionary<string, double>(_map0.Count);
-                                    for (int _i0 = 0; _i0 < _map0.Count; ++_i0)
-                                    {
-                                        string _key0;
-                                        double _val0;
-                                        _key0 = await iprot.ReadStringAsync(cancellationToken);
-                                        _val0 = await iprot.ReadDoubleAsync(cancellationToken);
-                                        _listOfRightsAndDaysLeft[_key0] = _val0;
-                                    }
-                                    await iprot.ReadMapEndAsync(cancellationToken);
-                                }
-                                ListOfRightsAndDaysLeft = _listOfRightsAndDaysLeft;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        default:
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                    }
-
-                    await iprot.ReadFieldEndAsync(cancellationToken);
-                }
-
-                await iprot.ReadStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                iprot.DecrementRecursionDepth();
-            }
-        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

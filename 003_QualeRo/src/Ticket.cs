@@ -8,11 +8,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Thrift.Protocol;
 using Thrift.Protocol.Entities;
-using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class Ticket : TBase
+    internal class Ticket
     {
         private bool _valid;
         private string _identifier;
@@ -32,73 +31,6 @@ namespace QualeRo
         public string Identifier { get { return _identifier; } set { __isset.identifier = true; this._identifier = value; } }
         public List<string> MissingRights { get { return _missingRights; } set { __isset.missingRights = true; this._missingRights = value; } }
         public string MissingRightsMessage { get { return _missingRightsMessage; } set { __isset.missingRightsMessage = true; this._missingRightsMessage = value; } }
-
-        public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
-        {
-            iprot.IncrementRecursionDepth();
-            try
-            {
-                TField field;
-                await iprot.ReadStructBeginAsync(cancellationToken);
-                while (true)
-                {
-                    field = await iprot.ReadFieldBeginAsync(cancellationToken);
-                    if (field.Type == TType.Stop)
-                    {
-                        break;
-                    }
-
-                    switch (field.ID)
-                    {
-                        case 1:
-                            if (field.Type == TType.Bool) Valid = await iprot.ReadBoolAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 2:
-                            if (field.Type == TType.String) Identifier = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        case 3:
-                            if (field.Type == TType.List)
-                            {
-                                List<string> _missingRights;
-                                {
-                                    var _list0 = await iprot.ReadListBeginAsync(cancellationToken);
-                                    _missingRights = new List<string>(_list0.Count);
-                                    for (int _i0 = 0; _i0 < _list0.Count; ++_i0)
-                                    {
-                                        string _elem0;
-                                        _elem0 = await iprot.ReadStringAsync(cancellationToken);
-                                        _missingRights.Add(_elem0);
-                                    }
-                                    await iprot.ReadListEndAsync(cancellationToken);
-                                }
-                                MissingRights = _missingRights;
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
-                            break;
-                        case 4:
-                            if (field.Type == TType.String) MissingRightsMessage = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                        default:
-                            await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            break;
-                    }
-
-                    await iprot.ReadFieldEndAsync(cancellationToken);
-                }
-
-                await iprot.ReadStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                iprot.DecrementRecursionDepth();
-            }
-        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {
