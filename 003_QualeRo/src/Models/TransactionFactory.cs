@@ -31,6 +31,7 @@ namespace QualeRo.Models
 		public abstract SignInTransaction MakeSignInTransaction();
 		public abstract SignOutTransaction MakeSignOutTransaction();
 		public abstract UpdateTransaction MakeUpdateTransaction();
+		public abstract EvoTransaction MakeEvoTransaction();
 
 
 
@@ -53,6 +54,13 @@ namespace QualeRo.Models
 			public override UpdateTransaction MakeUpdateTransaction()
 			{
 				return new UpdateTransactionImplementation();
+			}
+
+
+
+			public override EvoTransaction MakeEvoTransaction()
+			{
+				return new EvoTransactionImplementation();
 			}
 		}
 	}

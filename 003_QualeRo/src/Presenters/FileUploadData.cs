@@ -80,7 +80,7 @@ namespace QualeRo.Presenters
 
         /// <summary>
         /// Set only by UpdateUploadStrategyAsync; TransferFiles reads it to skip conflicts and to
-        /// choose Put or Post.
+        /// choose Update or Create.
         /// </summary>
         public ObjectUploadCase UploadStrategy { get; private set; }
 
@@ -323,17 +323,17 @@ namespace QualeRo.Presenters
         }
 
         /// <summary>
-        /// Only an update of an existing remote object uses Put; every other case, including
-        /// Unknown and UnrecognizedObjectReference, is sent as Post.
+        /// Only an update of an existing remote object uses Update; every other case, including
+        /// Unknown and UnrecognizedObjectReference, is sent as Create.
         /// </summary>
         private EvoHttpMethodType FromUploadStrategy(ObjectUploadCase strategy)
         {
             switch (strategy)
             {
                 case ObjectUploadCase.UpdatingRemote:
-                    return EvoHttpMethodType.Put;
+                    return EvoHttpMethodType.Update;
                 default:
-                    return EvoHttpMethodType.Post;
+                    return EvoHttpMethodType.Create;
             }
         }
 
@@ -341,7 +341,7 @@ namespace QualeRo.Presenters
         /// <returns>[{EvoTransferFileRemoteDetail},...]-list of the files to transfer</returns>
         public IEnumerable<EvoTransferFileRemoteDetail> TransferFiles
         {
-            // Reading this property rewrites local files: each Post row whose dataset carried a
+            // Reading this property rewrites local files: each Create row whose dataset carried a
             // UUID has that uuid cleared in its JSON before the request is returned.
             get
             {
@@ -366,14 +366,14 @@ namespace QualeRo.Presenters
                             MethodType = FromUploadStrategy(fud.UploadStrategy)
                         };
 
-                        if (detail.MethodType == EvoHttpMethodType.Post && !string.IsNullOrEmpty(fud.ObjectUUID))
+                        if (detail.MethodType == EvoHttpMethodType.Create && !string.IsNullOrEmpty(fud.ObjectUUID))
                         {
                             RemoveUuidFromJson(detail.Name);
                         }
 
                         // Only updates carry the object ID; new uploads go with an empty ID so the
                         // server treats them as new objects.
-                        detail.ObjectID = detail.MethodType == EvoHttpMethodType.Put ? fud.ObjectUUID : string.Empty;
+                        detail.ObjectID = detail.MethodType == EvoHttpMethodType.Update ? fud.ObjectUUID : string.Empty;
                         rList.Add(detail);
                     }
                 }

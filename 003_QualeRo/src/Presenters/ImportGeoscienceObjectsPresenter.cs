@@ -164,9 +164,9 @@ namespace QualeRo.Presenters
             // arrives.
             OnWorkspaceDataReady = () => { PopulateFileDownloadDetails(); };
 
-            // The task is discarded, so the constructor returns without waiting and rows appear
+            // It is not awaited, so the constructor returns without waiting and rows appear
             // only after the callback runs.
-            _ = PerformQueryWorkspacesAsync();
+            PerformQueryWorkspacesAsync(false);
         }
 
         internal void PopulateFileDownloadDetails()

@@ -16,7 +16,6 @@ using QualeRo.Utils.Evo;
 using log4net;
 using Newtonsoft.Json;
 using Garsavia.Evo.Client.API;
-using Garsavia.Evo.Client.API.ProtocolAdapters.Requests;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -228,12 +227,12 @@ namespace QualeRo.Utils.Evo
             var publishDialogSetup = app.Dispatcher.Invoke(() =>
                 presenter.GetEvoFileTransferFileDetailForPublish(transaction, gooseInfo,
                     metadata.OrganizationUUID, metadata.Files));
-            // Cancel gives Abort. Any other non-Success status, or Success with no files, gives
+            // Cancel gives Abort. Any other non-Proceed status, or Proceed with no files, gives
             // Error.
             if (publishDialogSetup.Status == TransferSetupStatus.Cancel)
                 return MakeAbortedUploadResult();
 
-            if (publishDialogSetup.Status != TransferSetupStatus.Success || !publishDialogSetup.TransferFiles.Any())
+            if (publishDialogSetup.Status != TransferSetupStatus.Proceed || !publishDialogSetup.TransferFiles.Any())
                 return MakeFailedUploadResult();
 
             // The tuple supplies server (hub code), orgId and evoHubUrl to Setup. The null last
@@ -334,7 +333,7 @@ namespace QualeRo.Utils.Evo
             if (publishDialogSetup.Status == TransferSetupStatus.Cancel)
                 return MakeAbortedDownloadResult();
 
-            if (publishDialogSetup.Status != TransferSetupStatus.Success || !publishDialogSetup.TransferFiles.Any())
+            if (publishDialogSetup.Status != TransferSetupStatus.Proceed || !publishDialogSetup.TransferFiles.Any())
                 return MakeFailedDownloadResult();
 
             var (server, orgId, evoHubUrl) = EvoClientUtils.GetServiceInformation(gooseInfo, metadata.OrganizationUUID);

@@ -68,7 +68,7 @@ namespace QualeRo.Utils.Evo
             var fileTransferErrors = new Dictionary<string, Tuple<FileTransferStatus, string>>();
             var remainingFiles = new List<EvoTransferItem>();
             _evoProgressHandlers = new List<EvoFileProgressHandler>();
-            if(_details.TransferOperation == EvoTransferOperation.Upload)
+            if(_details.TransferOperation == EvoOperationType.Upload)
             {
                 _progressTotal = _files.Sum(x => x.Size);
                 // An empty upload batch or one of only zero-size files reports 100% and returns
@@ -86,10 +86,10 @@ namespace QualeRo.Utils.Evo
             foreach (var file in _files)
             {
                 // Each file is listed as remaining before its transfer and removed only on
-                // Complete, so failed and cancelled files are what the retry callback receives.
+                // OK, so failed and cancelled files are what the retry callback receives.
                 remainingFiles.Add(file);
                 var evoProgressHandler = new EvoFileProgressHandler();
-                if (_details.TransferOperation == EvoTransferOperation.Upload)
+                if (_details.TransferOperation == EvoOperationType.Upload)
                 {
                     evoProgressHandler.TotalSize = file.Size;
                 }
@@ -120,7 +120,7 @@ namespace QualeRo.Utils.Evo
                 }
                 _evoProgressHandlers.Add(evoProgressHandler);
                 System.Threading.Tasks.Task<ITransferDetails> transferTask = null;
-                if(file.TransferType == EvoTransferItemType.FileDownload)
+                if(file.TransferType == EvoTransferItemType.BlobFile)
                 {
                     var transferFunction = (EvoFileTransfer.TransferBlobFile)file.TransferFunction;
                     transferTask = System.Threading.Tasks.Task.Run(() => transferFunction.Invoke(file.HttpMethod, file.TransferUrl, file.FileName, evoProgressHandler));
@@ -134,10 +134,10 @@ namespace QualeRo.Utils.Evo
                 // Blocking on Result keeps transfers sequential on the worker thread: each file
                 // finishes before the next starts.
                 var transferDetails = transferTask.Result;
-                _transaction.FileTransferDetails.Add(file.FileName, transferDetails);
-                // Only a Complete result counts as success; Cancelled results are neither retried
+                _transaction.FileTransferDetails[file.FileName] = transferDetails;
+                // Only an OK result counts as success; Cancelled results are neither retried
                 // as errors nor reported, and any other status becomes an error.
-                if (transferDetails.Status == FileTransferStatus.Complete)
+                if (transferDetails.Status == FileTransferStatus.OK)
                 {
                     remainingFiles.Remove(file);
                     var percent = CalculateProgress();
@@ -157,7 +157,7 @@ namespace QualeRo.Utils.Evo
                             }
                         }
                     }
-                    else if (file.TransferType == EvoTransferItemType.FileDownload)
+                    else if (file.TransferType == EvoTransferItemType.BlobFile)
                     {
                         if (file.OnFileTransfer != null)
                         {
@@ -306,7 +306,7 @@ namespace QualeRo.Utils.Evo
         protected string CreateProgressBarLabel()
         {
             string text;
-            if(_details.TransferOperation == EvoTransferOperation.Upload)
+            if(_details.TransferOperation == EvoOperationType.Upload)
             {
                 text = TranslationManager.Instance.Translate(Resources.UploadingToEvo).ToString();
             }

@@ -8,25 +8,18 @@
  * deleted. All user-facing work goes through the tray presenter and happens only while it exists
  * and is connected.
  */
-using com.ixritra.GX.DataEngineServer;
-using QualeRo.Converters;
-using Ixritra.DataEngine.Service;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using QualeRo.Controls;
-using QualeRo.Converters;
 using QualeRo.Models;
 using QualeRo.Presenters;
 using QualeRo.Properties;
-using QualeRo.Queries;
 using QualeRo.Translation;
-using QualeRo.ViewModels;
 using log4net;
 using Garsavia.Evo.Client.API;
-using ObjectSchema = Garsavia.Evo.Client.API.GeoscienceObject;
 using Ixritra.Id.Client.API;
 
 namespace QualeRo.Utils.Evo
@@ -75,7 +68,7 @@ namespace QualeRo.Utils.Evo
 
         /// <summary>
         /// Each dictionary key is a local file name and each value is its transfer URL. The HTTP
-        /// method is Put for uploads and Get for downloads. Nothing is checked or skipped here, so
+        /// method is Create for uploads and Get for downloads. Nothing is checked or skipped here, so
         /// when uploading, every key must name an existing file because its length is read
         /// directly.
         /// </summary>
@@ -91,7 +84,7 @@ namespace QualeRo.Utils.Evo
                     TransferUrl = file.Value,
                     TransferType = EvoTransferItemType.BlobFile,
                     TransferFunction = transferFunc,
-                    HttpMethod = upload ? EvoHttpMethodType.Put : EvoHttpMethodType.Get,
+                    HttpMethod = upload ? EvoHttpMethodType.Create : EvoHttpMethodType.Get,
                 };
                 item.Size = upload ? new FileInfo(item.FileName).Length : 0;
                 fileDetails.Add(item);
@@ -258,8 +251,8 @@ namespace QualeRo.Utils.Evo
         }
 
         /// <summary>
-        /// Joins the key and text of every entry whose status is not None, with no separator
-        /// between entries. For example, {"a.csv": (Cancelled, "x"), "b.csv": (None, "")} gives
+        /// Joins the key and text of every entry whose status is not OK, with no separator
+        /// between entries. For example, {"a.csv": (Cancelled, "x"), "b.csv": (OK, "")} gives
         /// "a.csv-&gt; x". An empty dictionary gives an empty string.
         /// </summary>
         public static string GetAllErrorDetails(Dictionary<string, Tuple<FileTransferStatus, string>> fileTransferErrors)
@@ -267,7 +260,7 @@ namespace QualeRo.Utils.Evo
             var errors = string.Empty;
             foreach (var file in fileTransferErrors)
             {
-                if (file.Value.Item1 != FileTransferStatus.None)
+                if (file.Value.Item1 != FileTransferStatus.OK)
                 {
                     errors += $"{file.Key}-> {file.Value.Item2}";
                 }
@@ -290,7 +283,7 @@ namespace QualeRo.Utils.Evo
                 if (app != null)
                 {
                     // Any entry at all sends control into the error branch, even one whose status
-                    // is None.
+                    // is OK.
                     if (transaction.FileTransferErrors.Any())
                     {
                         var errors = transaction.FileTransferErrors.Values;
@@ -300,7 +293,7 @@ namespace QualeRo.Utils.Evo
                             // check if cancel() was called for blob upload/download
                             if (errors.Any(x => x.Item1 == FileTransferStatus.Cancelled))
                             {
-                                if (!errors.Any(x => x.Item1 == FileTransferStatus.CentralServerDownloadError))
+                                if (!errors.Any(x => x.Item1 == FileTransferStatus.Failed))
                                 {
                                     handledByRetry = true;
                                     trayPresenter.ShowCentralServerConnectionStatus(false);
@@ -318,7 +311,7 @@ namespace QualeRo.Utils.Evo
                         }
 
                         // A failure that no retry handled is notified, saved as Error with every
-                        // non-None error from GetAllErrorDetails, and rolled back. This happens
+                        // non-OK error from GetAllErrorDetails, and rolled back. This happens
                         // for downloads as well as uploads.
                         if (!handledByRetry)
                         {
@@ -334,13 +327,13 @@ namespace QualeRo.Utils.Evo
                                 Error = GetAllErrorDetails(transaction.FileTransferErrors)
                             });
 
-                            // Only ClientNameInValid entries reach the rollback message, each as
+                            // Only Failed entries reach the rollback message, each as
                             // "file name: text" separated by a blank line. For example,
                             // "C:\p\a.grd" with "bad name" becomes "a.grd: bad name". Other errors
                             // appear only in the saved status and in the per-file messages below.
                             var errorDetails = string.Join(Environment.NewLine + Environment.NewLine,
                                 transaction.FileTransferErrors
-                                .Where(x => x.Value.Item1 == FileTransferStatus.ClientNameInValid)
+                                .Where(x => x.Value.Item1 == FileTransferStatus.Failed)
                                 .Select(x => Path.GetFileName(x.Key) + ": " + x.Value.Item2));
                             await RollBackPublishEvent(transaction, details, false, errorDetails);
                         }
