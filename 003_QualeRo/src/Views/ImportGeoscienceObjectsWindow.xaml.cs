@@ -73,5 +73,20 @@ namespace QualeRo.Views
                 this.DragMove();
             }
         }
+
+        private void ImportGeoscienceObjectMainWindow_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            _presenter?.PreviewKeyDownCommand.Execute(e);
+        }
+
+        private void FileImportDataGrid_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            _presenter?.DataGridSelectionChangedCommand.Execute(e);
+        }
+
+        private void FileImportDataGrid_KeyDown(object sender, KeyEventArgs e)
+        {
+            _presenter?.DataGridKeyDownCommand.Execute(e);
+        }
     }
 }

@@ -55,5 +55,19 @@ namespace QualeRo.Views
 				DragMove();
 		}
         #endregion
-    }
+
+		private void PublishGeoscienceObjectMainWindow_PreviewKeyDown(object sender, KeyEventArgs e)
+		{
+			_presenter?.PreviewKeyDownCommand.Execute(e);
+		}
+
+		/// <summary>
+		/// Hands a row's workspace choice to that row, which then works out its upload case again.
+		/// </summary>
+		private void WorkspaceComboBox_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+		{
+			if (e.AddedItems.Count > 0 && (sender as FrameworkElement)?.DataContext is FileUploadDetail row)
+				row.WorkspaceSelectionChangedCommand.Execute(e);
+		}
+	}
 }

@@ -72,5 +72,20 @@ namespace QualeRo.Views
                 this.DragMove();
             }
         }
+
+        private void SelectRemotePathMainWindow_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            _presenter?.PreviewKeyDownCommand.Execute(e);
+        }
+
+        private void BrowseObjectTreeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            _presenter?.SelectedItemChangedCommand.Execute(e);
+        }
+
+        private void FolderTextBox_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
+        {
+            _presenter?.PathChangedCommand.Execute(e);
+        }
     }
 }
