@@ -3,6 +3,7 @@
  * presenter exists and reports a connection.
  */
 using QualeRo.Presenters;
+using QualeRo.Services;
 using QualeRo.Settings;
 using log4net;
 using Garsavia.Evo.Client.API;
