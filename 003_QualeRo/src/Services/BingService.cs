@@ -17,6 +17,7 @@ using System.IO;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
+using Ixritra.Service.Common.Config;
 using QualeRo.Properties;
 using QualeRo.Settings;
 using QualeRo.Utils;
@@ -553,7 +554,7 @@ namespace QualeRo.Services
         {
             // Uses the tileset name from layerData, so GetLevelOfDetail must have run first; x and
             // y are the tile column and row at that zoom.
-            var requestUrl = $"{string.Format(RequestUrl, this.layerData.Name, levelOfDetail, tileIndex.Item1, tileIndex.Item2)}";
+            var requestUrl = Entitlements.LocalAddress(string.Format(RequestUrl, this.layerData.Name, levelOfDetail, tileIndex.Item1, tileIndex.Item2));
             var tileStream = GetImageStream(requestUrl);
             if (tileStream == null)
             {
