@@ -1,28 +1,31 @@
-using System;
-using System.Windows;
-using System.ServiceModel;
+using System.Threading.Tasks;
 using QualeRo.Settings;
-using QualeRo.Services;
-using QualeRo.XIDServiceReference;
-using QualeRo.Utils;
 
 
 
 namespace QualeRo.Models
 {
 	/// <summary>
-	/// One sign-in attempt; callers read IsSignedIn, CurrentError and CurrentSessionGuid after
-	/// SignIn returns.
+	/// One sign-in attempt; callers read IsSignedIn, Email, CurrentError and CurrentSessionToken
+	/// after SingleSignOnAsync returns.
 	/// </summary>
 	internal abstract class SignInTransaction
 	{
 		public virtual bool IsSignedIn { get; protected set; }
+		public virtual string Email { get; protected set; }
 		/// <summary>
 		/// Empty after a successful attempt, otherwise holds a translated message.
 		/// </summary>
 		public virtual string CurrentError { get; protected set; }
-		public virtual Guid CurrentSessionGuid { get; protected set; }
+		public virtual SessionToken CurrentSessionToken { get; protected set; }
 
-		public abstract void SignIn(string email, string password, bool keepSession);
+		/// <summary>
+		/// Completes the browser sign-in with the code and state its callback carries. A
+		/// transaction that cannot sign in leaves its state as it is.
+		/// </summary>
+		public virtual Task SingleSignOnAsync(string code, string state)
+		{
+			return Task.CompletedTask;
+		}
 	}
 }

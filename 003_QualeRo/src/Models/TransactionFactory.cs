@@ -28,32 +28,22 @@ namespace QualeRo.Models
 
 
 
-		public abstract SignInTransaction MakeSignInTransaction();
-		public abstract SignOutTransaction MakeSignOutTransaction();
-		public abstract UpdateTransaction MakeUpdateTransaction();
+		public virtual SignInTransaction MakeSignInTransaction() => new SingleSignOnTransactionImplementation();
+		public virtual OfflineSignInTransaction MakeOfflineSignInTransaction() => new OfflineSignInTransactionImplementation();
+		public virtual OfflineSignOutTransaction MakeOfflineSignOutTransaction() => new OfflineSignOutTransactionImplementation();
+		public virtual LogTransaction MakeLogTransaction() => new LogTransactionImplementation();
+		public virtual NotificationTransaction MakeNotificationTransaction() => new NotificationTransactionImplementation();
+		public virtual QualeRoUpdateTransaction MakeQualeRoUpdateTransaction() => new QualeRoUpdateTransactionImplementation();
+		public virtual SoftwareUpdateTransaction MakeSoftwareUpdateTransaction() => new SoftwareUpdateTransactionImplementation();
 
 
 
+		/// <summary>
+		/// The makers above give the program's own transactions; a replacement factory overrides
+		/// those it changes.
+		/// </summary>
 		private class TransactionFactoryImplementation : TransactionFactory
 		{
-			public override SignInTransaction MakeSignInTransaction()
-			{
-				return new SignInTransactionImplementation();
-			}
-
-
-
-			public override SignOutTransaction MakeSignOutTransaction()
-			{
-				return new SignOutTransactionImplementation();
-			}
-
-
-
-			public override UpdateTransaction MakeUpdateTransaction()
-			{
-				return new UpdateTransactionImplementation();
-			}
 		}
 	}
 }
