@@ -31,7 +31,6 @@ namespace QualeRo.Models
 		public virtual SignInTransaction MakeSignInTransaction() => new SingleSignOnTransactionImplementation();
 		public virtual OfflineSignInTransaction MakeOfflineSignInTransaction() => new OfflineSignInTransactionImplementation();
 		public virtual OfflineSignOutTransaction MakeOfflineSignOutTransaction() => new OfflineSignOutTransactionImplementation();
-		public virtual LogTransaction MakeLogTransaction() => new LogTransactionImplementation();
 		public virtual NotificationTransaction MakeNotificationTransaction() => new NotificationTransactionImplementation();
 		public virtual QualeRoUpdateTransaction MakeQualeRoUpdateTransaction() => new QualeRoUpdateTransactionImplementation();
 		public virtual SoftwareUpdateTransaction MakeSoftwareUpdateTransaction() => new SoftwareUpdateTransactionImplementation();
