@@ -22,8 +22,6 @@ namespace QualeRo.Models
         /// </summary>
         private static bool downloading = false;
 
-        private static string InstallerPath => Path.Combine(Path.GetTempPath(), _n("IxritraConnInstaller.exe"));
-
         private QualeRoUpdateMessage update;
 
         public override bool IsInUpdate()
@@ -57,65 +55,31 @@ namespace QualeRo.Models
             }
         }
 
+        /// <summary>
+        /// Downloads the update the last check found, checking first when there was none.
+        /// </summary>
         public override async Task<bool> DownloadUpdate()
         {
-            CurrentError = string.Empty;
             if (update == null && !await CheckForUpdate())
             {
                 CurrentError = string.IsNullOrEmpty(CurrentError) ? _("No update is available.") : CurrentError;
                 return false;
             }
 
+            CurrentError = string.Empty;
             downloading = true;
             try
             {
-                UpdateSize = update.Length;
-                DownloadProgressInBytes = 0;
                 using (var client = XIDClientFactory.MakeClient())
                 {
-                    var downloaded = await InstallerDownload.DownloadAsync(InstallerPath, update.NumberOfBlocks,
-                        block => client.DownloadQualeRoBlockAsync(update.DownloadKey, block),
-                        bytes => { DownloadProgressInBytes = bytes; OnDownloadProgressUpdated(); });
-                    if (!downloaded)
-                    {
-                        CurrentError = _("The update could not be downloaded.");
-                    }
-                    return downloaded;
+                    return await DownloadInstallerAsync(Path.Combine(Path.GetTempPath(), _n("IxritraConnInstaller.exe")), update.Length, update.NumberOfBlocks,
+                        block => client.DownloadQualeRoBlockAsync(update.DownloadKey, block));
                 }
-            }
-            catch (Exception exception)
-            {
-                log.Error(_n("Failed to download the update of the program."), exception);
-                CurrentError = string.Format(_("Downloading the update failed because {0}."), exception.Message);
-                return false;
             }
             finally
             {
                 downloading = false;
             }
-        }
-
-        public override void Update()
-        {
-            try
-            {
-                InstallerDownload.Start(InstallerPath);
-            }
-            catch (Exception exception)
-            {
-                log.Error(_n("Failed to start the update of the program."), exception);
-                CurrentError = string.Format(_("Starting the update failed because {0}."), exception.Message);
-            }
-        }
-
-        private static string _(string text)
-        {
-            return Translate.TranslateString(text, Translate.GetCurrentLanguage());
-        }
-
-        private static string _n(string text)
-        {
-            return text;
         }
     }
 }

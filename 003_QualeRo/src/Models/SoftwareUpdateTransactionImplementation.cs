@@ -21,8 +21,6 @@ namespace QualeRo.Models
         /// </summary>
         private static bool downloading = false;
 
-        private string installerPath;
-
         public override bool IsInUpdate()
         {
             return downloading;
@@ -39,10 +37,13 @@ namespace QualeRo.Models
 
             try
             {
-                var update = await GetUpdateAsync(product, version);
-                if (update != null)
+                using (var client = XIDClientFactory.MakeClient())
                 {
-                    return Tuple.Create(true, update.ReleaseNotesName, update.ReleaseNotesUrl);
+                    var update = await client.IsSoftwareUpdateAvailableAsync(Store.Instance.Token, product, version);
+                    if (update != null)
+                    {
+                        return Tuple.Create(true, update.ReleaseNotesName, update.ReleaseNotesUrl);
+                    }
                 }
             }
             catch (Exception exception)
@@ -54,32 +55,26 @@ namespace QualeRo.Models
             return Tuple.Create(false, string.Empty, string.Empty);
         }
 
+        /// <summary>
+        /// Asks again for the update and fetches its blocks by the version it names.
+        /// </summary>
         public override async Task<bool> DownloadUpdate(string product, string version)
         {
             CurrentError = string.Empty;
             downloading = true;
             try
             {
-                var update = await GetUpdateAsync(product, version);
-                if (update == null)
-                {
-                    CurrentError = _("No update is available.");
-                    return false;
-                }
-
-                UpdateSize = update.Length;
-                DownloadProgressInBytes = 0;
-                installerPath = Path.Combine(Path.GetTempPath(), _n($"{product}-{update.Version}.exe"));
                 using (var client = XIDClientFactory.MakeClient())
                 {
-                    var downloaded = await InstallerDownload.DownloadAsync(installerPath, update.NumberOfBlocks,
-                        block => client.DownloadBlockAsync(Store.Instance.Token, product, update.Version, block),
-                        bytes => { DownloadProgressInBytes = bytes; OnDownloadProgressUpdated(); });
-                    if (!downloaded)
+                    var update = await client.IsSoftwareUpdateAvailableAsync(Store.Instance.Token, product, version);
+                    if (update == null)
                     {
-                        CurrentError = _("The update could not be downloaded.");
+                        CurrentError = _("No update is available.");
+                        return false;
                     }
-                    return downloaded;
+
+                    return await DownloadInstallerAsync(Path.Combine(Path.GetTempPath(), _n($"{product}-{update.Version}.exe")), update.Length, update.NumberOfBlocks,
+                        block => client.DownloadBlockAsync(Store.Instance.Token, product, update.Version, block));
                 }
             }
             catch (Exception exception)
@@ -92,37 +87,6 @@ namespace QualeRo.Models
             {
                 downloading = false;
             }
-        }
-
-        public override void Update()
-        {
-            try
-            {
-                InstallerDownload.Start(installerPath);
-            }
-            catch (Exception exception)
-            {
-                log.Error(_n("Failed to start the update."), exception);
-                CurrentError = string.Format(_("Starting the update failed because {0}."), exception.Message);
-            }
-        }
-
-        private static async Task<SoftwareUpdateMessage> GetUpdateAsync(string product, string version)
-        {
-            using (var client = XIDClientFactory.MakeClient())
-            {
-                return await client.IsSoftwareUpdateAvailableAsync(Store.Instance.Token, product, version);
-            }
-        }
-
-        private static string _(string text)
-        {
-            return Translate.TranslateString(text, Translate.GetCurrentLanguage());
-        }
-
-        private static string _n(string text)
-        {
-            return text;
         }
     }
 }
