@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -9,6 +10,7 @@ using Newtonsoft.Json;
 using QualeRo.Models;
 using QualeRo.Services;
 using QualeRo.Settings;
+using QualeRo.Utils;
 using Xunit;
 
 namespace QualeRo.Tests
@@ -109,6 +111,27 @@ namespace QualeRo.Tests
             Assert.Null(Store.Instance.Token);
             Assert.Equal(string.Empty, Store.Instance.ExternalId);
             Assert.Equal(Tuple.Create(false, false), await IxritraIDUtil.IsLastSessionStillValidAsync());
+        }
+
+        [Fact]
+        public async Task ComplianceOfAProgramIsOpenedCheckedAndClosed()
+        {
+            await SignInAsync();
+            var name = "app-" + Guid.NewGuid();
+            var apps = new List<ComplianceApplication> { new ComplianceApplication { ApplicationName = name, ApplicationVersion = "1.0", Pid = 4242 } };
+            var machineId = MachineIdentification.SingleIdentifierAsBase64();
+            using (var client = XIDClientFactory.MakeClient())
+            {
+                await client.ComplianceOpenAsync(Store.Instance.Token, machineId, Environment.MachineName, apps.Select(x => Tuple.Create(x.ApplicationName, x.ApplicationVersion, x.Pid, "licence")).ToList(), new Dictionary<string, string>());
+                ComplianceStore.Add(apps, new Dictionary<string, string>(), true);
+                Assert.Equal(new[] { Environment.MachineName }, (await client.ComplianceCheckAsync(Store.Instance.Token, "other-machine", "Other", new List<string> { name })).ProductInUseMachineNames[name]);
+
+                var isLast = ComplianceStore.OpenApplications.ListOfOpenApplications.Values.Count(y => y.Item2 == name) <= 1;
+                await client.ComplianceCloseAsync(Store.Instance.Token, machineId, Environment.MachineName, apps.Select(x => Tuple.Create(x.ApplicationName, x.Pid, isLast)).ToList());
+                ComplianceStore.Remove(apps);
+                Assert.Empty((await client.ComplianceCheckAsync(Store.Instance.Token, "other-machine", "Other", new List<string> { name })).ProductInUseMachineNames[name]);
+                Assert.DoesNotContain(ComplianceStore.OpenApplications.ListOfOpenApplications.Values, x => x.Item2 == name);
+            }
         }
 
         [Fact]

@@ -29,11 +29,11 @@ namespace QualeRo.Utils
         {
             var stack = Ixritra.Services.Config.Settings.Instance.ServiceStackChoice;
             if (stack == ServiceStackChoice.Development)
-                return "https://pear-identity-licensing.test.vendor.example/entitlements/v3";
+                return Ixritra.Service.Common.Config.Entitlements.LocalAddress("https://pear-identity-licensing.test.vendor.example/entitlements/v3");
             else if (stack == ServiceStackChoice.Staging)
-                return "https://uat-identity-licensing.test.vendor.example/entitlements/v3";
+                return Ixritra.Service.Common.Config.Entitlements.LocalAddress("https://uat-identity-licensing.test.vendor.example/entitlements/v3");
             else
-                return "https://identity-licensing.vendor.example/entitlements/v3";
+                return Ixritra.Service.Common.Config.Entitlements.LocalAddress("https://identity-licensing.vendor.example/entitlements/v3");
         }
 
         internal static string BuildUrl(List<string> features, string hardwareId, string appVersion)
