@@ -18,7 +18,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Forms;
 using Ixritra.Id.Client.API;
-using QualeRo.Authentication;
 using QualeRo.Presenters;
 using QualeRo.Services;
 using QualeRo.Settings;
