@@ -31,6 +31,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using QualeRo.Presenters;
+using SessionToken = QualeRo.Settings.SessionToken;
 
 namespace QualeRo.Models
 {

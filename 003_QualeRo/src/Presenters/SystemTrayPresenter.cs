@@ -25,6 +25,7 @@ using QualeRo.Settings;
 using QualeRo.Utils;
 using QualeRo.Views;
 using log4net;
+using SessionToken = QualeRo.Settings.SessionToken;
 
 namespace QualeRo.Presenters
 {
