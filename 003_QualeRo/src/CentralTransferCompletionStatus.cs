@@ -7,5 +7,8 @@ namespace QualeRo
     {
         Unknown = 0,
         InProgress = 1,
+        Success = 2,
+        Error = 3,
+        Abort = 4,
     }
 }

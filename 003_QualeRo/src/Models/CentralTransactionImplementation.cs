@@ -36,6 +36,7 @@ namespace QualeRo.Models
 {
     using CentralServer = Ixritra.Id.Client.API.DataContracts.CentralServer;
     using CentralProject = Garsavia.Central.Client.API.DataContracts.CentralProject;
+    using SessionToken = QualeRo.Settings.SessionToken;
     internal class CentralTransactionImplementation : CentralTransaction, IDisposable
     {
         private static ILog log = LogManager.GetLogger(typeof(CentralTransactionImplementation));
@@ -97,9 +98,9 @@ namespace QualeRo.Models
         {
             if (iAmBeingCalledFromDisposeAndNotFinalize)
             {
-                if (Client != null)
+                if (__client != null)
                 {
-                    Client.Dispose();
+                    __client.Dispose();
                 }
             }
         }

@@ -31,6 +31,7 @@ namespace QualeRo.Models
 		public abstract SignInTransaction MakeSignInTransaction();
 		public abstract SignOutTransaction MakeSignOutTransaction();
 		public abstract UpdateTransaction MakeUpdateTransaction();
+		public abstract CentralTransaction MakeCentralTransaction();
 
 
 
@@ -53,6 +54,13 @@ namespace QualeRo.Models
 			public override UpdateTransaction MakeUpdateTransaction()
 			{
 				return new UpdateTransactionImplementation();
+			}
+
+
+
+			public override CentralTransaction MakeCentralTransaction()
+			{
+				return new CentralTransactionImplementation();
 			}
 		}
 	}

@@ -384,10 +384,10 @@ namespace QualeRo.Utils.Central
 
         /// <summary>
         /// Runs the download dialog on the dispatcher and returns its result as is; when the
-        /// presenter or main application is unavailable it returns a null revision with empty
-        /// checksums.
+        /// presenter or main application is unavailable it returns a null revision with an empty
+        /// event id and download path.
         /// </summary>
-        public static (CentralRevision revision, string globalChecksum, string localChecksum) CentralDownload(ClientApplication clientApplication, List<Ixritra.Id.Client.API.DataContracts.CentralServer> servers, string instanceUUID, string projectUUID)
+        public static (CentralRevision revision, string eventId, string downloadPath) CentralDownload(ClientApplication clientApplication, List<Ixritra.Id.Client.API.DataContracts.CentralServer> servers, string instanceUUID, string projectUUID)
         {
             var presenter = QualeRoApplication.SystemTrayIconPresenter.Value;
 
