@@ -8,6 +8,7 @@ using SessionToken = QualeRo.Settings.SessionToken;
 
 namespace QualeRo.Services
 {
+    using CentralServers = Ixritra.Id.Client.API.DataContracts.CentralServers;
     /// <summary>
     /// The identity service as the program uses it; XIDClientFactory.MakeClient makes one. Calls
     /// take the settings session token.

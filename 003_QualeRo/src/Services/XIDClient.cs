@@ -29,6 +29,7 @@ using SessionToken = QualeRo.Settings.SessionToken;
 
 namespace QualeRo.Services
 {
+    using CentralServers = Ixritra.Id.Client.API.DataContracts.CentralServers;
     /// <summary>
     /// An instance owns the cached clients it creates. The notification JWT, its semaphore and the
     /// store lock are static, so every instance shares them.
