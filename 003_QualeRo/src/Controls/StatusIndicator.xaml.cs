@@ -31,7 +31,7 @@ namespace QualeRo.Controls
 
         /// <summary>
         /// Every child is set on each change, so at most the one matching the new state stays
-        /// visible. A value outside the five named states hides them all.
+        /// visible. Hidden (or any value outside the five named states) hides them all.
         /// </summary>
         private static void OnStatePropertyChanged(DependencyObject o, DependencyPropertyChangedEventArgs args)
         {
@@ -59,6 +59,7 @@ namespace QualeRo.Controls
         Warning,
         InProgress,
         Error,
-        Checked
+        Checked,
+        Hidden
     }
 }
