@@ -1,3 +1,4 @@
+using QualeRo.Presenters;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -14,11 +15,11 @@ namespace QualeRo.Views
         /// <summary>
         /// The dialog that receives the answer. While this is null, results are dropped.
         /// </summary>
-        private DialogWindow _messageClosedEvent;
+        private MessagePresenter _messageClosedEvent;
         /// <summary>
         /// Chosen in the constructor; the click handlers use it to map each button to a result.
         /// </summary>
-        private DialogWindow.DialogButtons _messageType;
+        private MessagePresenter.Buttons _messageType;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="MessageWindow"/> class.
@@ -26,98 +27,135 @@ namespace QualeRo.Views
         /// <param name="valueMessage">The value message.</param>
         /// <param name="valueDescription">The value description.</param>
         /// <param name="type">The type.</param>
-        internal MessageWindow(string valueMessage, string valueDescription, DialogWindow.DialogButtons type)
+        internal MessageWindow(string valueMessage, string valueDescription, MessagePresenter.Buttons type)
         {
             InitializeComponent();
 
+            this.Title = valueMessage;
             this.messageLabel.Content = valueMessage;
             this.messageTextBlock.Text = valueDescription;
             this._messageType = type;
 
-            // Style for secondary buttons. FindResource throws if the key is missing, and the
-            // value is null if the resource is not a Style.
-            var symbolButton = this.FindResource("OutlineSymbolButton") as Style;
+            // Style for secondary buttons. While no such resource is defined, the value is null
+            // and the buttons keep the default style.
+            var symbolButton = this.TryFindResource("OutlineSymbolButton") as Style;
 
             // The first button is shown only for YesNoCancel. The last button always holds the
             // cancel, no or single OK choice. Values not listed leave the buttons as the XAML
             // defines them.
             switch (type)
             {
-                case DialogWindow.DialogButtons.Ok:
+                case MessagePresenter.Buttons.OK:
                     {
                         firstButton.Visibility = Visibility.Hidden;
                         secondButton.Visibility = Visibility.Hidden;
                         thirdButton.Visibility = Visibility.Visible;
                         thirdButton.IsDefault = true;
-                        thirdButton.Content = Localizer.bcb().bcb(LocalizedResources.LocalizedText07());
+                        thirdButton.Content = _("OK");
                     }
                     break;
 
-                case DialogWindow.DialogButtons.OKCancel:
+                case MessagePresenter.Buttons.OKCancel:
                     {
                         firstButton.Visibility = Visibility.Hidden;
                         secondButton.Visibility = Visibility.Visible;
                         secondButton.IsDefault = true;
-                        secondButton.Content = Localizer.bcb().bcb(LocalizedResources.LocalizedText07());
+                        secondButton.Content = _("OK");
                         
                         thirdButton.Visibility = Visibility.Visible;
                         thirdButton.Style = symbolButton;
-                        thirdButton.Content = Localizer.bcb().bcb(LocalizedResources.LocalizedText03());
+                        thirdButton.Content = _("Cancel");
                     }
                     break;
 
-                case DialogWindow.DialogButtons.YesNo:
+                case MessagePresenter.Buttons.YesNo:
                     {
                         firstButton.Visibility = Visibility.Hidden;
                         secondButton.Visibility = Visibility.Visible;
                         secondButton.IsDefault = true;
-                        secondButton.Content = Localizer.bcb().bcb(LocalizedResources.LocalizedText12());
+                        secondButton.Content = _("Yes");
                         
                         thirdButton.Visibility = Visibility.Visible;
                         thirdButton.Style = symbolButton;
-                        thirdButton.Content = Localizer.bcb().bcb(LocalizedResources.LocalizedText06());
+                        thirdButton.Content = _("No");
                     }
                     break;
 
-                case DialogWindow.DialogButtons.YesNoCancel:
+                case MessagePresenter.Buttons.YesNoCancel:
                     {
                         firstButton.Visibility = Visibility.Visible;
                         firstButton.IsDefault = true;
-                        firstButton.Content = Localizer.bcb().bcb(LocalizedResources.LocalizedText12());
+                        firstButton.Content = _("Yes");
                         
                         secondButton.Visibility = Visibility.Visible;
                         secondButton.Style = symbolButton;
-                        secondButton.Content = Localizer.bcb().bcb(LocalizedResources.LocalizedText06());
+                        secondButton.Content = _("No");
                         
                         thirdButton.Visibility = Visibility.Visible;
                         thirdButton.Style = symbolButton;
-                        thirdButton.Content = Localizer.bcb().bcb(LocalizedResources.LocalizedText03());
+                        thirdButton.Content = _("Cancel");
                     }
                     break;
 
-                case DialogWindow.DialogButtons.SignOutCancel:
+                case MessagePresenter.Buttons.SignOutCancel:
                     {
                         firstButton.Visibility = Visibility.Hidden;
                         secondButton.Visibility = Visibility.Visible;
                         secondButton.IsDefault = true;
-                        secondButton.Content = Localizer.bcb().bcb(LocalizedResources.LocalizedText09());
+                        secondButton.Content = _("Sign Out");
                         
                         thirdButton.Visibility = Visibility.Visible;
                         thirdButton.Style = symbolButton;
-                        thirdButton.Content = Localizer.bcb().bcb(LocalizedResources.LocalizedText03());
+                        thirdButton.Content = _("Cancel");
+                    }
+                    break;
+
+                case MessagePresenter.Buttons.SwitchNo:
+                    {
+                        firstButton.Visibility = Visibility.Hidden;
+                        secondButton.Visibility = Visibility.Visible;
+                        secondButton.IsDefault = true;
+                        secondButton.Content = _("Switch");
+
+                        thirdButton.Visibility = Visibility.Visible;
+                        thirdButton.Style = symbolButton;
+                        thirdButton.Content = _("No");
+                    }
+                    break;
+
+                case MessagePresenter.Buttons.ContinueCancel:
+                    {
+                        firstButton.Visibility = Visibility.Hidden;
+                        secondButton.Visibility = Visibility.Visible;
+                        secondButton.IsDefault = true;
+                        secondButton.Content = _("Continue");
+
+                        thirdButton.Visibility = Visibility.Visible;
+                        thirdButton.Style = symbolButton;
+                        thirdButton.Content = _("Cancel");
                     }
                     break;
             }
 
             // Positions the window once all content is set, so its final size is known.
-            WindowPositioner.bdh(this);
+            WindowStartupLocation = WindowStartupLocation.CenterScreen;
+        }
+
+        /// <summary>
+        /// The presenter that receives the result; setting it marks the result Cancel until a
+        /// button chooses another.
+        /// </summary>
+        internal MessagePresenter Presenter
+        {
+            get { return GetResponseHandler(); }
+            set { SetResponseHandler(value); }
         }
 
         /// <summary>
         /// Retrieves the dialog that receives the result.
         /// </summary>
         /// <returns></returns>
-        internal DialogWindow GetResponseHandler()
+        internal MessagePresenter GetResponseHandler()
         {
             // Returns null until SetResponseHandler has been called.
             return this._messageClosedEvent;
@@ -127,23 +165,23 @@ namespace QualeRo.Views
         /// Sets the dialog that receives the result and marks it as canceled.
         /// </summary>
         /// <param name="result"> The dialog that receives the result. </param>
-        internal void SetResponseHandler(DialogWindow result)
+        internal void SetResponseHandler(MessagePresenter result)
         {
             this._messageClosedEvent = result;
             // Sets Cancel as the default right away, so closing by Escape or the close button
             // reports Cancel to the handler.
-            this.OnMessageClosed(DialogWindow.MessageResult.Cancel);
+            this.OnMessageClosed(MessagePresenter.ResultTypes.Cancel);
         }
 
         /// <summary>
         /// Passes the result to the current dialog.
         /// </summary>
         /// <param name="resultType">Type of the result.</param>
-        private void OnMessageClosed(DialogWindow.MessageResult resultType)
+        private void OnMessageClosed(MessagePresenter.ResultTypes resultType)
         {
             // Without a handler, button results are ignored and the window simply closes.
             if (null != this._messageClosedEvent)
-                this._messageClosedEvent.CurrentState = resultType;
+                this._messageClosedEvent.Result = resultType;
         }
 
         /// <summary>
@@ -168,8 +206,8 @@ namespace QualeRo.Views
             // previous result.
             switch (this._messageType)
             {				
-				case DialogWindow.DialogButtons.YesNoCancel:
-                    this.OnMessageClosed(DialogWindow.MessageResult.Yes);
+				case MessagePresenter.Buttons.YesNoCancel:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.Yes);
                     break;
             }
             this.Close();
@@ -186,20 +224,28 @@ namespace QualeRo.Views
             // button is No), or sign-out.
             switch (this._messageType)
             {
-			    case DialogWindow.DialogButtons.OKCancel:
-                    this.OnMessageClosed(DialogWindow.MessageResult.OK);
+			    case MessagePresenter.Buttons.OKCancel:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.OK);
                     break;
                 
-                case DialogWindow.DialogButtons.YesNo:
-                    this.OnMessageClosed(DialogWindow.MessageResult.Yes);
+                case MessagePresenter.Buttons.YesNo:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.Yes);
                     break;
                 
-                case DialogWindow.DialogButtons.YesNoCancel:
-                    this.OnMessageClosed(DialogWindow.MessageResult.No);
+                case MessagePresenter.Buttons.YesNoCancel:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.No);
                     break;
                 
-                case DialogWindow.DialogButtons.SignOutCancel:
-                    this.OnMessageClosed(DialogWindow.MessageResult.YesSignOut);
+                case MessagePresenter.Buttons.SignOutCancel:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.SignOut);
+                    break;
+
+                case MessagePresenter.Buttons.SwitchNo:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.Yes);
+                    break;
+
+                case MessagePresenter.Buttons.ContinueCancel:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.Continue);
                     break;
             }
             this.Close();
@@ -215,24 +261,32 @@ namespace QualeRo.Views
             // Maps to Cancel, No, or OK when that is the only button.
             switch (this._messageType)
             {
-                case DialogWindow.DialogButtons.Ok:
-                    this.OnMessageClosed(DialogWindow.MessageResult.OK);
+                case MessagePresenter.Buttons.OK:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.OK);
                     break;
 				
-                case DialogWindow.DialogButtons.OKCancel:
-                    this.OnMessageClosed(DialogWindow.MessageResult.Cancel);
+                case MessagePresenter.Buttons.OKCancel:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.Cancel);
                     break;
                 
-                case DialogWindow.DialogButtons.YesNo:
-                    this.OnMessageClosed(DialogWindow.MessageResult.No);
+                case MessagePresenter.Buttons.YesNo:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.No);
                     break;
 
-                case DialogWindow.DialogButtons.YesNoCancel:
-                    this.OnMessageClosed(DialogWindow.MessageResult.Cancel);
+                case MessagePresenter.Buttons.YesNoCancel:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.Cancel);
                     break;
                 
-                case DialogWindow.DialogButtons.SignOutCancel:
-                    this.OnMessageClosed(DialogWindow.MessageResult.Cancel);
+                case MessagePresenter.Buttons.SignOutCancel:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.Cancel);
+                    break;
+
+                case MessagePresenter.Buttons.SwitchNo:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.No);
+                    break;
+
+                case MessagePresenter.Buttons.ContinueCancel:
+                    this.OnMessageClosed(MessagePresenter.ResultTypes.Cancel);
                     break;
             }
             this.Close();
@@ -264,6 +318,11 @@ namespace QualeRo.Views
 
             // Allow to drag the window around
             this.DragMove();
+        }
+
+        private static string _(string text)
+        {
+            return Translate.TranslateString(text, Translate.GetCurrentLanguage());
         }
 	}
 }
