@@ -23,8 +23,8 @@ namespace QualeRo.Views
         private CheckinSubscriptionPresenter presenter;
 
         /// <summary>
-        /// Bound as the DataGrid's ItemsSource, which works because the constructor makes the
-        /// window its own DataContext.
+        /// Bound as the DataGrid's ItemsSource through the window as its own DataContext. The
+        /// property raises no change notice, so ShowInitialState also hands it to the grid.
         /// </summary>
         public ObservableCollection<CheckedOutLicense> DataGridItemsSource
         {
@@ -47,6 +47,7 @@ namespace QualeRo.Views
             // and checkout time.
             DataGridItemsSource = new ObservableCollection<CheckedOutLicense>(
                 licenses.Select(x => new CheckedOutLicense(x.Item1, x.Item2, x.Item3, x.Item4, x.Item5)));
+            LicensesInUse.ItemsSource = DataGridItemsSource;
             // OK stays disabled until CheckBoxChanged finds at least one included row.
             okButton.IsEnabled = false;
         }
