@@ -1,7 +1,7 @@
 /*
  * One file of a project to publish; a generic object names its data files by key. A Thrift struct
- * of the local service: fields are numbered from 1 in the order written, a setter raises the
- * field's __isset flag, and WriteAsync sends only flagged fields.
+ * of the local service: fields are numbered from 1 in the order written, and it is only read from
+ * a call's arguments.
  */
 using System.Collections.Generic;
 using System.Threading;
@@ -12,37 +12,11 @@ using Thrift.Protocol.Utilities;
 
 namespace QualeRo
 {
-    internal class CentralProjectFile : TBase
+    internal class CentralProjectFile
     {
-        private string _filename;
-        private bool _genericObject;
-        private Dictionary<string, string> _dataFiles;
-
-        public Isset __isset;
-        public struct Isset
-        {
-            public bool filename;
-            public bool genericObject;
-            public bool dataFiles;
-        }
-
-        public string Filename
-        {
-            get { return _filename; }
-            set { __isset.filename = true; this._filename = value; }
-        }
-
-        public bool GenericObject
-        {
-            get { return _genericObject; }
-            set { __isset.genericObject = true; this._genericObject = value; }
-        }
-
-        public Dictionary<string, string> DataFiles
-        {
-            get { return _dataFiles; }
-            set { __isset.dataFiles = true; this._dataFiles = value; }
-        }
+        public string Filename { get; set; }
+        public bool GenericObject { get; set; }
+        public Dictionary<string, string> DataFiles { get; set; }
 
         public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
         {
@@ -62,24 +36,12 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String)
-                            {
-                                Filename = await iprot.ReadStringAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.String) Filename = await iprot.ReadStringAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 2:
-                            if (field.Type == TType.Bool)
-                            {
-                                GenericObject = await iprot.ReadBoolAsync(cancellationToken);
-                            }
-                            else
-                            {
-                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
-                            }
+                            if (field.Type == TType.Bool) GenericObject = await iprot.ReadBoolAsync(cancellationToken);
+                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
                             break;
                         case 3:
                             if (field.Type == TType.Map)
@@ -118,56 +80,6 @@ namespace QualeRo
             finally
             {
                 iprot.DecrementRecursionDepth();
-            }
-        }
-
-        public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
-        {
-            oprot.IncrementRecursionDepth();
-            try
-            {
-                var struc = new TStruct("CentralProjectFile");
-                await oprot.WriteStructBeginAsync(struc, cancellationToken);
-                var field = new TField();
-                if (Filename != null && __isset.filename)
-                {
-                    field.Name = "filename";
-                    field.Type = TType.String;
-                    field.ID = 1;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                    await oprot.WriteStringAsync(Filename, cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                if (__isset.genericObject)
-                {
-                    field.Name = "genericObject";
-                    field.Type = TType.Bool;
-                    field.ID = 2;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                    await oprot.WriteBoolAsync(GenericObject, cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                if (DataFiles != null && __isset.dataFiles)
-                {
-                    field.Name = "dataFiles";
-                    field.Type = TType.Map;
-                    field.ID = 3;
-                    await oprot.WriteFieldBeginAsync(field, cancellationToken);
-                    await oprot.WriteMapBeginAsync(new TMap(TType.String, TType.String, DataFiles.Count), cancellationToken);
-                    foreach (var _iter0 in DataFiles)
-                    {
-                        await oprot.WriteStringAsync(_iter0.Key, cancellationToken);
-                        await oprot.WriteStringAsync(_iter0.Value, cancellationToken);
-                    }
-                    await oprot.WriteMapEndAsync(cancellationToken);
-                    await oprot.WriteFieldEndAsync(cancellationToken);
-                }
-                await oprot.WriteFieldStopAsync(cancellationToken);
-                await oprot.WriteStructEndAsync(cancellationToken);
-            }
-            finally
-            {
-                oprot.DecrementRecursionDepth();
             }
         }
     }
