@@ -2,6 +2,8 @@
  * The local program on the other end of a service connection: its kind, its process id (-1 when
  * unknown) and the file version of its executable.
  */
+using QualeRo.Utils;
+
 namespace QualeRo
 {
     internal class ClientApplication

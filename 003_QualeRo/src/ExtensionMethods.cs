@@ -3,6 +3,7 @@
  * own dispatcher thread.
  */
 using System.Windows.Controls;
+using QualeRo.Utils;
 
 namespace QualeRo
 {

@@ -34,6 +34,9 @@ namespace QualeRo.Models
 		public virtual NotificationTransaction MakeNotificationTransaction() => new NotificationTransactionImplementation();
 		public virtual QualeRoUpdateTransaction MakeQualeRoUpdateTransaction() => new QualeRoUpdateTransactionImplementation();
 		public virtual SoftwareUpdateTransaction MakeSoftwareUpdateTransaction() => new SoftwareUpdateTransactionImplementation();
+		public virtual LogTransaction MakeLogTransaction() => new LogTransactionImplementation();
+		public virtual CentralTransaction MakeCentralTransaction() => new CentralTransactionImplementation();
+		public virtual EvoTransaction MakeEvoTransaction() => new EvoTransactionImplementation();
 
 
 

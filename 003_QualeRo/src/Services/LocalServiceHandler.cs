@@ -22,11 +22,10 @@ using QualeRo.Utils.Evo;
 using log4net;
 
 using LogLevel = Ixritra.Id.Client.API.LogLevel;
+using MachineIdentification = QualeRo.Utils.MachineIdentification;
 
 using Garsavia.Central.Client.API;
 using Garsavia.Central.Client.API.DataContracts;
-using Garsavia.Central.Client.API.Exceptions;
-using Garsavia.Client.API.DataContracts;
 using Garsavia.Evo.Client.API;
 
 namespace QualeRo.Services

@@ -18,5 +18,10 @@ namespace QualeRo.Utils
         internal IEnumerable<EndpointResult> FailedChecks => Results.Where(x => !x.passed);
 
         internal bool IsFailed => FailedChecks.Any();
+
+        internal void AddResults(CheckResults other)
+        {
+            Results.AddRange(other.Results);
+        }
     }
 }

@@ -12,7 +12,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Garsavia.Central.Client.API;
 using Garsavia.Central.Client.API.DataContracts;
-using Ixritra.Id.Client.API.DataContracts;
+using Ixritra.Id.Client.API;
 using log4net;
 using QualeRo.Controls;
 using QualeRo.Models;

@@ -308,11 +308,11 @@ namespace QualeRo.Utils.Evo
             string text;
             if(_details.TransferOperation == EvoOperationType.Upload)
             {
-                text = TranslationManager.Instance.Translate(Resources.UploadingToEvo).ToString();
+                text = TranslationManager.Instance.Translate(Properties.Resources.UploadingToEvo).ToString();
             }
             else
             {
-                text = TranslationManager.Instance.Translate(Resources.DownloadingFromEvo).ToString();
+                text = TranslationManager.Instance.Translate(Properties.Resources.DownloadingFromEvo).ToString();
             }
             // The translated text is used as a format string: {0} takes the file name and {1} the
             // server name.

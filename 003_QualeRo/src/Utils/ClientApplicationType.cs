@@ -1,7 +1,7 @@
 /*
  * The kinds of local program the service tells apart by the path of the calling executable.
  */
-namespace QualeRo
+namespace QualeRo.Utils
 {
     internal enum ClientApplicationType
     {
