@@ -31,11 +31,13 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using QualeRo.Presenters;
+using SessionToken = QualeRo.Settings.SessionToken;
 
 namespace QualeRo.Models
 {
     using CentralServer = Ixritra.Id.Client.API.DataContracts.CentralServer;
     using CentralProject = Garsavia.Central.Client.API.DataContracts.CentralProject;
+    using SessionToken = QualeRo.Settings.SessionToken;
     internal class CentralTransactionImplementation : CentralTransaction, IDisposable
     {
         private static ILog log = LogManager.GetLogger(typeof(CentralTransactionImplementation));
@@ -97,9 +99,9 @@ namespace QualeRo.Models
         {
             if (iAmBeingCalledFromDisposeAndNotFinalize)
             {
-                if (Client != null)
+                if (__client != null)
                 {
-                    Client.Dispose();
+                    __client.Dispose();
                 }
             }
         }
