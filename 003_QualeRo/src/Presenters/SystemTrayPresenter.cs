@@ -26,6 +26,7 @@ using QualeRo.Utils;
 using QualeRo.Views;
 using log4net;
 using SessionToken = QualeRo.Settings.SessionToken;
+using MachineIdentification = QualeRo.Utils.MachineIdentification;
 
 namespace QualeRo.Presenters
 {
