@@ -13,7 +13,7 @@ namespace QualeRo.Views
     sealed partial class MessageWindow : Window
     {
         /// <summary>
-        /// The dialog that receives the answer. While this is null, results are dropped.
+        /// The presenter that receives the answer. While this is null, results are dropped.
         /// </summary>
         private MessagePresenter _messageClosedEvent;
         /// <summary>
@@ -152,7 +152,7 @@ namespace QualeRo.Views
         }
 
         /// <summary>
-        /// Retrieves the dialog that receives the result.
+        /// Retrieves the presenter that receives the result.
         /// </summary>
         /// <returns></returns>
         internal MessagePresenter GetResponseHandler()
@@ -162,9 +162,9 @@ namespace QualeRo.Views
         }
 
         /// <summary>
-        /// Sets the dialog that receives the result and marks it as canceled.
+        /// Sets the presenter that receives the result and marks it as canceled.
         /// </summary>
-        /// <param name="result"> The dialog that receives the result. </param>
+        /// <param name="result"> The presenter that receives the result. </param>
         internal void SetResponseHandler(MessagePresenter result)
         {
             this._messageClosedEvent = result;
@@ -174,7 +174,7 @@ namespace QualeRo.Views
         }
 
         /// <summary>
-        /// Passes the result to the current dialog.
+        /// Passes the result to the current presenter.
         /// </summary>
         /// <param name="resultType">Type of the result.</param>
         private void OnMessageClosed(MessagePresenter.ResultTypes resultType)
