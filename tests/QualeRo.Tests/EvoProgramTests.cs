@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text;
 using System.Threading.Tasks;
 using Garsavia.Evo.Client.API;
 using Ixritra.Id.Client.API;
@@ -41,20 +43,38 @@ namespace QualeRo.Tests
         public async Task WorkspacesBecomeEvoWorkspaces()
         {
             var (transaction, org, hub) = await Transaction();
-            var workspace = (await transaction.QueryWorkspaces(hub.url, org)).results.Single().ToEvoWorkspace(org);
-            Assert.Equal(("owner", org), (workspace.Current_user_role, workspace.Organization_uuid));
-            Assert.True((await transaction.QueryWorkspaces(hub.url, org)).results.Single().HasWritePermissions());
+            var result = (await transaction.QueryWorkspaces(hub.url, org)).results.Single();
+            var workspace = result.ToEvoWorkspace(org);
+            Assert.Equal(("owner", org, true), (workspace.Current_user_role, workspace.Organization_uuid, result.HasWritePermissions()));
         }
 
+        /// <summary>
+        /// Runs an item as EvoProgressBar.DoWork does; the bar is a WPF control and cannot load here.
+        /// </summary>
+        private static async Task<ITransferDetails> Run(EvoTransaction transaction, EvoTransferItem item)
+        {
+            var details = item.TransferType == EvoTransferItemType.BlobFile
+                ? await ((EvoFileTransfer.TransferBlobFile)item.TransferFunction)(item.HttpMethod, item.TransferUrl, item.FileName, new EvoFileProgressHandler())
+                : await ((EvoFileTransfer.TransferObjectFile)item.TransferFunction)(item.HttpMethod, item.WorkspaceUUID, item.Folder, item.FileName, item.ObjectID, new EvoFileProgressHandler());
+            transaction.FileTransferDetails[item.FileName] = details;
+            Assert.Equal(FileTransferStatus.OK, details.Status);
+            return details;
+        }
+
+        /// <summary>
+        /// Publish as GeoscienceUploadEvent lays it out and the bar completes it, then import by id as
+        /// GeoscienceDownloadEvent does. SaveJsonObjectFile opens a progress bar, so it cannot run
+        /// here: its status steps are taken by hand, and SaveBlobFile writes the blobs.
+        /// </summary>
         [Fact]
-        public async Task PublishedObjectsWithTheirBlobsComeBackByIdWithTheSameBytes()
+        public async Task PublishedObjectsComeBackByIdIntoTheDownloadFolderWithTheSameBytes()
         {
             var (transaction, org, hub) = await Transaction();
             var ws = (await transaction.QueryWorkspaces(hub.url, org)).results.Single().id;
             transaction.Setup("tests", "1.0", hub.code, org, hub.url, null);
 
             // Two objects laid out as a download writes them: the object JSON and "<id>.data" beside it.
-            var dir = Directory.CreateDirectory(Path.Combine(StandInServer.Shared.DataDir, Guid.NewGuid().ToString("N"))).FullName;
+            var dir = Directory.CreateDirectory(Path.Combine(TestEnvironment.Root, Guid.NewGuid().ToString("N"))).FullName;
             var datasets = new List<GeoscienceObjectDataset>();
             foreach (var name in new[] { "a.json", "b.json" })
             {
@@ -65,37 +85,37 @@ namespace QualeRo.Tests
                 datasets.Add(new GeoscienceObjectDataset { Filename = Path.Combine(dir, name), ObjectType = "pointset", ObjectUUID = string.Empty });
             }
             var metadata = new GeoscienceObjectUploadMetadata { OrganizationUUID = org, ApplicationKey = "tests", ApplicationVersion = "1.0", Files = datasets };
-
-            var blobs = await transaction.GetBlobsToUpload(metadata);
-            Assert.Equal(2, blobs.Count(b => !b.Exists));
+            var blobs = (await transaction.GetBlobsToUpload(metadata)).Where(b => !b.Exists).ToDictionary(b => b.Filename, b => b.Url);
+            Assert.Equal(2, blobs.Count);
+            var remote = datasets.Select(d => new EvoTransferFileRemoteDetail { Name = d.Filename, WorkspaceUUID = ws, RemotePath = $"/tests/{Path.GetFileName(dir)}/", MethodType = EvoHttpMethodType.Create, ObjectID = string.Empty });
             EvoTransferStatusInfo.TrackUploadStatus(dir, new GeoscienceObjectTransferStatus { Status = GeoscienceObjectTransferCompletionStatus.InProgress, Error = string.Empty });
-            foreach (var blob in blobs)
-                Assert.Equal(FileTransferStatus.OK, (await transaction.TransferBlobFile(EvoHttpMethodType.Create, blob.Url, blob.Filename, new EvoFileProgressHandler())).Status);
-            var folder = $"/tests/{Path.GetFileName(dir)}/";
-            foreach (var dataset in datasets)
-                transaction.FileTransferDetails[dataset.Filename] = await transaction.TransferObjectFile(EvoHttpMethodType.Create, ws, folder, dataset.Filename, null, new EvoFileProgressHandler());
-            EvoTransferStatusInfo.UpdateUploadStatus(dir, new GeoscienceObjectTransferStatus
-            {
-                Status = GeoscienceObjectTransferCompletionStatus.Success,
-                Error = string.Empty,
-                ObjectMetadata = transaction.FileTransferDetails.Where(d => datasets.Any(x => x.Filename == d.Key))
-                    .ToDictionary(d => d.Key, d => Conversion.FromEvoClientObjectInfo(((IUploadObjectfileDetails)d.Value).ObjectInfo))
-            });
+            foreach (var item in EvoProgressUtils.GetTransferItemsFromBlobFiles(true, blobs, transaction.TransferBlobFile).Concat(EvoProgressUtils.GetTransferItemsFromObjectFiles(true, remote, transaction.TransferObjectFile)))
+                await Run(transaction, item);
+            await EvoProgressUtils.CompleteProjectPublishTransfers(new EvoTransferDetails { TransferOperation = EvoOperationType.Upload, Directory = dir },
+                transaction, GeoscienceObjectTransferCompletionStatus.Success, transaction.FileTransferDetails);
             var uploaded = EvoTransferStatusInfo.QueryUploadStatus(dir);
-            Assert.Equal(GeoscienceObjectTransferCompletionStatus.Success, uploaded.Status);
+            Assert.Equal((GeoscienceObjectTransferCompletionStatus.Success, 2), (uploaded.Status, uploaded.ObjectMetadata.Count));
 
-            // Again by id, as the import dialog finds them, into a download folder.
-            var listing = (await transaction.PopulateGeoscienceObjectsFromPath(hub.url, org, ws, folder, false)).ObjectList;
-            var target = Directory.CreateDirectory(Path.Combine(dir, "download")).FullName;
-            foreach (var metadataOfObject in uploaded.ObjectMetadata.Values)
+            // Again by id, from the listing the import dialog reads, into a download folder.
+            var listing = (await transaction.PopulateGeoscienceObjectsFromPath(hub.url, org, ws, string.Empty, false)).ObjectList;
+            var files = uploaded.ObjectMetadata.Values.Select(m => listing.Single(o => o.object_id == m.Object_id))
+                .Select(o => new EvoTransferFileRemoteDetail { Name = o.name, ObjectID = o.object_id, WorkspaceUUID = ws, RemotePath = o.path, MethodType = EvoHttpMethodType.Get }).ToList();
+            var target = EvoClientUtils.GetDownloadFolder(Guid.NewGuid().ToString(), Guid.NewGuid().ToString());
+            EvoTransferStatusInfo.TrackDownloadStatus(target, new EvoTransferStatusInfo.EvoDownloadFilesStatus(files.Count, 0));
+            var saveBlobFile = typeof(EvoClientUtils).GetMethod("SaveBlobFile", BindingFlags.NonPublic | BindingFlags.Static);
+            foreach (var item in EvoProgressUtils.GetTransferItemsFromObjectFiles(false, files, transaction.TransferObjectFile))
             {
-                var remote = listing.Single(o => o.object_id == metadataOfObject.Object_id);
-                var content = (IDownloadFileDetails)await transaction.TransferObjectFile(EvoHttpMethodType.Get, ws, remote.path, remote.name, null, new EvoFileProgressHandler());
-                Assert.True(EvoClient.TryDeserialize("test", System.Text.Encoding.UTF8.GetString(content.Content), out EvoClientObjectInfo info));
-                var link = info.links.data.Single();
-                var blob = (IDownloadFileDetails)await transaction.TransferBlobFile(EvoHttpMethodType.Get, link.download_url, link.id, new EvoFileProgressHandler());
-                Assert.Equal(File.ReadAllBytes(Path.Combine(dir, $"{link.id}.data")), blob.Content);
+                var content = ((IDownloadFileDetails)await Run(transaction, item)).Content;
+                Assert.True(EvoClient.TryDeserialize("test", Encoding.UTF8.GetString(content), out EvoClientObjectInfo info));
+                Assert.True(JToken.DeepEquals(JToken.Parse(File.ReadAllText(Path.Combine(dir, item.FileName))), JToken.FromObject(info.target_object)));
+                var urls = info.links.data.Where(d => EvoTransferStatusInfo.DownloadTryAddBlob(target, d.id, item.FileName)).ToDictionary(d => d.id, d => d.download_url);
+                EvoTransferStatusInfo.DownloadObjectFileCompleted(target, (Path.Combine(target, item.FileName), Conversion.FromEvoClientObjectInfo(info)));
+                foreach (var blob in EvoProgressUtils.GetTransferItemsFromBlobFiles(false, urls, transaction.TransferBlobFile))
+                    saveBlobFile.Invoke(null, new object[] { target, blob.FileName, ((IDownloadFileDetails)await Run(transaction, blob)).Content });
             }
+            Assert.Equal(GeoscienceObjectTransferCompletionStatus.Success, EvoTransferStatusInfo.QueryDownloadStatus(target).Status);
+            foreach (var blob in blobs.Keys)
+                Assert.Equal(File.ReadAllBytes(blob), File.ReadAllBytes(Path.Combine(target, Path.GetFileName(blob))));
         }
 
         [Fact]

@@ -540,7 +540,6 @@ namespace QualeRo.Utils.Evo
                 return;
             }
 
-            EvoTransferStatusInfo.DownloadObjectFileCompleted(cacheDirectory, (filePathName, Conversion.FromEvoClientObjectInfo(obj)));
             // There are blobs to transfer, create download progress bar
             var urls = new Dictionary<string, string>();
             foreach (var d in obj.links.data)
@@ -552,6 +551,9 @@ namespace QualeRo.Utils.Evo
                     urls.Add(d.id, d.download_url);
                 }
             }
+            // Counted only once its blobs are, so the folder cannot read complete while an earlier
+            // object's blobs finish and this object's are not yet added.
+            EvoTransferStatusInfo.DownloadObjectFileCompleted(cacheDirectory, (filePathName, Conversion.FromEvoClientObjectInfo(obj)));
             // Blob items are fetched by id from their urls, and each one's bytes are saved by
             // SaveBlobFile.
             var blobs = EvoProgressUtils.GetTransferItemsFromBlobFiles(false, urls, transaction.TransferBlobFile);
