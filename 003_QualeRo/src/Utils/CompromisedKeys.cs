@@ -149,7 +149,7 @@ namespace QualeRo.Utils
             {
                 using (var client = XIDClientFactory.MakeClient())
                 {
-                    listOfKeys = await client.GetCompromisedKeysAsync(Store.Instance.Token);
+                    listOfKeys = await client.GetCompromisedKeysAsync(Store.Instance.Token) ?? listOfKeys;
                 }
             }
             catch
