@@ -1,9 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Reflection;
 using System.Text;
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using System.Web;
 using Newtonsoft.Json;
@@ -55,6 +60,15 @@ namespace QualeRo.Tests
                 var request = new HttpRequestMessage(method, Base + path) { Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json") };
                 request.Headers.Authorization = bearer == null ? null : new AuthenticationHeaderValue("Bearer", bearer);
                 (await http.SendAsync(request)).EnsureSuccessStatusCode();
+            }
+        }
+
+        private static async Task<JsonArray> KeptAsync(string path, string bearer)
+        {
+            using (var http = new HttpClient())
+            {
+                http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", bearer);
+                return JsonNode.Parse(await http.GetStringAsync(Base + path)).AsArray();
             }
         }
 
@@ -179,6 +193,68 @@ namespace QualeRo.Tests
             Assert.Equal(Tuple.Create(true, "Notes", "https://notes.example/2.0"), await software.CheckForUpdate(product, "1.5"));
             Assert.Equal(Tuple.Create(false, string.Empty, string.Empty), await software.CheckForUpdate(product, "2.0"));
             Assert.Empty(software.CurrentError);
+        }
+
+        [Fact]
+        public async Task GetEntitlementEndsInTheRefusal()
+        {
+            await SignInAsync();
+            var product = "product-" + Guid.NewGuid();
+
+            // Get and the service checkout name the tray (FileNotFoundException here); beneath them, a
+            // licence file in the public folder comes first and is verified against the embedded key.
+            Environment.SetEnvironmentVariable("IXRITRA_LICENSE_DIR", TestEnvironment.Root);
+            var forged = new { Type = "Flexible", MachineData = "", Pools = new[] { new { Name = "Default", Entitlement = new { Name = product, CacheExpiryDate = DateTime.UtcNow.AddDays(30), Rights = new Dictionary<string, string>(), Items = new object[0], Versions = new[] { new { Version = "1.0", DigitalSignature = Convert.ToBase64String(new byte[256]), PublicCodes = new[] { "A" }, CodesByDate = new object[0] } } } } } };
+            using (var gzip = new GZipStream(File.Create(Path.Combine(StoreHelpers.PublicSettingsDir, product + ".key")), CompressionLevel.Fastest))
+            {
+                gzip.Write(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(forged)));
+            }
+            var getEntitlementSet = typeof(EntitlementManager).GetMethod("GetEntitlementSet", BindingFlags.NonPublic | BindingFlags.Instance);
+            var results = await (Task<List<Tuple<string, string, EntitlementPackages.VerifyStatus, EntitlementSet>>>)getEntitlementSet.Invoke(EntitlementManager.Instance, new object[] { new Dictionary<string, string> { { product, "1.0" } } });
+            Assert.Equal(Tuple.Create(product, "1.0", EntitlementPackages.VerifyStatus.InvalidSignature, (EntitlementSet)null), results.Single());
+
+            // The service's answer, as the checkout adds it: refused, so no subscription.
+            using (var client = XIDClientFactory.MakeClient())
+            {
+                var refused = await EntitlementManager.Instance.Add(EntitlementManager.DesktopApplicationsProductName, "1.0", await client.GetEntitlementAsync(Store.Instance.Token, EntitlementManager.DesktopApplicationsProductName, "1.0", MachineIdentification.SingleIdentifierAsBase64()));
+                Assert.Equal("You have no subscription for this product.", EntitlementPackages.GetErrorMessage(refused.Item1));
+            }
+        }
+
+        [Fact]
+        public async Task ActivityRecordsAreQueuedWrittenToTheDayFileAndUploaded()
+        {
+            var session = (await SignInAsync()).CurrentSessionToken;
+            var name = "activity-" + Guid.NewGuid();
+            ActivityLogger.AddActivtyToQueue("Metric", "Use", name);
+            ActivityLogger.AddActivtyToQueue("Metric", "Use", name, count: 2);
+
+            // The append loop writes the queue to today's file every ten seconds.
+            var file = Path.Combine(StoreHelpers.SettingsDir, $"activity-{Process.GetCurrentProcess().SessionId}-{DateTime.Now:yyyy-MM-dd}.dat");
+            for (var i = 0; i < 30 && !(File.Exists(file) && EfficientActivityLogFileFormat.ReadALMsFromFile(file).Any(x => x.Name == name)); i++)
+            {
+                await Task.Delay(500);
+            }
+            Assert.Equal(2, EfficientActivityLogFileFormat.ReadALMsFromFile(file).Count(x => x.Name == name));
+
+            // The upload loop asks the tray whether it is connected, so its step is called directly:
+            // the records go merged, and the file is deleted.
+            await (Task)typeof(ActivityLogger).GetMethod("SendLogFileAsync", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ActivityLogger.backgroundLogger, new object[] { file });
+            Assert.False(File.Exists(file));
+            Assert.Equal(3, (int)(await KeptAsync("/activity-log", session.AccesToken)).Single(x => (string)x["Name"] == name)["Count"]);
+        }
+
+        [Fact]
+        public async Task SystemInformationIsRecorded()
+        {
+            var session = (await SignInAsync()).CurrentSessionToken;
+            var before = (await KeptAsync("/activity-log/system-information", session.AccesToken)).Count;
+
+            await TransactionFactory.Instance.MakeLogTransaction().RecordSystemInformationAsync();
+
+            var kept = await KeptAsync("/activity-log/system-information", session.AccesToken);
+            Assert.Equal(before + 1, kept.Count);
+            Assert.Equal(SystemID.GetOperatingSystemVersion(), (string)kept.Last()["OperatingSystemVersion"]);
         }
     }
 }
