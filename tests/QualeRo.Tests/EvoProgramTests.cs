@@ -91,7 +91,7 @@ namespace QualeRo.Tests
             EvoTransferStatusInfo.TrackUploadStatus(dir, new GeoscienceObjectTransferStatus { Status = GeoscienceObjectTransferCompletionStatus.InProgress, Error = string.Empty });
             foreach (var item in EvoProgressUtils.GetTransferItemsFromBlobFiles(true, blobs, transaction.TransferBlobFile).Concat(EvoProgressUtils.GetTransferItemsFromObjectFiles(true, remote, transaction.TransferObjectFile)))
                 await Run(transaction, item);
-            await EvoProgressUtils.CompleteProjectPublishTransfers(new EvoTransferDetails { TransferOperation = EvoOperationType.Upload, Directory = dir },
+            await EvoProgressUtils.CompleteProjectPublishTransfers(new EvoTransferDetails { TransferOperation = EvoOperationType.Upload, Directory = dir, ClientProductName = "Unknown", ClientProductVersion = "" },
                 transaction, GeoscienceObjectTransferCompletionStatus.Success, transaction.FileTransferDetails);
             var uploaded = EvoTransferStatusInfo.QueryUploadStatus(dir);
             Assert.Equal((GeoscienceObjectTransferCompletionStatus.Success, 2), (uploaded.Status, uploaded.ObjectMetadata.Count));

@@ -25,8 +25,12 @@ namespace QualeRo.Tests
         {
             Root = Path.Combine(Path.GetTempPath(), "qualero-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Root);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "local"));
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
+            foreach (var (name, folder) in new[] { ("XDG_DATA_HOME", "local"), ("XDG_CONFIG_HOME", "config"), ("QUALERO_DIRECTORY", "settings") })
+            {
+                // .NET answers an empty path for a folder that does not exist, and the program's
+                // stores use QUALERO_DIRECTORY only when it exists.
+                Environment.SetEnvironmentVariable(name, Directory.CreateDirectory(Path.Combine(Root, folder)).FullName);
+            }
 
             // A test authority, trusted for the current user, signs the stand-in's certificate.
             using var authorityKey = RSA.Create(2048);
