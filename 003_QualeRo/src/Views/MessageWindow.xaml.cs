@@ -51,7 +51,7 @@ namespace QualeRo.Views
                         secondButton.Visibility = Visibility.Hidden;
                         thirdButton.Visibility = Visibility.Visible;
                         thirdButton.IsDefault = true;
-                        thirdButton.Content = _("OK");
+                        thirdButton.Content = _(Properties.Resources.ButtonOK);
                     }
                     break;
 
@@ -60,11 +60,11 @@ namespace QualeRo.Views
                         firstButton.Visibility = Visibility.Hidden;
                         secondButton.Visibility = Visibility.Visible;
                         secondButton.IsDefault = true;
-                        secondButton.Content = _("OK");
+                        secondButton.Content = _(Properties.Resources.ButtonOK);
                         
                         thirdButton.Visibility = Visibility.Visible;
                         thirdButton.Style = symbolButton;
-                        thirdButton.Content = _("Cancel");
+                        thirdButton.Content = _(Properties.Resources.ButtonCancel);
                     }
                     break;
 
@@ -73,11 +73,11 @@ namespace QualeRo.Views
                         firstButton.Visibility = Visibility.Hidden;
                         secondButton.Visibility = Visibility.Visible;
                         secondButton.IsDefault = true;
-                        secondButton.Content = _("Yes");
+                        secondButton.Content = _(Properties.Resources.ButtonYes);
                         
                         thirdButton.Visibility = Visibility.Visible;
                         thirdButton.Style = symbolButton;
-                        thirdButton.Content = _("No");
+                        thirdButton.Content = _(Properties.Resources.ButtonNo);
                     }
                     break;
 
@@ -85,15 +85,15 @@ namespace QualeRo.Views
                     {
                         firstButton.Visibility = Visibility.Visible;
                         firstButton.IsDefault = true;
-                        firstButton.Content = _("Yes");
+                        firstButton.Content = _(Properties.Resources.ButtonYes);
                         
                         secondButton.Visibility = Visibility.Visible;
                         secondButton.Style = symbolButton;
-                        secondButton.Content = _("No");
+                        secondButton.Content = _(Properties.Resources.ButtonNo);
                         
                         thirdButton.Visibility = Visibility.Visible;
                         thirdButton.Style = symbolButton;
-                        thirdButton.Content = _("Cancel");
+                        thirdButton.Content = _(Properties.Resources.ButtonCancel);
                     }
                     break;
 
@@ -102,11 +102,11 @@ namespace QualeRo.Views
                         firstButton.Visibility = Visibility.Hidden;
                         secondButton.Visibility = Visibility.Visible;
                         secondButton.IsDefault = true;
-                        secondButton.Content = _("Sign Out");
+                        secondButton.Content = _(Properties.Resources.ButtonSignOut);
                         
                         thirdButton.Visibility = Visibility.Visible;
                         thirdButton.Style = symbolButton;
-                        thirdButton.Content = _("Cancel");
+                        thirdButton.Content = _(Properties.Resources.ButtonCancel);
                     }
                     break;
 
@@ -115,11 +115,11 @@ namespace QualeRo.Views
                         firstButton.Visibility = Visibility.Hidden;
                         secondButton.Visibility = Visibility.Visible;
                         secondButton.IsDefault = true;
-                        secondButton.Content = _("Switch");
+                        secondButton.Content = _(Properties.Resources.ButtonSwitch);
 
                         thirdButton.Visibility = Visibility.Visible;
                         thirdButton.Style = symbolButton;
-                        thirdButton.Content = _("No");
+                        thirdButton.Content = _(Properties.Resources.ButtonNo);
                     }
                     break;
 
@@ -128,11 +128,11 @@ namespace QualeRo.Views
                         firstButton.Visibility = Visibility.Hidden;
                         secondButton.Visibility = Visibility.Visible;
                         secondButton.IsDefault = true;
-                        secondButton.Content = _("Continue");
+                        secondButton.Content = _(Properties.Resources.ButtonContinue);
 
                         thirdButton.Visibility = Visibility.Visible;
                         thirdButton.Style = symbolButton;
-                        thirdButton.Content = _("Cancel");
+                        thirdButton.Content = _(Properties.Resources.ButtonCancel);
                     }
                     break;
             }
