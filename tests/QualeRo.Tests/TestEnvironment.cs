@@ -49,9 +49,16 @@ namespace QualeRo.Tests
             request.CertificateExtensions.Add(X509AuthorityKeyIdentifierExtension.CreateFromCertificate(authority, true, true));
             using var made = request.Create(authority, DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(29), new byte[] { 1, 2, 3, 4 });
             Certificate = X509CertificateLoader.LoadPkcs12(made.CopyWithPrivateKey(key).Export(X509ContentType.Pfx), null);
+            var trusted = X509CertificateLoader.LoadCertificate(authority.RawData);
+            ChangeTrust(store => store.Add(trusted));
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => ChangeTrust(store => store.Remove(trusted));
+        }
+
+        private static void ChangeTrust(Action<X509Store> change)
+        {
             using var roots = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
             roots.Open(OpenFlags.ReadWrite);
-            roots.Add(X509CertificateLoader.LoadCertificate(authority.RawData));
+            change(roots);
         }
     }
 }
