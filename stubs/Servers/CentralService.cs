@@ -317,11 +317,7 @@ namespace Servers
             public string href { get; set; }
         }
 
-        private static string Token(HttpContext c)
-        {
-            var header = c.Request.Headers.Authorization.ToString();
-            return header.StartsWith("Bearer ") && header.Length > 7 ? header.Substring(7) : null;
-        }
+        private static string Token(HttpContext c) => Bearer.Token(c.Request);
 
         private static async Task<JsonNode> Body(HttpContext c)
         {

@@ -47,7 +47,7 @@ namespace Servers
 
             app.MapGet("/evo/identity/v1/token", (HttpRequest request) =>
             {
-                if (!request.Headers.Authorization.ToString().StartsWith("Bearer ", StringComparison.Ordinal))
+                if (Bearer.Token(request) == null)
                     return Fail(401, "A bearer token is required");
                 if (request.Query["org_id"] != OrgId || request.Query["hub"] != HubCode)
                     return Fail(403, $"Organisation {request.Query["org_id"]} has no access to hub {request.Query["hub"]}");

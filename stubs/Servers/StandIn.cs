@@ -46,6 +46,16 @@ namespace Servers
         }
     }
 
+    internal static class Bearer
+    {
+        /// <summary>The bearer token the request carries, or null when it carries none.</summary>
+        internal static string Token(Microsoft.AspNetCore.Http.HttpRequest request)
+        {
+            var header = request.Headers.Authorization.ToString();
+            return header.StartsWith("Bearer ", System.StringComparison.Ordinal) && header.Length > 7 ? header.Substring(7) : null;
+        }
+    }
+
     public class StandInOptions
     {
         public int HttpPort { get; set; }

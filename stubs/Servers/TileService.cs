@@ -16,8 +16,7 @@ namespace Servers
         {
             app.MapGet("/map/tile", (HttpRequest request) =>
             {
-                var authorization = request.Headers.Authorization.ToString();
-                if (!authorization.StartsWith("Bearer ", StringComparison.Ordinal) || authorization.Length == 7)
+                if (Bearer.Token(request) == null)
                     return Results.Json(new { error = "A bearer token is required" }, statusCode: 401);
                 var q = request.Query;
                 if (string.IsNullOrEmpty(q["tilesetId"]) || !int.TryParse(q["zoom"], out var zoom) || zoom < 0 || zoom > 22
