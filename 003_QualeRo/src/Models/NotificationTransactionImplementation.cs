@@ -75,7 +75,8 @@ namespace QualeRo.Models
 
         public override Task MarkAllNotificationsRead(IEnumerable<string> messageIds)
         {
-            return Send(client => client.SetAllNotificationsAsReadAsync(Store.Instance.Token, messageIds));
+            var ids = messageIds.ToList();
+            return Send(client => client.SetAllNotificationsAsReadAsync(Store.Instance.Token, ids));
         }
 
         /// <summary>
