@@ -170,11 +170,11 @@ namespace QualeRo
 
                     if (string.Equals(requestUri.AbsolutePath, "/login", StringComparison.InvariantCultureIgnoreCase))
                     {
-                        await CompleteSignIn(queryString);
+                        await await MainApplication.Value.Dispatcher.InvokeAsync(() => CompleteSignIn(queryString));
                     }
                     else if (string.Equals(requestUri.AbsolutePath, "/logout", StringComparison.InvariantCultureIgnoreCase))
                     {
-                        CompleteSignout();
+                        MainApplication.Value.Dispatcher.Invoke(CompleteSignout);
                     }
                     else if (string.Equals(requestUri.Scheme, "com.garsavia.leapfrog", StringComparison.InvariantCultureIgnoreCase) &&
                              string.Equals(requestUri.Host, "entitlement-callback", StringComparison.InvariantCultureIgnoreCase))

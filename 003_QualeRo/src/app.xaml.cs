@@ -24,7 +24,7 @@ namespace QualeRo
 
             bool signedIn = IxritraIDUtil.SignedInByFile() || Store.Instance.Token != null;
             var view = new SystemTrayIcon(signedIn);
-            var presenter = new SystemTrayPresenter(view, signedIn);
+            var presenter = new SystemTrayPresenter(view, signedIn) { SessionToken = Store.Instance.Token };
             view.Presenter = presenter;
 
             QualeRoApplication.systemTrayIconView = view;

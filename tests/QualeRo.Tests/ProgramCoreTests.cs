@@ -118,8 +118,18 @@ namespace QualeRo.Tests
         [Fact]
         public async Task SignOutClearsTheSession()
         {
-            await SignInAsync();
+            var session = (await SignInAsync()).CurrentSessionToken;
 
+            // With a valid access token the tray opens the sign-out page, which ends the session and
+            // calls back on /logout; that callback clears the stored session.
+            using (var client = XIDClientFactory.MakeClient())
+            using (var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
+            {
+                Assert.True((await client.CheckAccessTokenValidAsync(session)).Item1);
+                var callback = (await browser.GetAsync(client.GenerateSignOutUrl())).Headers.Location;
+                Assert.Equal("com.garsavia.connector://auth/logout", callback?.ToString());
+                Assert.False((await client.CheckAccessTokenValidAsync(session)).Item1);
+            }
             IxritraIDUtil.ClearSession();
 
             Assert.Null(Store.Instance.Token);
@@ -172,6 +182,18 @@ namespace QualeRo.Tests
             await transaction.GetAllNotificationsAsync();
             Assert.Empty(transaction.CurrentError);
             Assert.True(transaction.CurrentNotifications.Single(x => x.uuid == id).read);
+
+            // Mark all as read, as the window does: the list is marked read locally at once while the
+            // notification token is fetched again.
+            await SendAsync(HttpMethod.Post, "/notifications/" + Store.Instance.ExternalId, jwt, new { uuid = Guid.NewGuid().ToString(), topic = "tests", content = new { title = "t", message = id } });
+            await transaction.GetAllNotificationsAsync();
+            typeof(XIDClient).GetField("notificationJwt", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            var local = transaction.CurrentNotifications;
+            var marking = transaction.MarkAllNotificationsRead(local.Where(x => !x.read).Select(n => n.uuid));
+            local.ForEach(n => n.read = true);
+            await marking;
+            await transaction.GetAllNotificationsAsync();
+            Assert.All(transaction.CurrentNotifications, x => Assert.True(x.read));
         }
 
         [Fact]

@@ -10,8 +10,11 @@ namespace QualeRo.Utils.Evo
 {
     internal static class EvoFileTransfer
     {
-        public const string PublishNotificationTopic = "evo-publish";
-        public const string DownloadNotificationTopic = "evo-download";
+        /// <summary>
+        /// The transfer topics that NotificationPresenter.IsLocal knows, so Evo transfer notifications stay local too.
+        /// </summary>
+        public static readonly string PublishNotificationTopic = Central.CentralFileTransfer.PublishNotificationTopic;
+        public static readonly string DownloadNotificationTopic = Central.CentralFileTransfer.DownloadNotificationTopic;
 
         public delegate Task<ITransferDetails> TransferObjectFile(EvoHttpMethodType methodType, string workspaceID, string folder,
             string fileName, string objectID, IEvoFileProgressHandler progressHandler);
