@@ -221,12 +221,15 @@ namespace Garsavia.Central.Client.API
         }
 
         /// <summary>
-        /// Tells the server that every file of the event has been sent.
+        /// Tells the server that every file of the event has been sent. An event named only by its
+        /// id and self link is read from that link first, for its finish link.
         /// </summary>
         public async Task<bool> FinishPublishEvent(CentralPublishEvent ev)
         {
             ClearLastError();
-            return await PostUploaded(ev.finish_link).ConfigureAwait(false);
+            var finish_link = ev.finish_link ?? (await GetTypeFromDictResponse<CentralPublishEvent>("FinishPublishEvent", ev.self_link.href)
+                .ConfigureAwait(false))?.finish_link;
+            return await PostUploaded(finish_link).ConfigureAwait(false);
         }
 
         public async Task<bool> DeletePublishEvent(int eventId)

@@ -80,7 +80,8 @@ namespace QualeRo.Tests
                 File.WriteAllBytes(manifest.FullName, new byte[] { 40, 181, 47, 253, 0, 1, 2 });
                 Assert.Equal(FileTransferStatus.Complete, (await client.UploadProjectDataFile(before.missing_ids[0], dataFile, new CentralFileProgressHandler())).Item1);
                 Assert.Equal(FileTransferStatus.Complete, (await client.UploadProjectFile(ev.project_file.href, manifest, new CentralFileProgressHandler())).Item1);
-                Assert.True(await client.FinishPublishEvent(ev));
+                // The program finishes the event from its id and self link alone.
+                Assert.True(await client.FinishPublishEvent(new CentralPublishEvent { id = ev.id, self_link = ev.self_link }));
 
                 var after = await client.GetMissingProjectDataFiles(ev, fingerprints);
                 Assert.Empty(after.missing_ids);

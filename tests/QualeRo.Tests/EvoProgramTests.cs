@@ -119,6 +119,17 @@ namespace QualeRo.Tests
         }
 
         [Fact]
+        public async Task AFailedUploadIsRecordedAsError()
+        {
+            var (transaction, _, _) = await Transaction();
+            var dir = Directory.CreateDirectory(Path.Combine(TestEnvironment.Root, Guid.NewGuid().ToString("N"))).FullName;
+            EvoTransferStatusInfo.TrackUploadStatus(dir, new GeoscienceObjectTransferStatus { Status = GeoscienceObjectTransferCompletionStatus.InProgress, Error = string.Empty });
+            await EvoProgressUtils.CompleteProjectPublishTransfers(new EvoTransferDetails { TransferOperation = EvoOperationType.Upload, Directory = dir, ClientProductName = "Unknown", ClientProductVersion = "" },
+                transaction, GeoscienceObjectTransferCompletionStatus.Error, new Dictionary<string, ITransferDetails>());
+            Assert.Equal(GeoscienceObjectTransferCompletionStatus.Error, EvoTransferStatusInfo.QueryUploadStatus(dir).Status);
+        }
+
+        [Fact]
         public async Task AnOrganisationWithoutAHubHasNoHostAndIsNotAuthenticated()
         {
             var (transaction, _, hub) = await Transaction();

@@ -136,8 +136,8 @@ namespace QualeRo.Utils.Evo
 
         /// <summary>
         /// Steps run in order: finish the publish event on the server, save the publish history,
-        /// then queue an activity. The saved status is always Success. The status argument only
-        /// decides whether an activity is queued and what it is named.
+        /// then queue an activity. The status argument is saved, and decides whether an activity is
+        /// queued and what it is named.
         /// </summary>
         internal static async Task CompleteProjectPublishTransfers(EvoTransferDetails details, Models.EvoTransaction transaction,
             GeoscienceObjectTransferCompletionStatus status, IDictionary<string, ITransferDetails> transferDetails)
@@ -153,7 +153,7 @@ namespace QualeRo.Utils.Evo
                     Conversion.FromEvoClientObjectInfo((detail.Value as IUploadObjectfileDetails).ObjectInfo)));
             EvoTransferStatusInfo.UpdateUploadStatus(details.Directory, new GeoscienceObjectTransferStatus
             {
-                Status = GeoscienceObjectTransferCompletionStatus.Success,
+                Status = status,
                 Error = string.Empty,
                 ObjectMetadata = objectMetadata.ToDictionary(kvp => kvp.Key, kvp => kvp.Value)
             });
