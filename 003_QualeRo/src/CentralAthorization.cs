@@ -31,12 +31,83 @@ namespace QualeRo
             public bool terms_error;
         }
 
-        public string Url { get { return _url; } set { __isset.url = true; this._url = value; } }
-        public string Base_path { get { return _base_path; } set { __isset.base_path = true; this._base_path = value; } }
-        public string Portal { get { return _portal; } set { __isset.portal = true; this._portal = value; } }
-        public string Token { get { return _token; } set { __isset.token = true; this._token = value; } }
-        public string Client_error { get { return _client_error; } set { __isset.client_error = true; this._client_error = value; } }
-        public bool Terms_error { get { return _terms_error; } set { __isset.terms_error = true; this._terms_error = value; } }
+        public string Url
+        {
+            get
+            {
+                return _url;
+            }
+            set
+            {
+                __isset.url = true;
+                this._url = value;
+            }
+        }
+
+        public string Base_path
+        {
+            get
+            {
+                return _base_path;
+            }
+            set
+            {
+                __isset.base_path = true;
+                this._base_path = value;
+            }
+        }
+
+        public string Portal
+        {
+            get
+            {
+                return _portal;
+            }
+            set
+            {
+                __isset.portal = true;
+                this._portal = value;
+            }
+        }
+
+        public string Token
+        {
+            get
+            {
+                return _token;
+            }
+            set
+            {
+                __isset.token = true;
+                this._token = value;
+            }
+        }
+
+        public string Client_error
+        {
+            get
+            {
+                return _client_error;
+            }
+            set
+            {
+                __isset.client_error = true;
+                this._client_error = value;
+            }
+        }
+
+        public bool Terms_error
+        {
+            get
+            {
+                return _terms_error;
+            }
+            set
+            {
+                __isset.terms_error = true;
+                this._terms_error = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

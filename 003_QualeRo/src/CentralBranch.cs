@@ -26,10 +26,57 @@ namespace QualeRo
             public bool description;
         }
 
-        public CentralProject Project { get { return _project; } set { __isset.project = true; this._project = value; } }
-        public string Id { get { return _id; } set { __isset.id = true; this._id = value; } }
-        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
-        public string Description { get { return _description; } set { __isset.description = true; this._description = value; } }
+        public CentralProject Project
+        {
+            get
+            {
+                return _project;
+            }
+            set
+            {
+                __isset.project = true;
+                this._project = value;
+            }
+        }
+
+        public string Id
+        {
+            get
+            {
+                return _id;
+            }
+            set
+            {
+                __isset.id = true;
+                this._id = value;
+            }
+        }
+
+        public string Name
+        {
+            get
+            {
+                return _name;
+            }
+            set
+            {
+                __isset.name = true;
+                this._name = value;
+            }
+        }
+
+        public string Description
+        {
+            get
+            {
+                return _description;
+            }
+            set
+            {
+                __isset.description = true;
+                this._description = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -24,9 +24,44 @@ namespace QualeRo
             public bool downloadpath;
         }
 
-        public CentralRevision Revision { get { return _revision; } set { __isset.revision = true; this._revision = value; } }
-        public string EventId { get { return _eventId; } set { __isset.eventId = true; this._eventId = value; } }
-        public string Downloadpath { get { return _downloadpath; } set { __isset.downloadpath = true; this._downloadpath = value; } }
+        public CentralRevision Revision
+        {
+            get
+            {
+                return _revision;
+            }
+            set
+            {
+                __isset.revision = true;
+                this._revision = value;
+            }
+        }
+
+        public string EventId
+        {
+            get
+            {
+                return _eventId;
+            }
+            set
+            {
+                __isset.eventId = true;
+                this._eventId = value;
+            }
+        }
+
+        public string Downloadpath
+        {
+            get
+            {
+                return _downloadpath;
+            }
+            set
+            {
+                __isset.downloadpath = true;
+                this._downloadpath = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

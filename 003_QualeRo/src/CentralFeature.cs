@@ -26,10 +26,57 @@ namespace QualeRo
             public bool max_count;
         }
 
-        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
-        public string Display_name { get { return _display_name; } set { __isset.display_name = true; this._display_name = value; } }
-        public string Id { get { return _id; } set { __isset.id = true; this._id = value; } }
-        public int Max_count { get { return _max_count; } set { __isset.max_count = true; this._max_count = value; } }
+        public string Name
+        {
+            get
+            {
+                return _name;
+            }
+            set
+            {
+                __isset.name = true;
+                this._name = value;
+            }
+        }
+
+        public string Display_name
+        {
+            get
+            {
+                return _display_name;
+            }
+            set
+            {
+                __isset.display_name = true;
+                this._display_name = value;
+            }
+        }
+
+        public string Id
+        {
+            get
+            {
+                return _id;
+            }
+            set
+            {
+                __isset.id = true;
+                this._id = value;
+            }
+        }
+
+        public int Max_count
+        {
+            get
+            {
+                return _max_count;
+            }
+            set
+            {
+                __isset.max_count = true;
+                this._max_count = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

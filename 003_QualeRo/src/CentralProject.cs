@@ -28,11 +28,70 @@ namespace QualeRo
             public bool crs;
         }
 
-        public CentralServer Server { get { return _server; } set { __isset.server = true; this._server = value; } }
-        public string Uuid { get { return _uuid; } set { __isset.uuid = true; this._uuid = value; } }
-        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
-        public string Url { get { return _url; } set { __isset.url = true; this._url = value; } }
-        public string Crs { get { return _crs; } set { __isset.crs = true; this._crs = value; } }
+        public CentralServer Server
+        {
+            get
+            {
+                return _server;
+            }
+            set
+            {
+                __isset.server = true;
+                this._server = value;
+            }
+        }
+
+        public string Uuid
+        {
+            get
+            {
+                return _uuid;
+            }
+            set
+            {
+                __isset.uuid = true;
+                this._uuid = value;
+            }
+        }
+
+        public string Name
+        {
+            get
+            {
+                return _name;
+            }
+            set
+            {
+                __isset.name = true;
+                this._name = value;
+            }
+        }
+
+        public string Url
+        {
+            get
+            {
+                return _url;
+            }
+            set
+            {
+                __isset.url = true;
+                this._url = value;
+            }
+        }
+
+        public string Crs
+        {
+            get
+            {
+                return _crs;
+            }
+            set
+            {
+                __isset.crs = true;
+                this._crs = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

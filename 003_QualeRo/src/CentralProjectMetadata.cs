@@ -40,8 +40,14 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String) CoordinateSystem = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            if (field.Type == TType.String)
+                            {
+                                CoordinateSystem = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
                             break;
                         case 2:
                             if (field.Type == TType.Struct)
@@ -57,20 +63,44 @@ namespace QualeRo
                             }
                             break;
                         case 3:
-                            if (field.Type == TType.String) ApplicationKey = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            if (field.Type == TType.String)
+                            {
+                                ApplicationKey = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
                             break;
                         case 4:
-                            if (field.Type == TType.String) ApplicationVersion = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            if (field.Type == TType.String)
+                            {
+                                ApplicationVersion = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
                             break;
                         case 5:
-                            if (field.Type == TType.String) ProjectVersion = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            if (field.Type == TType.String)
+                            {
+                                ProjectVersion = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
                             break;
                         case 6:
-                            if (field.Type == TType.String) Image = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            if (field.Type == TType.String)
+                            {
+                                Image = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
                             break;
                         case 7:
                             if (field.Type == TType.List)

@@ -30,12 +30,83 @@ namespace QualeRo
             public bool stage;
         }
 
-        public CentralBranch Branch { get { return _branch; } set { __isset.branch = true; this._branch = value; } }
-        public string Id { get { return _id; } set { __isset.id = true; this._id = value; } }
-        public string Date { get { return _date; } set { __isset.date = true; this._date = value; } }
-        public string Author { get { return _author; } set { __isset.author = true; this._author = value; } }
-        public string Note { get { return _note; } set { __isset.note = true; this._note = value; } }
-        public string Stage { get { return _stage; } set { __isset.stage = true; this._stage = value; } }
+        public CentralBranch Branch
+        {
+            get
+            {
+                return _branch;
+            }
+            set
+            {
+                __isset.branch = true;
+                this._branch = value;
+            }
+        }
+
+        public string Id
+        {
+            get
+            {
+                return _id;
+            }
+            set
+            {
+                __isset.id = true;
+                this._id = value;
+            }
+        }
+
+        public string Date
+        {
+            get
+            {
+                return _date;
+            }
+            set
+            {
+                __isset.date = true;
+                this._date = value;
+            }
+        }
+
+        public string Author
+        {
+            get
+            {
+                return _author;
+            }
+            set
+            {
+                __isset.author = true;
+                this._author = value;
+            }
+        }
+
+        public string Note
+        {
+            get
+            {
+                return _note;
+            }
+            set
+            {
+                __isset.note = true;
+                this._note = value;
+            }
+        }
+
+        public string Stage
+        {
+            get
+            {
+                return _stage;
+            }
+            set
+            {
+                __isset.stage = true;
+                this._stage = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -43,18 +43,161 @@ namespace QualeRo
             public bool licenses;
         }
 
-        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
-        public string Display_name { get { return _display_name; } set { __isset.display_name = true; this._display_name = value; } }
-        public string Host { get { return _host; } set { __isset.host = true; this._host = value; } }
-        public string Entitlement_id { get { return _entitlement_id; } set { __isset.entitlement_id = true; this._entitlement_id = value; } }
-        public string Instance_id { get { return _instance_id; } set { __isset.instance_id = true; this._instance_id = value; } }
-        public int Max_user_count { get { return _max_user_count; } set { __isset.max_user_count = true; this._max_user_count = value; } }
-        public int Num_users { get { return _num_users; } set { __isset.num_users = true; this._num_users = value; } }
-        public string Organization_name { get { return _organization_name; } set { __isset.organization_name = true; this._organization_name = value; } }
-        public int Port { get { return _port; } set { __isset.port = true; this._port = value; } }
-        public string Valid_to { get { return _valid_to; } set { __isset.valid_to = true; this._valid_to = value; } }
-        public List<CentralFeature> Licensed_features { get { return _licensed_features; } set { __isset.licensed_features = true; this._licensed_features = value; } }
-        public List<CentralFeature> Licenses { get { return _licenses; } set { __isset.licenses = true; this._licenses = value; } }
+        public string Name
+        {
+            get
+            {
+                return _name;
+            }
+            set
+            {
+                __isset.name = true;
+                this._name = value;
+            }
+        }
+
+        public string Display_name
+        {
+            get
+            {
+                return _display_name;
+            }
+            set
+            {
+                __isset.display_name = true;
+                this._display_name = value;
+            }
+        }
+
+        public string Host
+        {
+            get
+            {
+                return _host;
+            }
+            set
+            {
+                __isset.host = true;
+                this._host = value;
+            }
+        }
+
+        public string Entitlement_id
+        {
+            get
+            {
+                return _entitlement_id;
+            }
+            set
+            {
+                __isset.entitlement_id = true;
+                this._entitlement_id = value;
+            }
+        }
+
+        public string Instance_id
+        {
+            get
+            {
+                return _instance_id;
+            }
+            set
+            {
+                __isset.instance_id = true;
+                this._instance_id = value;
+            }
+        }
+
+        public int Max_user_count
+        {
+            get
+            {
+                return _max_user_count;
+            }
+            set
+            {
+                __isset.max_user_count = true;
+                this._max_user_count = value;
+            }
+        }
+
+        public int Num_users
+        {
+            get
+            {
+                return _num_users;
+            }
+            set
+            {
+                __isset.num_users = true;
+                this._num_users = value;
+            }
+        }
+
+        public string Organization_name
+        {
+            get
+            {
+                return _organization_name;
+            }
+            set
+            {
+                __isset.organization_name = true;
+                this._organization_name = value;
+            }
+        }
+
+        public int Port
+        {
+            get
+            {
+                return _port;
+            }
+            set
+            {
+                __isset.port = true;
+                this._port = value;
+            }
+        }
+
+        public string Valid_to
+        {
+            get
+            {
+                return _valid_to;
+            }
+            set
+            {
+                __isset.valid_to = true;
+                this._valid_to = value;
+            }
+        }
+
+        public List<CentralFeature> Licensed_features
+        {
+            get
+            {
+                return _licensed_features;
+            }
+            set
+            {
+                __isset.licensed_features = true;
+                this._licensed_features = value;
+            }
+        }
+
+        public List<CentralFeature> Licenses
+        {
+            get
+            {
+                return _licenses;
+            }
+            set
+            {
+                __isset.licenses = true;
+                this._licenses = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

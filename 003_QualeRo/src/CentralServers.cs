@@ -23,8 +23,31 @@ namespace QualeRo
             public bool error;
         }
 
-        public List<CentralServer> Servers { get { return _servers; } set { __isset.servers = true; this._servers = value; } }
-        public string Error { get { return _error; } set { __isset.error = true; this._error = value; } }
+        public List<CentralServer> Servers
+        {
+            get
+            {
+                return _servers;
+            }
+            set
+            {
+                __isset.servers = true;
+                this._servers = value;
+            }
+        }
+
+        public string Error
+        {
+            get
+            {
+                return _error;
+            }
+            set
+            {
+                __isset.error = true;
+                this._error = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

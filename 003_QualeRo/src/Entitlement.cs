@@ -41,17 +41,148 @@ namespace QualeRo
             public bool errorMsg;
         }
 
-        public bool Valid { get { return _valid; } set { __isset.valid = true; this._valid = value; } }
-        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
-        public string ExpiryDate { get { return _expiryDate; } set { __isset.expiryDate = true; this._expiryDate = value; } }
-        public string UpgradeDate { get { return _upgradeDate; } set { __isset.upgradeDate = true; this._upgradeDate = value; } }
-        public bool IsSupported { get { return _isSupported; } set { __isset.isSupported = true; this._isSupported = value; } }
-        public PoolType Pool { get { return _pool; } set { __isset.pool = true; this._pool = value; } }
-        public Dictionary<string, string> Rights { get { return _rights; } set { __isset.rights = true; this._rights = value; } }
-        public string Serial { get { return _serial; } set { __isset.serial = true; this._serial = value; } }
-        public List<string> PublicCodes { get { return _publicCodes; } set { __isset.publicCodes = true; this._publicCodes = value; } }
-        public Dictionary<string, List<string>> CodesByDate { get { return _codesByDate; } set { __isset.codesByDate = true; this._codesByDate = value; } }
-        public string ErrorMsg { get { return _errorMsg; } set { __isset.errorMsg = true; this._errorMsg = value; } }
+        public bool Valid
+        {
+            get
+            {
+                return _valid;
+            }
+            set
+            {
+                __isset.valid = true;
+                this._valid = value;
+            }
+        }
+
+        public string Name
+        {
+            get
+            {
+                return _name;
+            }
+            set
+            {
+                __isset.name = true;
+                this._name = value;
+            }
+        }
+
+        public string ExpiryDate
+        {
+            get
+            {
+                return _expiryDate;
+            }
+            set
+            {
+                __isset.expiryDate = true;
+                this._expiryDate = value;
+            }
+        }
+
+        public string UpgradeDate
+        {
+            get
+            {
+                return _upgradeDate;
+            }
+            set
+            {
+                __isset.upgradeDate = true;
+                this._upgradeDate = value;
+            }
+        }
+
+        public bool IsSupported
+        {
+            get
+            {
+                return _isSupported;
+            }
+            set
+            {
+                __isset.isSupported = true;
+                this._isSupported = value;
+            }
+        }
+
+        public PoolType Pool
+        {
+            get
+            {
+                return _pool;
+            }
+            set
+            {
+                __isset.pool = true;
+                this._pool = value;
+            }
+        }
+
+        public Dictionary<string, string> Rights
+        {
+            get
+            {
+                return _rights;
+            }
+            set
+            {
+                __isset.rights = true;
+                this._rights = value;
+            }
+        }
+
+        public string Serial
+        {
+            get
+            {
+                return _serial;
+            }
+            set
+            {
+                __isset.serial = true;
+                this._serial = value;
+            }
+        }
+
+        public List<string> PublicCodes
+        {
+            get
+            {
+                return _publicCodes;
+            }
+            set
+            {
+                __isset.publicCodes = true;
+                this._publicCodes = value;
+            }
+        }
+
+        public Dictionary<string, List<string>> CodesByDate
+        {
+            get
+            {
+                return _codesByDate;
+            }
+            set
+            {
+                __isset.codesByDate = true;
+                this._codesByDate = value;
+            }
+        }
+
+        public string ErrorMsg
+        {
+            get
+            {
+                return _errorMsg;
+            }
+            set
+            {
+                __isset.errorMsg = true;
+                this._errorMsg = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -24,9 +24,44 @@ namespace QualeRo
             public bool email;
         }
 
-        public string Id { get { return _id; } set { __isset.id = true; this._id = value; } }
-        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
-        public string Email { get { return _email; } set { __isset.email = true; this._email = value; } }
+        public string Id
+        {
+            get
+            {
+                return _id;
+            }
+            set
+            {
+                __isset.id = true;
+                this._id = value;
+            }
+        }
+
+        public string Name
+        {
+            get
+            {
+                return _name;
+            }
+            set
+            {
+                __isset.name = true;
+                this._name = value;
+            }
+        }
+
+        public string Email
+        {
+            get
+            {
+                return _email;
+            }
+            set
+            {
+                __isset.email = true;
+                this._email = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

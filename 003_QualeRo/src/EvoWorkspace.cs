@@ -45,19 +45,174 @@ namespace QualeRo
             public bool organization_uuid;
         }
 
-        public string Id { get { return _id; } set { __isset.id = true; this._id = value; } }
-        public string Self_link { get { return _self_link; } set { __isset.self_link = true; this._self_link = value; } }
-        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
-        public string Description { get { return _description; } set { __isset.description = true; this._description = value; } }
-        public string Default_coordinate_system { get { return _default_coordinate_system; } set { __isset.default_coordinate_system = true; this._default_coordinate_system = value; } }
-        public string Bounding_box { get { return _bounding_box; } set { __isset.bounding_box = true; this._bounding_box = value; } }
-        public string Current_user_role { get { return _current_user_role; } set { __isset.current_user_role = true; this._current_user_role = value; } }
-        public string Created_at { get { return _created_at; } set { __isset.created_at = true; this._created_at = value; } }
-        public EvoUser Created_by { get { return _created_by; } set { __isset.created_by = true; this._created_by = value; } }
-        public string Updated_at { get { return _updated_at; } set { __isset.updated_at = true; this._updated_at = value; } }
-        public EvoUser Updated_by { get { return _updated_by; } set { __isset.updated_by = true; this._updated_by = value; } }
-        public List<string> Labels { get { return _labels; } set { __isset.labels = true; this._labels = value; } }
-        public string Organization_uuid { get { return _organization_uuid; } set { __isset.organization_uuid = true; this._organization_uuid = value; } }
+        public string Id
+        {
+            get
+            {
+                return _id;
+            }
+            set
+            {
+                __isset.id = true;
+                this._id = value;
+            }
+        }
+
+        public string Self_link
+        {
+            get
+            {
+                return _self_link;
+            }
+            set
+            {
+                __isset.self_link = true;
+                this._self_link = value;
+            }
+        }
+
+        public string Name
+        {
+            get
+            {
+                return _name;
+            }
+            set
+            {
+                __isset.name = true;
+                this._name = value;
+            }
+        }
+
+        public string Description
+        {
+            get
+            {
+                return _description;
+            }
+            set
+            {
+                __isset.description = true;
+                this._description = value;
+            }
+        }
+
+        public string Default_coordinate_system
+        {
+            get
+            {
+                return _default_coordinate_system;
+            }
+            set
+            {
+                __isset.default_coordinate_system = true;
+                this._default_coordinate_system = value;
+            }
+        }
+
+        public string Bounding_box
+        {
+            get
+            {
+                return _bounding_box;
+            }
+            set
+            {
+                __isset.bounding_box = true;
+                this._bounding_box = value;
+            }
+        }
+
+        public string Current_user_role
+        {
+            get
+            {
+                return _current_user_role;
+            }
+            set
+            {
+                __isset.current_user_role = true;
+                this._current_user_role = value;
+            }
+        }
+
+        public string Created_at
+        {
+            get
+            {
+                return _created_at;
+            }
+            set
+            {
+                __isset.created_at = true;
+                this._created_at = value;
+            }
+        }
+
+        public EvoUser Created_by
+        {
+            get
+            {
+                return _created_by;
+            }
+            set
+            {
+                __isset.created_by = true;
+                this._created_by = value;
+            }
+        }
+
+        public string Updated_at
+        {
+            get
+            {
+                return _updated_at;
+            }
+            set
+            {
+                __isset.updated_at = true;
+                this._updated_at = value;
+            }
+        }
+
+        public EvoUser Updated_by
+        {
+            get
+            {
+                return _updated_by;
+            }
+            set
+            {
+                __isset.updated_by = true;
+                this._updated_by = value;
+            }
+        }
+
+        public List<string> Labels
+        {
+            get
+            {
+                return _labels;
+            }
+            set
+            {
+                __isset.labels = true;
+                this._labels = value;
+            }
+        }
+
+        public string Organization_uuid
+        {
+            get
+            {
+                return _organization_uuid;
+            }
+            set
+            {
+                __isset.organization_uuid = true;
+                this._organization_uuid = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -22,8 +22,31 @@ namespace QualeRo
             public bool errorMessage;
         }
 
-        public bool ReturnCode { get { return _returnCode; } set { __isset.returnCode = true; this._returnCode = value; } }
-        public string ErrorMessage { get { return _errorMessage; } set { __isset.errorMessage = true; this._errorMessage = value; } }
+        public bool ReturnCode
+        {
+            get
+            {
+                return _returnCode;
+            }
+            set
+            {
+                __isset.returnCode = true;
+                this._returnCode = value;
+            }
+        }
+
+        public string ErrorMessage
+        {
+            get
+            {
+                return _errorMessage;
+            }
+            set
+            {
+                __isset.errorMessage = true;
+                this._errorMessage = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -22,8 +22,31 @@ namespace QualeRo
             public bool content;
         }
 
-        public bool Health { get { return _health; } set { __isset.health = true; this._health = value; } }
-        public string Content { get { return _content; } set { __isset.content = true; this._content = value; } }
+        public bool Health
+        {
+            get
+            {
+                return _health;
+            }
+            set
+            {
+                __isset.health = true;
+                this._health = value;
+            }
+        }
+
+        public string Content
+        {
+            get
+            {
+                return _content;
+            }
+            set
+            {
+                __isset.content = true;
+                this._content = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -34,16 +34,34 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String) Filename = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            if (field.Type == TType.String)
+                            {
+                                Filename = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
                             break;
                         case 2:
-                            if (field.Type == TType.String) ObjectType = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            if (field.Type == TType.String)
+                            {
+                                ObjectType = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
                             break;
                         case 3:
-                            if (field.Type == TType.String) ObjectUUID = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            if (field.Type == TType.String)
+                            {
+                                ObjectUUID = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);

@@ -35,8 +35,14 @@ namespace QualeRo
                     switch (field.ID)
                     {
                         case 1:
-                            if (field.Type == TType.String) OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            if (field.Type == TType.String)
+                            {
+                                OrganizationUUID = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
                             break;
                         case 2:
                             if (field.Type == TType.List)
@@ -61,8 +67,14 @@ namespace QualeRo
                             }
                             break;
                         case 3:
-                            if (field.Type == TType.String) ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
-                            else await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            if (field.Type == TType.String)
+                            {
+                                ProjectUUID = await iprot.ReadStringAsync(cancellationToken);
+                            }
+                            else
+                            {
+                                await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);
+                            }
                             break;
                         default:
                             await TProtocolUtil.SkipAsync(iprot, field.Type, cancellationToken);

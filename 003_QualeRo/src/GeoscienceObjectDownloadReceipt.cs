@@ -25,9 +25,44 @@ namespace QualeRo
             public bool files;
         }
 
-        public GeoscienceObjectTransferCompletionStatus Status { get { return _status; } set { __isset.status = true; this._status = value; } }
-        public string Downloadpath { get { return _downloadpath; } set { __isset.downloadpath = true; this._downloadpath = value; } }
-        public List<string> Files { get { return _files; } set { __isset.files = true; this._files = value; } }
+        public GeoscienceObjectTransferCompletionStatus Status
+        {
+            get
+            {
+                return _status;
+            }
+            set
+            {
+                __isset.status = true;
+                this._status = value;
+            }
+        }
+
+        public string Downloadpath
+        {
+            get
+            {
+                return _downloadpath;
+            }
+            set
+            {
+                __isset.downloadpath = true;
+                this._downloadpath = value;
+            }
+        }
+
+        public List<string> Files
+        {
+            get
+            {
+                return _files;
+            }
+            set
+            {
+                __isset.files = true;
+                this._files = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

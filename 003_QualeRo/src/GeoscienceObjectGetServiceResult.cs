@@ -21,7 +21,18 @@ namespace QualeRo
             public bool organizations;
         }
 
-        public List<GeoscienceObjectOrganizationInfo> Organizations { get { return _organizations; } set { __isset.organizations = true; this._organizations = value; } }
+        public List<GeoscienceObjectOrganizationInfo> Organizations
+        {
+            get
+            {
+                return _organizations;
+            }
+            set
+            {
+                __isset.organizations = true;
+                this._organizations = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

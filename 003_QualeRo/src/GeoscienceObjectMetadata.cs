@@ -30,12 +30,83 @@ namespace QualeRo
             public bool etag;
         }
 
-        public string Object_path { get { return _object_path; } set { __isset.object_path = true; this._object_path = value; } }
-        public string Object_id { get { return _object_id; } set { __isset.object_id = true; this._object_id = value; } }
-        public string Version_id { get { return _version_id; } set { __isset.version_id = true; this._version_id = value; } }
-        public string Created_at { get { return _created_at; } set { __isset.created_at = true; this._created_at = value; } }
-        public EvoUser Created_by { get { return _created_by; } set { __isset.created_by = true; this._created_by = value; } }
-        public string Etag { get { return _etag; } set { __isset.etag = true; this._etag = value; } }
+        public string Object_path
+        {
+            get
+            {
+                return _object_path;
+            }
+            set
+            {
+                __isset.object_path = true;
+                this._object_path = value;
+            }
+        }
+
+        public string Object_id
+        {
+            get
+            {
+                return _object_id;
+            }
+            set
+            {
+                __isset.object_id = true;
+                this._object_id = value;
+            }
+        }
+
+        public string Version_id
+        {
+            get
+            {
+                return _version_id;
+            }
+            set
+            {
+                __isset.version_id = true;
+                this._version_id = value;
+            }
+        }
+
+        public string Created_at
+        {
+            get
+            {
+                return _created_at;
+            }
+            set
+            {
+                __isset.created_at = true;
+                this._created_at = value;
+            }
+        }
+
+        public EvoUser Created_by
+        {
+            get
+            {
+                return _created_by;
+            }
+            set
+            {
+                __isset.created_by = true;
+                this._created_by = value;
+            }
+        }
+
+        public string Etag
+        {
+            get
+            {
+                return _etag;
+            }
+            set
+            {
+                __isset.etag = true;
+                this._etag = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

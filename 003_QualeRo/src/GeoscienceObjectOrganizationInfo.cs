@@ -22,8 +22,31 @@ namespace QualeRo
             public bool displayName;
         }
 
-        public string OrganizationUUID { get { return _organizationUUID; } set { __isset.organizationUUID = true; this._organizationUUID = value; } }
-        public string DisplayName { get { return _displayName; } set { __isset.displayName = true; this._displayName = value; } }
+        public string OrganizationUUID
+        {
+            get
+            {
+                return _organizationUUID;
+            }
+            set
+            {
+                __isset.organizationUUID = true;
+                this._organizationUUID = value;
+            }
+        }
+
+        public string DisplayName
+        {
+            get
+            {
+                return _displayName;
+            }
+            set
+            {
+                __isset.displayName = true;
+                this._displayName = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -25,9 +25,44 @@ namespace QualeRo
             public bool objectMetadata;
         }
 
-        public GeoscienceObjectTransferCompletionStatus Status { get { return _status; } set { __isset.status = true; this._status = value; } }
-        public string Error { get { return _error; } set { __isset.error = true; this._error = value; } }
-        public Dictionary<string, GeoscienceObjectMetadata> ObjectMetadata { get { return _objectMetadata; } set { __isset.objectMetadata = true; this._objectMetadata = value; } }
+        public GeoscienceObjectTransferCompletionStatus Status
+        {
+            get
+            {
+                return _status;
+            }
+            set
+            {
+                __isset.status = true;
+                this._status = value;
+            }
+        }
+
+        public string Error
+        {
+            get
+            {
+                return _error;
+            }
+            set
+            {
+                __isset.error = true;
+                this._error = value;
+            }
+        }
+
+        public Dictionary<string, GeoscienceObjectMetadata> ObjectMetadata
+        {
+            get
+            {
+                return _objectMetadata;
+            }
+            set
+            {
+                __isset.objectMetadata = true;
+                this._objectMetadata = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

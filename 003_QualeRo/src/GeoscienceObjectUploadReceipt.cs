@@ -29,11 +29,70 @@ namespace QualeRo
             public bool fileRemoteInfos;
         }
 
-        public GeoscienceObjectTransferCompletionStatus Status { get { return _status; } set { __isset.status = true; this._status = value; } }
-        public string HubCode { get { return _hubCode; } set { __isset.hubCode = true; this._hubCode = value; } }
-        public string OrganizationUUID { get { return _organizationUUID; } set { __isset.organizationUUID = true; this._organizationUUID = value; } }
-        public string UploadPath { get { return _uploadPath; } set { __isset.uploadPath = true; this._uploadPath = value; } }
-        public List<GeoscienceObjectUploadFileRemoteInfo> FileRemoteInfos { get { return _fileRemoteInfos; } set { __isset.fileRemoteInfos = true; this._fileRemoteInfos = value; } }
+        public GeoscienceObjectTransferCompletionStatus Status
+        {
+            get
+            {
+                return _status;
+            }
+            set
+            {
+                __isset.status = true;
+                this._status = value;
+            }
+        }
+
+        public string HubCode
+        {
+            get
+            {
+                return _hubCode;
+            }
+            set
+            {
+                __isset.hubCode = true;
+                this._hubCode = value;
+            }
+        }
+
+        public string OrganizationUUID
+        {
+            get
+            {
+                return _organizationUUID;
+            }
+            set
+            {
+                __isset.organizationUUID = true;
+                this._organizationUUID = value;
+            }
+        }
+
+        public string UploadPath
+        {
+            get
+            {
+                return _uploadPath;
+            }
+            set
+            {
+                __isset.uploadPath = true;
+                this._uploadPath = value;
+            }
+        }
+
+        public List<GeoscienceObjectUploadFileRemoteInfo> FileRemoteInfos
+        {
+            get
+            {
+                return _fileRemoteInfos;
+            }
+            set
+            {
+                __isset.fileRemoteInfos = true;
+                this._fileRemoteInfos = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

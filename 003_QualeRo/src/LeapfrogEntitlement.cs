@@ -27,10 +27,57 @@ namespace QualeRo
             public bool refresh_interval;
         }
 
-        public bool Valid { get { return _valid; } set { __isset.valid = true; this._valid = value; } }
-        public string Entitlement_id { get { return _entitlement_id; } set { __isset.entitlement_id = true; this._entitlement_id = value; } }
-        public List<string> Features { get { return _features; } set { __isset.features = true; this._features = value; } }
-        public int Refresh_interval { get { return _refresh_interval; } set { __isset.refresh_interval = true; this._refresh_interval = value; } }
+        public bool Valid
+        {
+            get
+            {
+                return _valid;
+            }
+            set
+            {
+                __isset.valid = true;
+                this._valid = value;
+            }
+        }
+
+        public string Entitlement_id
+        {
+            get
+            {
+                return _entitlement_id;
+            }
+            set
+            {
+                __isset.entitlement_id = true;
+                this._entitlement_id = value;
+            }
+        }
+
+        public List<string> Features
+        {
+            get
+            {
+                return _features;
+            }
+            set
+            {
+                __isset.features = true;
+                this._features = value;
+            }
+        }
+
+        public int Refresh_interval
+        {
+            get
+            {
+                return _refresh_interval;
+            }
+            set
+            {
+                __isset.refresh_interval = true;
+                this._refresh_interval = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

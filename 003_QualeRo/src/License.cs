@@ -37,15 +37,122 @@ namespace QualeRo
             public bool rights;
         }
 
-        public string Name { get { return _name; } set { __isset.name = true; this._name = value; } }
-        public string ProductName { get { return _productName; } set { __isset.productName = true; this._productName = value; } }
-        public string Serial { get { return _serial; } set { __isset.serial = true; this._serial = value; } }
-        public string ExpiryDate { get { return _expiryDate; } set { __isset.expiryDate = true; this._expiryDate = value; } }
-        public string UpgradeDate { get { return _upgradeDate; } set { __isset.upgradeDate = true; this._upgradeDate = value; } }
-        public bool IsSupported { get { return _isSupported; } set { __isset.isSupported = true; this._isSupported = value; } }
-        public PoolType Pool { get { return _pool; } set { __isset.pool = true; this._pool = value; } }
-        public LicenseType Type { get { return _type; } set { __isset.type = true; this._type = value; } }
-        public Dictionary<string, string> Rights { get { return _rights; } set { __isset.rights = true; this._rights = value; } }
+        public string Name
+        {
+            get
+            {
+                return _name;
+            }
+            set
+            {
+                __isset.name = true;
+                this._name = value;
+            }
+        }
+
+        public string ProductName
+        {
+            get
+            {
+                return _productName;
+            }
+            set
+            {
+                __isset.productName = true;
+                this._productName = value;
+            }
+        }
+
+        public string Serial
+        {
+            get
+            {
+                return _serial;
+            }
+            set
+            {
+                __isset.serial = true;
+                this._serial = value;
+            }
+        }
+
+        public string ExpiryDate
+        {
+            get
+            {
+                return _expiryDate;
+            }
+            set
+            {
+                __isset.expiryDate = true;
+                this._expiryDate = value;
+            }
+        }
+
+        public string UpgradeDate
+        {
+            get
+            {
+                return _upgradeDate;
+            }
+            set
+            {
+                __isset.upgradeDate = true;
+                this._upgradeDate = value;
+            }
+        }
+
+        public bool IsSupported
+        {
+            get
+            {
+                return _isSupported;
+            }
+            set
+            {
+                __isset.isSupported = true;
+                this._isSupported = value;
+            }
+        }
+
+        public PoolType Pool
+        {
+            get
+            {
+                return _pool;
+            }
+            set
+            {
+                __isset.pool = true;
+                this._pool = value;
+            }
+        }
+
+        public LicenseType Type
+        {
+            get
+            {
+                return _type;
+            }
+            set
+            {
+                __isset.type = true;
+                this._type = value;
+            }
+        }
+
+        public Dictionary<string, string> Rights
+        {
+            get
+            {
+                return _rights;
+            }
+            set
+            {
+                __isset.rights = true;
+                this._rights = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -30,12 +30,83 @@ namespace QualeRo
             public bool hasMXDepositRight;
         }
 
-        public string BaseUrl { get { return _baseUrl; } set { __isset.baseUrl = true; this._baseUrl = value; } }
-        public string ApiVersionPrefix { get { return _apiVersionPrefix; } set { __isset.apiVersionPrefix = true; this._apiVersionPrefix = value; } }
-        public string UserKey { get { return _userKey; } set { __isset.userKey = true; this._userKey = value; } }
-        public string ApiKey { get { return _apiKey; } set { __isset.apiKey = true; this._apiKey = value; } }
-        public string DatabaseID { get { return _databaseID; } set { __isset.databaseID = true; this._databaseID = value; } }
-        public bool HasMXDepositRight { get { return _hasMXDepositRight; } set { __isset.hasMXDepositRight = true; this._hasMXDepositRight = value; } }
+        public string BaseUrl
+        {
+            get
+            {
+                return _baseUrl;
+            }
+            set
+            {
+                __isset.baseUrl = true;
+                this._baseUrl = value;
+            }
+        }
+
+        public string ApiVersionPrefix
+        {
+            get
+            {
+                return _apiVersionPrefix;
+            }
+            set
+            {
+                __isset.apiVersionPrefix = true;
+                this._apiVersionPrefix = value;
+            }
+        }
+
+        public string UserKey
+        {
+            get
+            {
+                return _userKey;
+            }
+            set
+            {
+                __isset.userKey = true;
+                this._userKey = value;
+            }
+        }
+
+        public string ApiKey
+        {
+            get
+            {
+                return _apiKey;
+            }
+            set
+            {
+                __isset.apiKey = true;
+                this._apiKey = value;
+            }
+        }
+
+        public string DatabaseID
+        {
+            get
+            {
+                return _databaseID;
+            }
+            set
+            {
+                __isset.databaseID = true;
+                this._databaseID = value;
+            }
+        }
+
+        public bool HasMXDepositRight
+        {
+            get
+            {
+                return _hasMXDepositRight;
+            }
+            set
+            {
+                __isset.hasMXDepositRight = true;
+                this._hasMXDepositRight = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

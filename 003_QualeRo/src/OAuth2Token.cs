@@ -26,10 +26,57 @@ namespace QualeRo
             public bool clientId;
         }
 
-        public string AccessToken { get { return _accessToken; } set { __isset.accessToken = true; this._accessToken = value; } }
-        public string IdToken { get { return _idToken; } set { __isset.idToken = true; this._idToken = value; } }
-        public long Expiry { get { return _expiry; } set { __isset.expiry = true; this._expiry = value; } }
-        public string ClientId { get { return _clientId; } set { __isset.clientId = true; this._clientId = value; } }
+        public string AccessToken
+        {
+            get
+            {
+                return _accessToken;
+            }
+            set
+            {
+                __isset.accessToken = true;
+                this._accessToken = value;
+            }
+        }
+
+        public string IdToken
+        {
+            get
+            {
+                return _idToken;
+            }
+            set
+            {
+                __isset.idToken = true;
+                this._idToken = value;
+            }
+        }
+
+        public long Expiry
+        {
+            get
+            {
+                return _expiry;
+            }
+            set
+            {
+                __isset.expiry = true;
+                this._expiry = value;
+            }
+        }
+
+        public string ClientId
+        {
+            get
+            {
+                return _clientId;
+            }
+            set
+            {
+                __isset.clientId = true;
+                this._clientId = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -21,7 +21,18 @@ namespace QualeRo
             public bool listOfRightsAndDaysLeft;
         }
 
-        public Dictionary<string, double> ListOfRightsAndDaysLeft { get { return _listOfRightsAndDaysLeft; } set { __isset.listOfRightsAndDaysLeft = true; this._listOfRightsAndDaysLeft = value; } }
+        public Dictionary<string, double> ListOfRightsAndDaysLeft
+        {
+            get
+            {
+                return _listOfRightsAndDaysLeft;
+            }
+            set
+            {
+                __isset.listOfRightsAndDaysLeft = true;
+                this._listOfRightsAndDaysLeft = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

@@ -22,8 +22,31 @@ namespace QualeRo
             public bool refusalReason;
         }
 
-        public bool IsAllowed { get { return _isAllowed; } set { __isset.isAllowed = true; this._isAllowed = value; } }
-        public string RefusalReason { get { return _refusalReason; } set { __isset.refusalReason = true; this._refusalReason = value; } }
+        public bool IsAllowed
+        {
+            get
+            {
+                return _isAllowed;
+            }
+            set
+            {
+                __isset.isAllowed = true;
+                this._isAllowed = value;
+            }
+        }
+
+        public string RefusalReason
+        {
+            get
+            {
+                return _refusalReason;
+            }
+            set
+            {
+                __isset.refusalReason = true;
+                this._refusalReason = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {

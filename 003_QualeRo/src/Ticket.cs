@@ -27,10 +27,57 @@ namespace QualeRo
             public bool missingRightsMessage;
         }
 
-        public bool Valid { get { return _valid; } set { __isset.valid = true; this._valid = value; } }
-        public string Identifier { get { return _identifier; } set { __isset.identifier = true; this._identifier = value; } }
-        public List<string> MissingRights { get { return _missingRights; } set { __isset.missingRights = true; this._missingRights = value; } }
-        public string MissingRightsMessage { get { return _missingRightsMessage; } set { __isset.missingRightsMessage = true; this._missingRightsMessage = value; } }
+        public bool Valid
+        {
+            get
+            {
+                return _valid;
+            }
+            set
+            {
+                __isset.valid = true;
+                this._valid = value;
+            }
+        }
+
+        public string Identifier
+        {
+            get
+            {
+                return _identifier;
+            }
+            set
+            {
+                __isset.identifier = true;
+                this._identifier = value;
+            }
+        }
+
+        public List<string> MissingRights
+        {
+            get
+            {
+                return _missingRights;
+            }
+            set
+            {
+                __isset.missingRights = true;
+                this._missingRights = value;
+            }
+        }
+
+        public string MissingRightsMessage
+        {
+            get
+            {
+                return _missingRightsMessage;
+            }
+            set
+            {
+                __isset.missingRightsMessage = true;
+                this._missingRightsMessage = value;
+            }
+        }
 
         public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
         {
