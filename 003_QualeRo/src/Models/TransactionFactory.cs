@@ -28,24 +28,80 @@ namespace QualeRo.Models
 
 
 
-		public virtual SignInTransaction MakeSignInTransaction() => new SingleSignOnTransactionImplementation();
-		public virtual OfflineSignInTransaction MakeOfflineSignInTransaction() => new OfflineSignInTransactionImplementation();
-		public virtual OfflineSignOutTransaction MakeOfflineSignOutTransaction() => new OfflineSignOutTransactionImplementation();
-		public virtual NotificationTransaction MakeNotificationTransaction() => new NotificationTransactionImplementation();
-		public virtual QualeRoUpdateTransaction MakeQualeRoUpdateTransaction() => new QualeRoUpdateTransactionImplementation();
-		public virtual SoftwareUpdateTransaction MakeSoftwareUpdateTransaction() => new SoftwareUpdateTransactionImplementation();
-		public virtual LogTransaction MakeLogTransaction() => new LogTransactionImplementation();
-		public virtual CentralTransaction MakeCentralTransaction() => new CentralTransactionImplementation();
-		public virtual EvoTransaction MakeEvoTransaction() => new EvoTransactionImplementation();
+		public abstract SignInTransaction MakeSignInTransaction();
+		public abstract OfflineSignInTransaction MakeOfflineSignInTransaction();
+		public abstract OfflineSignOutTransaction MakeOfflineSignOutTransaction();
+		public abstract NotificationTransaction MakeNotificationTransaction();
+		public abstract QualeRoUpdateTransaction MakeQualeRoUpdateTransaction();
+		public abstract SoftwareUpdateTransaction MakeSoftwareUpdateTransaction();
+		public abstract LogTransaction MakeLogTransaction();
+		public abstract CentralTransaction MakeCentralTransaction();
+		public abstract EvoTransaction MakeEvoTransaction();
 
 
 
-		/// <summary>
-		/// The makers above give the program's own transactions; a replacement factory overrides
-		/// those it changes.
-		/// </summary>
 		private class TransactionFactoryImplementation : TransactionFactory
 		{
+			public override SignInTransaction MakeSignInTransaction()
+			{
+				return new SingleSignOnTransactionImplementation();
+			}
+
+
+
+			public override OfflineSignInTransaction MakeOfflineSignInTransaction()
+			{
+				return new OfflineSignInTransactionImplementation();
+			}
+
+
+
+			public override OfflineSignOutTransaction MakeOfflineSignOutTransaction()
+			{
+				return new OfflineSignOutTransactionImplementation();
+			}
+
+
+
+			public override NotificationTransaction MakeNotificationTransaction()
+			{
+				return new NotificationTransactionImplementation();
+			}
+
+
+
+			public override QualeRoUpdateTransaction MakeQualeRoUpdateTransaction()
+			{
+				return new QualeRoUpdateTransactionImplementation();
+			}
+
+
+
+			public override SoftwareUpdateTransaction MakeSoftwareUpdateTransaction()
+			{
+				return new SoftwareUpdateTransactionImplementation();
+			}
+
+
+
+			public override LogTransaction MakeLogTransaction()
+			{
+				return new LogTransactionImplementation();
+			}
+
+
+
+			public override CentralTransaction MakeCentralTransaction()
+			{
+				return new CentralTransactionImplementation();
+			}
+
+
+
+			public override EvoTransaction MakeEvoTransaction()
+			{
+				return new EvoTransactionImplementation();
+			}
 		}
 	}
 }
