@@ -1,12 +1,14 @@
 using System.Threading.Tasks;
 
+
+
 namespace QualeRo.Models
 {
-    /// <summary>
-    /// Records this machine's system and licence information with the identity service.
-    /// </summary>
-    internal abstract class LogTransaction
-    {
-        public abstract Task RecordSystemInformationAsync();
-    }
+	/// <summary>
+	/// Records this machine's system and licence information with the identity service.
+	/// </summary>
+	internal abstract class LogTransaction
+	{
+		public abstract Task RecordSystemInformationAsync();
+	}
 }
