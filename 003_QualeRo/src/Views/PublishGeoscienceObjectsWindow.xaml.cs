@@ -54,7 +54,6 @@ namespace QualeRo.Views
 			if (e.ButtonState == MouseButtonState.Pressed)
 				DragMove();
 		}
-        #endregion
 
 		private void PublishGeoscienceObjectMainWindow_PreviewKeyDown(object sender, KeyEventArgs e)
 		{
@@ -69,5 +68,6 @@ namespace QualeRo.Views
 			if (e.AddedItems.Count > 0 && (sender as FrameworkElement)?.DataContext is FileUploadDetail row)
 				row.WorkspaceSelectionChangedCommand.Execute(e);
 		}
-	}
+        #endregion
+    }
 }
