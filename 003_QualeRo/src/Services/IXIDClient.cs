@@ -37,7 +37,7 @@ namespace QualeRo.Services
         Task<SubscriptionCheckoutResponse> SubscriptionCheckoutAsync(SessionToken sessionToken, string machineId, DateTime expiry, string accountId, IEnumerable<Tuple<string, string, string, bool>> licenseCheckouts);
         Task<SubscriptionCheckinResponse> SubscrpitionCheckinAsync(SessionToken sessionToken, SubscriptionCheckinRequest items);
         Task<LicenseToken> GetLicenseToken(SessionToken sessionToken, Guid entitlement_id, string license_name);
-        Task<Ixritra.Id.Client.API.DataContracts.CentralServers> GetCentralServersAsync(SessionToken sessionToken);
+        Task<CentralServers> GetCentralServersAsync(SessionToken sessionToken);
         Task<TokenData> GetTokenAsync(SessionToken sessionToken, string service);
         Task<MXDepositUserKey> GetMXDepositUserKeyAsync(SessionToken sessionToken);
         Task<List<string>> GetCompromisedKeysAsync(SessionToken sessionToken);

@@ -722,7 +722,7 @@ namespace QualeRo.Services
         /// Builds a new EntitlementsClient on EntitlementsServiceURL for each call. That client is
         /// not cached, not subscribed to OnSessionUpdated and not disposed here.
         /// </summary>
-        public async Task<Ixritra.Id.Client.API.DataContracts.CentralServers> GetCentralServersAsync(SessionToken sessionToken)
+        public async Task<CentralServers> GetCentralServersAsync(SessionToken sessionToken)
         {
             var xidEntitlementsClient = new EntitlementsClient(EntitlementsServiceURL);
             return await xidEntitlementsClient.GetServers(sessionToken.CreateToken()).ConfigureAwait(false);
