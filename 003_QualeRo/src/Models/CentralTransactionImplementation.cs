@@ -37,7 +37,6 @@ namespace QualeRo.Models
 {
     using CentralServer = Ixritra.Id.Client.API.DataContracts.CentralServer;
     using CentralProject = Garsavia.Central.Client.API.DataContracts.CentralProject;
-    using SessionToken = QualeRo.Settings.SessionToken;
     internal class CentralTransactionImplementation : CentralTransaction, IDisposable
     {
         private static ILog log = LogManager.GetLogger(typeof(CentralTransactionImplementation));
