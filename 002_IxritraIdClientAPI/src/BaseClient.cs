@@ -43,13 +43,25 @@ namespace Ixritra.Id.Client.API
             }
         }
 
-        public string GetEmail(SessionToken sessionToken) => SessionInfo.GetEmail(sessionToken);
+        public string GetEmail(SessionToken sessionToken)
+        {
+            return SessionInfo.GetEmail(sessionToken);
+        }
 
-        public string GetName(SessionToken sessionToken) => SessionInfo.GetName(sessionToken);
+        public string GetName(SessionToken sessionToken)
+        {
+            return SessionInfo.GetName(sessionToken);
+        }
 
-        public DateTime GetExpiryTime(SessionToken sessionToken) => SessionInfo.GetExpiryTime(sessionToken);
+        public DateTime GetExpiryTime(SessionToken sessionToken)
+        {
+            return SessionInfo.GetExpiryTime(sessionToken);
+        }
 
-        public string GetIdentifier(SessionToken sessionToken) => SessionInfo.GetIdentifier(sessionToken);
+        public string GetIdentifier(SessionToken sessionToken)
+        {
+            return SessionInfo.GetIdentifier(sessionToken);
+        }
 
         /// <summary>
         /// Raises SessionUpdated with the refreshed token.
@@ -144,7 +156,10 @@ namespace Ixritra.Id.Client.API
         /// <summary>
         /// Escapes a value for use in a path or query.
         /// </summary>
-        protected static string Escape(string value) => Uri.EscapeDataString(value ?? string.Empty);
+        protected static string Escape(string value)
+        {
+            return Uri.EscapeDataString(value ?? string.Empty);
+        }
 
         public void Dispose()
         {

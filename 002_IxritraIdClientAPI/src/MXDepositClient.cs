@@ -17,12 +17,24 @@ namespace Ixritra.Id.Client.API
         {
         }
 
-        public Task<MXDepositUser> DetailsAsync(SessionToken sessionToken) => ReadAsync<MXDepositUser>(HttpMethod.Get, UserPath, sessionToken);
+        public Task<MXDepositUser> DetailsAsync(SessionToken sessionToken)
+        {
+            return ReadAsync<MXDepositUser>(HttpMethod.Get, UserPath, sessionToken);
+        }
 
-        public Task<MXDepositUserRoles> RolesAsync(SessionToken sessionToken) => ReadAsync<MXDepositUserRoles>(HttpMethod.Get, RolesPath, sessionToken);
+        public Task<MXDepositUserRoles> RolesAsync(SessionToken sessionToken)
+        {
+            return ReadAsync<MXDepositUserRoles>(HttpMethod.Get, RolesPath, sessionToken);
+        }
 
-        public Task<MXDepositUsers> UsersAsync(SessionToken sessionToken) => ReadAsync<MXDepositUsers>(HttpMethod.Get, UsersPath, sessionToken);
+        public Task<MXDepositUsers> UsersAsync(SessionToken sessionToken)
+        {
+            return ReadAsync<MXDepositUsers>(HttpMethod.Get, UsersPath, sessionToken);
+        }
 
-        public Task<MXDepositUserKey> KeyAsync(SessionToken sessionToken) => ReadAsync<MXDepositUserKey>(HttpMethod.Get, KeyPath, sessionToken);
+        public Task<MXDepositUserKey> KeyAsync(SessionToken sessionToken)
+        {
+            return ReadAsync<MXDepositUserKey>(HttpMethod.Get, KeyPath, sessionToken);
+        }
     }
 }
