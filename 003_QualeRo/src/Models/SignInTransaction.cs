@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using QualeRo.Settings;
 
@@ -17,6 +18,7 @@ namespace QualeRo.Models
 		/// Empty after a successful attempt, otherwise holds a translated message.
 		/// </summary>
 		public virtual string CurrentError { get; protected set; }
+		public virtual Guid CurrentSessionGuid { get; protected set; }
 		public virtual SessionToken CurrentSessionToken { get; protected set; }
 
 		/// <summary>
