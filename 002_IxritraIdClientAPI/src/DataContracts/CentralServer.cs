@@ -5,8 +5,7 @@ namespace Ixritra.Id.Client.API.DataContracts
 {
     /// <summary>
     /// One server entry from the entitlements service. host and port locate it, and
-    /// licensed_features and
-    /// licenses list its features and licences.
+    /// licensed_features lists its features.
     /// </summary>
     public class CentralServer
     {

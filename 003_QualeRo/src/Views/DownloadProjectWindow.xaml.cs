@@ -1457,7 +1457,7 @@ namespace QualeRo.Views
             var manifestPath = System.IO.Path.Combine(fileDownloadStoreFolder, "project.manifest");
             File.WriteAllText(manifestPath, manifestText);
 
-            // The downloaded revision records the selected publish event together with its branch, project
+            // The downloaded revision records the selected row together with its branch, project
             // and server.
             Presenter.DownloadedRevision = _selectedPublishEvent.ToCentralRevision(clientBranch.ToCentralBranch(clientProject.ToCentralProject(centralServer)));
 
