@@ -273,7 +273,7 @@ namespace QualeRo
             unchecked {
                 if (__isset.serverUUID)
                 {
-                    hashcode = (hashcode * 397) + ServerUUID.GetHashCode();
+                    hashcode = (hashcode * 397) + (ServerUUID?.GetHashCode() ?? 0);
                 }
                 if (__isset.eventId)
                 {
@@ -285,7 +285,7 @@ namespace QualeRo
                 }
                 if (__isset.error)
                 {
-                    hashcode = (hashcode * 397) + Error.GetHashCode();
+                    hashcode = (hashcode * 397) + (Error?.GetHashCode() ?? 0);
                 }
             }
             return hashcode;
