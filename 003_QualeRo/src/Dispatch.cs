@@ -592,10 +592,13 @@ internal sealed partial class Dispatch {
       iprot.ReadMessageEnd();
       ey result = new ey();
       try {
-        // No ItemDetail catch here, unlike the other two-way calls. A declared error thrown by
-        // this handler falls to the general catch below, is logged, and reaches the client as an
-        // InternalError application exception rather than inside the result struct.
-        result.avb(handler.__n75e6d71f19166742da70bfa8(args.avk(), args.avl(), args.dfc()));
+        // As in the other two-way calls, a declared ItemDetail is stored in the result struct and
+        // sent inside a normal Reply.
+        try {
+          result.avb(handler.__n75e6d71f19166742da70bfa8(args.avk(), args.avl(), args.dfc()));
+        } catch (ItemDetail ex) {
+          result.avb(ex);
+        }
         // The Reply begins only after the handler has returned, so a handler failure never leaves
         // a half-written Reply ahead of the Exception message.
         oprot.WriteMessageBegin(new Thrift.Protocol.TMessage(StringTable.boi(-270955102), Thrift.Protocol.TMessageType.Reply, seqid));
