@@ -28,7 +28,7 @@ internal sealed class FileInfoReader
                 IntPtr guidPtr = (IntPtr)guidBuffer;
                 IntPtr infoPtr = (IntPtr)infoBuffer;
                 Marshal.StructureToPtr(actionId, guidPtr, true);
-                Marshal.StructureToPtr(info, infoPtr, true);
+                Marshal.StructureToPtr(info, infoPtr, false);
                 result = NativeInterop.VerifyTrust(IntPtr.Zero, guidPtr, infoPtr);
                 // Fields allocated by the marshaller are released before the buffers themselves
                 // are freed.
