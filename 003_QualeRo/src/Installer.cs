@@ -7,16 +7,24 @@ using Microsoft.Win32;
 
 namespace QualeRo {
   internal static class Installer {
+    private static bool lastInstallFailed;
 
     public static void UpgradeApp(bool silent, bool relaunch, string language) {
       try {
         // The upgrade runs only when no installed exe exists or its version is older than the
         // running assembly.
         if (!File.Exists(ApplicationExe) || AssemblyName.GetAssemblyName(ApplicationExe).Version < Version) {
+          if (!string.IsNullOrEmpty(language)) {
+            Settings.Store.Instance.Language = language;
+            Settings.Store.Save();
+          }
           RelaunchFromTempIfNeeded("upgrade", silent);
           KillQualeRo();
           // Install is always silent here, so the user sees only the upgrade message.
           InstallApp(silent: true, language: language);
+          if (lastInstallFailed) {
+            return;
+          }
 
           if (!silent) {
             string msg = string.Format(_("QualeRo was successfully upgraded to version {0}."), Assembly.GetExecutingAssembly().GetName().Version);
@@ -34,6 +42,7 @@ namespace QualeRo {
     }
 
     public static void InstallApp(bool silent, string language) {
+      lastInstallFailed = false;
       try {
         if (!string.IsNullOrEmpty(language)) {
           Settings.Store.Instance.Language = language;
@@ -52,6 +61,7 @@ namespace QualeRo {
           MessageBox.Show(_("QualeRo was successfully installed."), _("QualeRo Install"));
         }
       } catch (Exception x) {
+        lastInstallFailed = true;
         MessageBox.Show(string.Format(_("Error: {0}\r\nDetails: {1}"), x.Message, x.ToString()), _("QualeRo Install Error"));
       }
     }
