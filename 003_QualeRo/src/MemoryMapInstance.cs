@@ -45,7 +45,7 @@ namespace QualeRo
 
         private Tuple<MemoryMappedFile, MemoryMappedFile> CreateFile()
         {
-            MemoryMappedFile mmfSocket;
+            MemoryMappedFile mmfSocket = null;
             MemoryMappedFile mmf;
             try
             {
@@ -54,6 +54,10 @@ namespace QualeRo
             }
             catch
             {
+                if (mmfSocket != null)
+                {
+                    mmfSocket.Dispose();
+                }
                 mmfSocket = null;
                 mmf = null;
             }
