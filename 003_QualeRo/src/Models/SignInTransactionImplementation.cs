@@ -35,9 +35,9 @@ namespace QualeRo.Models
 		/// </summary>
 		~SignInTransactionImplementation()
 		{
-			XIDClientServiceClient c = Client as XIDClientServiceClient;
+			XIDClientServiceClient c = client as XIDClientServiceClient;
 			if (c != null)
-				c.Close();
+				c.Abort();
 		}
 
 		public override void SignIn(string email, string password, bool keepSession)
@@ -46,6 +46,7 @@ namespace QualeRo.Models
 			CurrentError = string.Empty;
 			// Reset first so a failed attempt never leaves the previous session's Guid behind.
 			CurrentSessionGuid = Guid.Empty;
+			IsSignedIn = false;
 
 			// The offline check returns before any client is created or any setting is touched.
 			if (!IxritraIDUtil.IsSiteOnline())
@@ -113,6 +114,22 @@ namespace QualeRo.Models
 			catch (Exception exception)
 			{
 				CurrentError = string.Format(@_("Fatal sign-in error:\r\n{0}"), exception.ToString());
+			}
+			finally
+			{
+				XIDClientServiceClient c = client as XIDClientServiceClient;
+				if (c != null)
+				{
+					try
+					{
+						c.Close();
+					}
+					catch (Exception)
+					{
+						c.Abort();
+					}
+					client = null;
+				}
 			}
 		}
 
