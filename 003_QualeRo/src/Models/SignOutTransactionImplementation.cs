@@ -40,9 +40,18 @@ namespace QualeRo.Models
 
 		~SignOutTransactionImplementation()
 		{
-			XIDClientServiceClient c = Client as XIDClientServiceClient;
+			XIDClientServiceClient c = client as XIDClientServiceClient;
 			if (c != null)
-				c.Close();
+			{
+				try
+				{
+					c.Close();
+				}
+				catch (Exception)
+				{
+					c.Abort();
+				}
+			}
 		}
 
 
@@ -70,6 +79,7 @@ namespace QualeRo.Models
 			}
 			catch (Exception exception)
 			{
+				IsSignedOut = false;
 				CurrentError = String.Format(@_("Sign-out failed because {0}."), exception.Message);
 			}
 		}
