@@ -82,7 +82,7 @@ namespace QualeRo.Presenters
         internal async Task<Dictionary<string, Brush>> GetBranchBrushes(CentralProject project)
         {
             var branches = await _centralTransaction.GetProjectBranchesAsync(project);
-            var brushes = BranchTreeColourPalette.CreateBranchBrushes(branches.items.Select(x => x.branch_name).ToList());
+            var brushes = BranchTreeColourPalette.CreateBranchBrushes((branches?.items ?? new List<CentralBranch>()).Select(x => x.branch_name).ToList());
             return brushes;
         }
 
