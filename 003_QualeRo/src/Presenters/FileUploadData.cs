@@ -79,6 +79,11 @@ namespace QualeRo.Presenters
         public IEvoClientQuery DataService { get; set; }
 
         /// <summary>
+        /// Full local filename of the dataset behind this row.
+        /// </summary>
+        public string LocalFileName { get; set; }
+
+        /// <summary>
         /// Set only by UpdateUploadStrategyAsync; TransferFiles reads it to skip conflicts and to
         /// choose Update or Create.
         /// </summary>
@@ -180,7 +185,10 @@ namespace QualeRo.Presenters
                         async x =>
                         {
                             // Update which workspace to publish to
-                            SelectedWorkspace = (x as SelectionChangedEventArgs)?.AddedItems[0] as WorkspaceInfo;
+                            var addedItems = (x as SelectionChangedEventArgs)?.AddedItems;
+                            if (addedItems == null || addedItems.Count == 0 || !(addedItems[0] is WorkspaceInfo))
+                                return;
+                            SelectedWorkspace = (WorkspaceInfo)addedItems[0];
 
                             // Given a new workspace that 'current path' is invalid. Refresh it
                             var content = DataService.GetObjectContent(ObjectUUID, SelectedWorkspace.ID);
@@ -226,6 +234,7 @@ namespace QualeRo.Presenters
             if (treeListData == null)
             {
                 MessageBox.Show(_("Failed to retrieve workspace structure"));
+                return;
             }
 
             SelectRemotePathWindow view = new SelectRemotePathWindow();
@@ -255,8 +264,8 @@ namespace QualeRo.Presenters
 
         private IEnumerable<GeoscienceObjectDataset> _files;
         /// <summary>
-        /// Maps each file's short name back to its dataset so TransferFiles can recover the full
-        /// local filename; a later file with the same short name replaces the earlier entry.
+        /// Maps each file's short name back to its dataset; TransferFiles uses it only for rows
+        /// without a LocalFileName; a later file with the same short name replaces the earlier entry.
         /// </summary>
         private Dictionary<string, GeoscienceObjectDataset> _fileShortNameDictionary;
 
@@ -360,7 +369,7 @@ namespace QualeRo.Presenters
                         // An empty remote path means the workspace root.
                         var detail = new EvoTransferFileRemoteDetail()
                         {
-                            Name = _fileShortNameDictionary[fud.ObjectFileName].Filename,
+                            Name = fud.LocalFileName ?? _fileShortNameDictionary[fud.ObjectFileName].Filename,
                             WorkspaceUUID = fud.SelectedWorkspace.ID,
                             RemotePath = string.IsNullOrEmpty(fud.RemotePath) ? EvoDefines.RootFolder : fud.RemotePath,
                             MethodType = FromUploadStrategy(fud.UploadStrategy)
@@ -419,6 +428,7 @@ namespace QualeRo.Presenters
                 FileUploadDetail fud = new FileUploadDetail
                 {
                     ObjectFileName = shortName,
+                    LocalFileName = f.Filename,
                     ObjectContentType = f.ObjectType,
                     ObjectUUID = f.ObjectUUID,
                     WorkspaceInfos = this.WorkspaceInfos,
