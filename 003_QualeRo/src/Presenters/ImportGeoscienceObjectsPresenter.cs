@@ -110,7 +110,7 @@ namespace QualeRo.Presenters
 
                 // The projection is lazy, so each enumeration builds new detail objects from the
                 // ticks at that moment; ticked rows hidden by the filter are still included.
-                return _allFileDownloadDetails.Where(x => x.IsSelected)
+                return _allFileDownloadDetails.Where(x => x.IsSelected && x.SelectedWorkspace != null)
                     .Select(x => new EvoTransferFileRemoteDetail()
                     {
                         Name = x.ObjectFileName,
@@ -199,6 +199,7 @@ namespace QualeRo.Presenters
             // The first view drops rows with a null or empty name; later filters start again from
             // the full collection and apply only their own test.
             FilteredFileDownloadDetails = _allFileDownloadDetails.Where(x => !string.IsNullOrEmpty(x.ObjectFileName));
+            ValidateSelectAllState();
         }
 
         private bool IsObjectPreselected(string objectId)
@@ -229,7 +230,7 @@ namespace QualeRo.Presenters
             }
             else if (ColumnNames.First(x => x.Name == SelectedColumn.Name).Type == ColumnType.Workspace)
             {
-                FilteredFileDownloadDetails = _allFileDownloadDetails.Where(x => x.SelectedWorkspace.Name.Contains(filter, StringComparison.OrdinalIgnoreCase));
+                FilteredFileDownloadDetails = _allFileDownloadDetails.Where(x => x.SelectedWorkspace != null && x.SelectedWorkspace.Name.Contains(filter, StringComparison.OrdinalIgnoreCase));
             }
             else if (ColumnNames.First(x => x.Name == SelectedColumn.Name).Type == ColumnType.RemotePath)
             {
