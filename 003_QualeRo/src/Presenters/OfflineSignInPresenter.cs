@@ -112,6 +112,7 @@ namespace QualeRo.Presenters
             OfflineSignInTransaction transaction = TransactionFactory.Instance.MakeOfflineSignInTransaction();
             if (await transaction.SignInFromEmail(productName, productVersion, requestIdentifier, EmailContent))
             {
+                IsSignedIn = true;
                 if (SystemTrayPresenter != null)
                 {
                     SystemTrayPresenter.Connect(transaction.Email, transaction.CurrentSessionToken);
