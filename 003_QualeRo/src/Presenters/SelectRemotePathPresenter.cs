@@ -134,7 +134,7 @@ namespace QualeRo.Presenters
                 if (_pathChangedCommand == null)
                 {
                     // InvalidPath becomes true when RemotePath does not fully match _pathPattern.
-                    _pathChangedCommand = new RelayCommand((x) => { return true; }, (x) => { InvalidPath = !Regex.IsMatch(RemotePath, _pathPattern); });
+                    _pathChangedCommand = new RelayCommand((x) => { return true; }, (x) => { InvalidPath = !Regex.IsMatch(RemotePath ?? string.Empty, _pathPattern); });
                 }
                 return _pathChangedCommand;
             }
@@ -175,7 +175,7 @@ namespace QualeRo.Presenters
                     _clickSelectCommand = new RelayCommand((x) => { return true; }, (x) =>
                     {
                         // An invalid path keeps the dialog open.
-                        if (InvalidPath == true)
+                        if (InvalidPath == true || RemotePath == null)
                             return;
 
                         // Set before Exit, so the caller sees the outcome once the view closes.
