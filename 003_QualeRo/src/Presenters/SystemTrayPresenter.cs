@@ -76,9 +76,9 @@ namespace QualeRo.Presenters
         internal void Connect(string id, SessionToken sessionToken)
         {
             IsConnected = true;
-            WaitForSignInCallback.Set();
             IxritraID = id;
             SessionToken = sessionToken;
+            WaitForSignInCallback.Set();
             UpdateView();
         }
 
@@ -372,11 +372,11 @@ namespace QualeRo.Presenters
                             continue;
                         }
 
-                        // Counts entries with this name in the copy; an application with one entry
-                        // counts 1 and is reported as the last instance, while two entries count 2
-                        // and report false.
+                        // Counts entries with this name that come after this one in the copy; the
+                        // final entry with a given name is reported as the last instance.
                         var isTheLastAppInstance = 
-                            listOfOpenApplications.Values.Count(x => x.Item2 == applicationName) <= 1;
+                            listOfOpenApplications.Skip(listOfOpenApplications.IndexOfKey(openApp.Key) + 1)
+                                .Count(x => x.Value.Item2 == applicationName) == 0;
 
                         // Each application is closed in its own call, so one failure is logged and
                         // the loop moves on to the next entry.
