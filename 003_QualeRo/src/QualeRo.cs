@@ -130,6 +130,7 @@ internal sealed class UpdateDownloader : ProgressTracker, IDisposable
 		catch (Exception ex)
 		{
 			log.Error(FormatMessage(StringTable.boi(-270949750)), ex);
+			Message(ex.Message);
 		}
 	}
 
