@@ -718,6 +718,7 @@ namespace QualeRo
                 if ((DateTime.Now - Store.Instance.LastSoftwareUpdateCheck).TotalMinutes > 60)
                 {
                     Store.Instance.LastSoftwareUpdateCheck = DateTime.Now.AddDays(Store.Instance.NumberOfDaysToPostponeSoftwareUpdateCheck);
+                    Store.Save();
                     // The task is returned so the caller awaits the window's own update check.
                     return systemTrayIconView.ShowSoftwareUpdateWindowIfUpdatesAreAvailableAsync();
                 }
@@ -785,8 +786,9 @@ namespace QualeRo
                     }
                     catch (Exception ex)
                     {
-                        // Errors are logged and the loop goes on to its next pass.
+                        // Errors are logged and the loop waits before its next pass.
                         log.Error("QualeRo::WriteToFile", ex);
+                        Thread.Sleep(60_000);
                     }
                 }
             }, notificationCancellationTokenSource.Token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
@@ -1009,14 +1011,14 @@ namespace QualeRo
                 log.Error(_n($"Failed to start Garsavia Connector service: {server.ExceptionDuringStart.Message}."));
                 MessageBox.Show(string.Format(_("Failed to start Garsavia Connector service: {0}."), server.ExceptionDuringStart.Message), _("Garsavia Connector"),
                     MessageBoxButton.OK, MessageBoxImage.Error);
-                Application.Current.Shutdown();
+                Environment.Exit(0);
             }
             else if (!server.IsActive)
             {
                 log.Error(_n("Failed to start communication channel for Garsavia Connector service."));
                 MessageBox.Show(_("Failed to start communication channel for Garsavia Connector service."), _("Garsavia Connector"),
                     MessageBoxButton.OK, MessageBoxImage.Error);
-                Application.Current.Shutdown();
+                Environment.Exit(0);
             }
         }
 
