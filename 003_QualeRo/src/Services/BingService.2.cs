@@ -67,13 +67,16 @@ namespace QualeRo.Services {
       for (int i = 0; i < MaxThreads; i++) {
         semaphore.WaitOne();
       }
+      semaphore.Close();
 
       // A single failed tile, even with no coarser tile to fall back on, makes the whole render
       // return an empty array rather than a partial image.
-      if (receiveError) {
-        return new byte[0];
-      } else {
-        return SaveImage(imageType, serverImage);
+      using (serverImage) {
+        if (receiveError) {
+          return new byte[0];
+        } else {
+          return SaveImage(imageType, serverImage);
+        }
       }
     }
 
@@ -151,6 +154,7 @@ namespace QualeRo.Services {
           stream.Close();
           return tile;
         }
+        tile.Dispose();
       }
       return null;
     }
@@ -197,8 +201,8 @@ namespace QualeRo.Services {
           break;
       }
       serverImage.Save(stream, imageFormat);
-      // GetBuffer returns the whole internal buffer, which can be longer than the encoded image.
-      return stream.GetBuffer();
+      // ToArray returns only the bytes of the encoded image.
+      return stream.ToArray();
     }
 
     private void StitchTile(double minX, double minY, double maxX, double maxY,
@@ -352,7 +356,7 @@ namespace QualeRo.Services {
         xml.Load(response.GetResponseStream());
         return xml;
       } catch {
-        return null;
+        throw;
       }
     }
 
@@ -385,8 +389,13 @@ namespace QualeRo.Services {
     private static Stream GetImageStream(string requestUrl) {
       try {
         var request = WebRequest.Create(requestUrl) as HttpWebRequest;
-        var response = request.GetResponse() as HttpWebResponse;
-        return response.GetResponseStream();
+        using (var response = request.GetResponse() as HttpWebResponse)
+        using (var responseStream = response.GetResponseStream()) {
+          var copy = new MemoryStream();
+          responseStream.CopyTo(copy);
+          copy.Position = 0;
+          return copy;
+        }
       } catch {
         return null;
       }
