@@ -173,9 +173,10 @@ namespace QualeRo.Services
                 var poolThreads = new Semaphore(0, MaxThreads);
 
                 var levelOfDetail = this.GetLevelOfDetail(minX, minY, maxX, maxY, imageHeight, imageWidth);
-                // Tries from the chosen level downwards; reaching level 0 ends the loop and is
-                // reported as failure.
-                while (levelOfDetail > 0)
+                // Tries from the chosen level downwards; going below the layer's lowest zoom ends
+                // the loop and is reported as failure.
+                var zoomMin = this.layerData?.ZoomMin ?? 1;
+                while (levelOfDetail >= zoomMin)
                 {
                     poolThreads.Release(MaxThreads);
                     var tileDetails = this.GetTilesSizeAndExtents(minX, minY, maxX, maxY, levelOfDetail);
@@ -208,6 +209,14 @@ namespace QualeRo.Services
 
                     if (this.receiveError)
                     {
+                        for (var i = 0; i < totalTiles; i++)
+                        {
+                            if (listOfTiles[i].Tile != null)
+                            {
+                                listOfTiles[i].Tile.Dispose();
+                            }
+                        }
+
                         return new byte[] { };
                     }
 
@@ -254,7 +263,7 @@ namespace QualeRo.Services
                     }
                 }
 
-                if (levelOfDetail == 0)
+                if (levelOfDetail < zoomMin)
                 {
                     return new byte[] { };
                 }
@@ -338,6 +347,7 @@ namespace QualeRo.Services
                     return tileBitmap;
                 }
             }
+            tileBitmap.Dispose();
             return null;
         }
 
@@ -573,14 +583,22 @@ namespace QualeRo.Services
                 request.Headers.Add(HttpRequestHeader.Authorization, "Bearer " + accessToken);
                 request.Headers.Add("x-ms-client-id", XIDClientFactory.AzureMapsClientId);
 
-                var result = request.GetResponse() as HttpWebResponse;
-
-                if (result.StatusCode != HttpStatusCode.OK)
+                using (var result = request.GetResponse() as HttpWebResponse)
                 {
-                    return null;
-                }
+                    if (result.StatusCode != HttpStatusCode.OK)
+                    {
+                        return null;
+                    }
 
-                return result.GetResponseStream();
+                    var imageStream = new MemoryStream();
+                    using (var responseStream = result.GetResponseStream())
+                    {
+                        responseStream.CopyTo(imageStream);
+                    }
+
+                    imageStream.Position = 0;
+                    return imageStream;
+                }
             }
             catch
             {
