@@ -138,9 +138,9 @@ namespace QualeRo.Services
         /// </summary>
         public void StopServer()
         {
-            namedPipeServer.Stop();
+            namedPipeServer?.Stop();
             namedPipeServerTransport = null;
-            socketServer.Stop();
+            socketServer?.Stop();
             socketServerTransport = null;
 
             if (factory != null)
