@@ -267,6 +267,18 @@ namespace QualeRo.Tests
         }
 
         [Fact]
+        public void AFailedSaveKeepsThePreviousStore()
+        {
+            var name = "store-" + Guid.NewGuid();
+            Directory.CreateDirectory(StoreHelpers.SettingsDir);
+            File.WriteAllBytes(StoreHelpers.MakeFilename(name), new byte[] { 1 });
+
+            // DPAPI cannot run here, so the save fails after the store is serialised.
+            StoreHelpers.Save(name, new byte[48], stream => stream.WriteByte(2));
+            Assert.True(File.Exists(StoreHelpers.MakeFilename(name)));
+        }
+
+        [Fact]
         public async Task SystemInformationIsRecorded()
         {
             var session = (await SignInAsync()).CurrentSessionToken;

@@ -215,8 +215,8 @@ namespace QualeRo.Settings
         }
 
         /// <summary>
-        /// Exceptions are swallowed; the catch removes any file left behind, so a failed save
-        /// usually leaves no store, which Load then treats as absent.
+        /// Exceptions are swallowed; the catch removes a partly written file, so a failed save
+        /// leaves either the previous store or no store, which Load then treats as absent.
         /// </summary>
         internal static void Save(string name, byte[] keyArray, Action<CryptoStream> serializationMethod)
         {
@@ -226,6 +226,7 @@ namespace QualeRo.Settings
             using (var mut = LockStoreMutex(filename, out hasMutex))
             {
                 var saved = false;
+                var writing = false;
                 try
                 {
                     // File.Create fails if the folder is missing, so the folder is created first.
@@ -233,11 +234,6 @@ namespace QualeRo.Settings
                     {
                         Directory.CreateDirectory(SettingsDir);
                     }
-                    if (File.Exists(filename))
-                    {
-                        File.Delete(filename);
-                    }
-
                     using (var currentAlg = Aes.Create())
                     {
                         currentAlg.Key = keyArray.Take(32).ToArray();
@@ -258,6 +254,11 @@ namespace QualeRo.Settings
                                 // The file holds only the DPAPI output, which only the same
                                 // Windows user can unwrap, and Load expects exactly that format
                                 // first.
+                                writing = true;
+                                if (File.Exists(filename))
+                                {
+                                    File.Delete(filename);
+                                }
                                 using (var toStream = File.Create(filename))
                                 {
                                     toStream.Write(protectedBytes, 0, protectedBytes.Length);
@@ -272,9 +273,9 @@ namespace QualeRo.Settings
                 }
                 catch
                 {
-                    // A file that still exists after a failure is either partly written or the old
-                    // one, and removing it makes the next Load report no file.
-                    if (!saved && File.Exists(filename))
+                    // A file that exists after a failure during the write is partly written, and
+                    // removing it makes the next Load report no file.
+                    if (writing && !saved && File.Exists(filename))
                     {
                         File.Delete(filename);
                     }
