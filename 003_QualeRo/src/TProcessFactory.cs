@@ -149,8 +149,8 @@ namespace QualeRo
                 {
                     int intpid = (int)pid;
                     // A cached entry is returned directly; otherwise the path is classified and
-                    // added. If TryAdd loses to another thread, the next id is tried, and with
-                    // none left the result is Unknown.
+                    // added. If another thread added it first, that stored entry is returned; with
+                    // no id found the result is Unknown.
                     if (callingApplications.ContainsKey(intpid))
                     {
                         ClientApplication clientApplication;
@@ -160,8 +160,7 @@ namespace QualeRo
                         }
                     }
                     ClientApplication newGuy = GetClientApplication(intpid);
-                    if (callingApplications.TryAdd(intpid, newGuy))
-                        return newGuy;
+                    return callingApplications.GetOrAdd(intpid, newGuy);
                 }
             }
 			catch (Exception exc)
