@@ -60,23 +60,15 @@ namespace QualeRo.Utils
             // here.
             foreach (var productName in products.Keys)
             {
-                if (_activeApplications.ContainsKey(productName))
+                _activeApplications.AddOrUpdate(productName, new List<int> { pid }, (key, instances) =>
                 {
-                    List<int> instances;
-                    if (GetPids(productName, out instances))
-                    {
-                        // Example: stored [100, 200] and pid 200 gives [100, 200, 200], which
-                        // Distinct reduces back to [100, 200], so a repeated acquire leaves one
-                        // entry per pid.
-                        var newInstances = new List<int>(instances);
-                        newInstances.Add(pid);
-                        UpdatePids(productName, newInstances.Distinct().ToList(), instances);
-                    }
-                }
-                else
-                {
-                    AddPids(productName, new List<int> { pid });
-                }
+                    // Example: stored [100, 200] and pid 200 gives [100, 200, 200], which
+                    // Distinct reduces back to [100, 200], so a repeated acquire leaves one
+                    // entry per pid.
+                    var newInstances = new List<int>(instances);
+                    newInstances.Add(pid);
+                    return newInstances.Distinct().ToList();
+                });
             }
             // Saved once after the loop, covering all products in the call.
             SaveActiveApplications();
@@ -175,9 +167,12 @@ namespace QualeRo.Utils
                             // GetProcessById does when no process with that id is running.
                             try
                             {
-                                if (Process.GetProcessById(pid) == null)
+                                using (var process = Process.GetProcessById(pid))
                                 {
-                                    appOpen = false;
+                                    if (process == null)
+                                    {
+                                        appOpen = false;
+                                    }
                                 }
                             }
                             catch
