@@ -155,6 +155,7 @@ namespace QualeRo.Utils
                     catch (Exception e)
                     {
                         log.Error($"ActivityLogger::Upload", e);
+                        Thread.Sleep(fileUploadThreadNotSignedInPeriod);
                     }
                 }
 
@@ -308,7 +309,8 @@ namespace QualeRo.Utils
         {
             try
             {
-                lock(activityLogFileLock)
+                activityLogFileLock.Wait();
+                try
                 {
                     foreach (var mapping in data)
                     {
@@ -342,6 +344,10 @@ namespace QualeRo.Utils
                             log.Error(String.Format("ActivityLogger::WriteActivityLogToFile - {0}", filename), e);
                         }
                     }
+                }
+                finally
+                {
+                    activityLogFileLock.Release();
                 }
             }
             catch
