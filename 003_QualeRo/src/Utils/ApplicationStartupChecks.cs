@@ -222,16 +222,16 @@ namespace QualeRo.Utils
         #region Utilities
 
         /// <summary>
-        /// Catches only exceptions thrown while starting the request; a request that starts and
-        /// fails later surfaces when its task is awaited. On a caught exception it returns an
-        /// already completed task with a null response, plus the exception message.
+        /// Catches exceptions thrown while starting the request; a request that starts and fails
+        /// later is logged and its task completes with a null response. On a caught exception it
+        /// returns an already completed task with a null response, plus the exception message.
         /// </summary>
         private static Tuple<Task<HttpResponseMessage>, string> RunInTryAndCatch(Func<Task<HttpResponseMessage>> action, string name)
         {
             var error = string.Empty;
             try
             {
-                return Tuple.Create(action(), error);
+                return Tuple.Create(NullOnFailure(action(), name), error);
             }
             catch (Exception ex)
             {
@@ -240,6 +240,19 @@ namespace QualeRo.Utils
             }
 
             return Tuple.Create(Task.FromResult<HttpResponseMessage>(null), error);
+        }
+
+        private static async Task<HttpResponseMessage> NullOnFailure(Task<HttpResponseMessage> task, string name)
+        {
+            try
+            {
+                return await task;
+            }
+            catch (Exception ex)
+            {
+                log.Error($"{"Application Startup Check - " + name + " failed becasue: " + ex.Message}");
+                return null;
+            }
         }
 
         /// <summary>
