@@ -283,10 +283,10 @@ namespace QualeRo.Utils.Central
 
                     var uploadManifestResult = await transaction.UploadProjectManifest(publishResult, utilFolder);                    
                     // A non-empty result is treated as an error; empty or null means success. The
-                    // message shown reuses the publish correlation value rather than this result.
+                    // message shown includes this result as the error detail.
                     if (!String.IsNullOrEmpty(uploadManifestResult))
                     {
-                        DisplayMessage(_("Publish to Central"), _f($"Failed to publish project manifest to Central.\n\n{correlationId}"));
+                        DisplayMessage(_("Publish to Central"), _f($"Failed to publish project manifest to Central.\n\n{uploadManifestResult}"));
                         return null;
                     }
 
