@@ -57,7 +57,7 @@ namespace QualeRo.Utils.Central
             this.compress = true;
             // Quoting each path keeps paths with spaces as single arguments; for example {"C:\A",
             // "C:\B c"} becomes "C:\A" "C:\B c" with the outer quotes supplied here.
-            this.input = "\"" + String.Join("\" \"", files) + "\"";
+            this.input = "\"" + String.Join("\" \"", Array.ConvertAll(files, ZpaqUtils.EscapeTrailingBackslashes)) + "\"";
             this.output = output;
             this.outputAlias = outputAlias;
             this.RunZpaq();
@@ -91,7 +91,7 @@ namespace QualeRo.Utils.Central
                 Assembly thisAssembly = Assembly.GetExecutingAssembly();
                 // UseShellExecute must be false for CreateNoWindow to take effect; the temp folder
                 // is the working directory, so relative paths given to zpaq resolve there.
-                var zpaqProcess = new Process()
+                using (var zpaqProcess = new Process()
                 {
                     StartInfo =
                     {
@@ -102,16 +102,17 @@ namespace QualeRo.Utils.Central
                         UseShellExecute = false,
                         WindowStyle = ProcessWindowStyle.Hidden
                     }
-                };
+                })
+                {
+                    zpaqProcess.StartInfo.Arguments = this.compress
+                        ? this.CreateCompressArguments()
+                        : this.CreateDecompressArguments();
 
-                zpaqProcess.StartInfo.Arguments = this.compress
-                    ? this.CreateCompressArguments()
-                    : this.CreateDecompressArguments();
-
-                zpaqProcess.Start();
-                // Blocks the calling thread with no timeout until zpaq finishes, so any archive or
-                // extracted files are complete when Compress or Decompress returns.
-                zpaqProcess.WaitForExit();
+                    zpaqProcess.Start();
+                    // Blocks the calling thread with no timeout until zpaq finishes, so any archive or
+                    // extracted files are complete when Compress or Decompress returns.
+                    zpaqProcess.WaitForExit();
+                }
             }
             catch (Exception ex)
             {
@@ -147,7 +148,16 @@ namespace QualeRo.Utils.Central
         {
             // Example: archive C:\in.zpaq and folder C:\dest give: extract "C:\in.zpaq" -to
             // "C:\dest" -method 1 -summary 1.
-            return "extract \"" + this.input + "\" -to \"" + this.output + "\" -method " + ZpaqUtils.ZPAQ_METHOD + " -summary " + ZpaqUtils.ZPAQ_SUMMARY;
+            return "extract \"" + this.input + "\" -to \"" + ZpaqUtils.EscapeTrailingBackslashes(this.output) + "\" -method " + ZpaqUtils.ZPAQ_METHOD + " -summary " + ZpaqUtils.ZPAQ_SUMMARY;
+        }
+
+        /// <summary>
+        /// Doubles any trailing backslashes so a following closing quote is not escaped.
+        /// </summary>
+        private static string EscapeTrailingBackslashes(string path)
+        {
+            int count = path.Length - path.TrimEnd('\\').Length;
+            return path + new string('\\', count);
         }
 
 
