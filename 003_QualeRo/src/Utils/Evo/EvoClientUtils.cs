@@ -134,7 +134,10 @@ namespace QualeRo.Utils.Evo
             var gooseInfo = await transaction.GetDiscovery();
             // Only the hub url is used; the connection check runs against it, and its message and
             // status become the result.
-            var (_, _, evoHubUrl) = GetServiceInformation(gooseInfo, organizationUUID);
+            var serviceInfo = GetServiceInformation(gooseInfo, organizationUUID);
+            if (serviceInfo == null)
+                return new GeoscienceObjectCheckHealthResult { Health = false, Content = "No service is available for the selected organization." };
+            var (_, _, evoHubUrl) = serviceInfo;
             var (message, status) = await transaction.CheckEvoConnection(evoHubUrl);
             return new GeoscienceObjectCheckHealthResult { Health = status, Content = message };
         }
@@ -237,7 +240,10 @@ namespace QualeRo.Utils.Evo
 
             // The tuple supplies server (hub code), orgId and evoHubUrl to Setup. The null last
             // argument means uploads pass no client product string, unlike downloads.
-            var (server, orgId, evoHubUrl) = EvoClientUtils.GetServiceInformation(gooseInfo, metadata.OrganizationUUID);
+            var uploadServiceInfo = EvoClientUtils.GetServiceInformation(gooseInfo, metadata.OrganizationUUID);
+            if (uploadServiceInfo == null)
+                return MakeFailedUploadResult();
+            var (server, orgId, evoHubUrl) = uploadServiceInfo;
 
             // setup
             transaction.Setup(metadata.ApplicationKey, metadata.ApplicationVersion, server, orgId, evoHubUrl, null);
@@ -336,7 +342,10 @@ namespace QualeRo.Utils.Evo
             if (publishDialogSetup.Status != TransferSetupStatus.Proceed || !publishDialogSetup.TransferFiles.Any())
                 return MakeFailedDownloadResult();
 
-            var (server, orgId, evoHubUrl) = EvoClientUtils.GetServiceInformation(gooseInfo, metadata.OrganizationUUID);
+            var downloadServiceInfo = EvoClientUtils.GetServiceInformation(gooseInfo, metadata.OrganizationUUID);
+            if (downloadServiceInfo == null)
+                return MakeFailedDownloadResult();
+            var (server, orgId, evoHubUrl) = downloadServiceInfo;
 
             // setup
             if (clientApplication == null)
@@ -528,6 +537,7 @@ namespace QualeRo.Utils.Evo
                 var msg = $"Failed to save json object to {filePathName}";
                 log.Error(msg);
                 EvoTransferStatusInfo.DownloadFileError(cacheDirectory, fileRemotePathName, msg);
+                return;
             }
 
             // links.data lists the data blobs the object refers to. The object is reported
