@@ -45,10 +45,11 @@ namespace QualeRo.Utils.Evo
         /// </summary>
         protected List<EvoFileProgressHandler> _evoProgressHandlers;
         /// <summary>
-        /// Set up front for uploads, but CalculateProgress overwrites it on every call with the sum
-        /// of the started handlers' TotalSize.
+        /// Set up front for uploads; for downloads CalculateProgress overwrites it on every call
+        /// with the sum of the started handlers' TotalSize.
         /// </summary>
         protected long _progressTotal;
+        private readonly object _handlersLock = new object();
         internal EvoProgressBar(SystemTrayPresenter presenter, EvoTransaction transaction, IEnumerable<EvoTransferItem> files, EvoTransferDetails details, Delegate retryCallback, Delegate successCallback, Delegate cancelCallback, bool retry) : base(presenter)
         {
             _transaction = transaction;
@@ -118,7 +119,10 @@ namespace QualeRo.Utils.Evo
                     e.Cancel = true;
                     return;
                 }
-                _evoProgressHandlers.Add(evoProgressHandler);
+                lock (_handlersLock)
+                {
+                    _evoProgressHandlers.Add(evoProgressHandler);
+                }
                 System.Threading.Tasks.Task<ITransferDetails> transferTask = null;
                 if(file.TransferType == EvoTransferItemType.BlobFile)
                 {
@@ -193,14 +197,18 @@ namespace QualeRo.Utils.Evo
         }
 
         /// <summary>
-        /// Percent of bytes done across started files only, truncated to an int. Example: 50 of a
+        /// Percent of bytes done, truncated to an int. For uploads the total covers the whole
+        /// batch; for downloads it covers started files only. Example for a download: 50 of a
         /// 100-byte first file gives 50/100 = 50%, even if a later 300-byte file is still to come.
         /// Once both have started, 50 of 400 gives 12%.
         /// </summary>
         protected int CalculateProgress()
         {
             var currentProgress = _evoProgressHandlers.Sum(x => x.CurrentProgress);
-            _progressTotal = _evoProgressHandlers.Sum(x => x.TotalSize);
+            if (_details.TransferOperation != EvoOperationType.Upload)
+            {
+                _progressTotal = _evoProgressHandlers.Sum(x => x.TotalSize);
+            }
             return _progressTotal != 0 ? (int)(((double)currentProgress / _progressTotal) * 100) : 0;
         }
 
@@ -210,7 +218,8 @@ namespace QualeRo.Utils.Evo
         /// </summary>
         protected async void ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            if(!await IxritraIDUtil.IsSiteOnlineAsync())
+            var online = await IxritraIDUtil.IsSiteOnlineAsync();
+            if(!online)
             {
                 qualeRoStatusText.Text = _("Paused - No Internet Connection");
             }
@@ -219,7 +228,10 @@ namespace QualeRo.Utils.Evo
             percentageText.Text = $"{percent}%";
             qualeRoStatus.Value = percent;
             qualeRoStatusIndicator.State = StatusIndicatorStates.InProgress;
-            qualeRoStatusText.Text = _("Transferring Files");
+            if (online)
+            {
+                qualeRoStatusText.Text = _("Transferring Files");
+            }
         }
 
         protected void ProgressComplete(object sender, RunWorkerCompletedEventArgs e)
@@ -298,7 +310,10 @@ namespace QualeRo.Utils.Evo
             {
                 // Cancels the token of every handler started so far, including those already
                 // finished.
-                _evoProgressHandlers.ForEach(x => x.CancellationTokenSource.Cancel());
+                lock (_handlersLock)
+                {
+                    _evoProgressHandlers?.ForEach(x => x.CancellationTokenSource.Cancel());
+                }
             }
             return result;
         }
