@@ -89,7 +89,7 @@ namespace QualeRo.Utils.Evo
                 lock (_updateLock)
                 {
                     if (!string.IsNullOrEmpty(updateError))
-                        Errors.Add(updateError);
+                        Errors = new List<string>(Errors) { updateError };
                 }
             }
             /// <summary>
