@@ -298,6 +298,7 @@ namespace QualeRo.Utils
             using (ManagementClass mc = new ManagementClass(wmiClass))
             using (ManagementObjectCollection moc = mc.GetInstances())
                 foreach (ManagementObject mo in moc)
+                    using (mo)
                     if (string.IsNullOrWhiteSpace(result))
                         try
                         {
