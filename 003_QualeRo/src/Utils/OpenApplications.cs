@@ -19,7 +19,10 @@ namespace QualeRo.Utils
             // A deserialized object can arrive with a null list, so this guarantees a usable list;
             // force drops any existing entries.
             if (force || ListOfOpenApplications == null)
+            {
                 ListOfOpenApplications = new SortedList<int, Tuple<string, string, bool>>();
+                HasOpenedApplication = false;
+            }
 
             // This only ever sets the flag to true. The flag is not a data member, so it must be
             // recomputed here after deserialization.
