@@ -12,6 +12,7 @@ namespace QualeRo.Utils
                 UseShellExecute = true
             }
             );
+            if (p != null) p.Dispose();
         }
     }
 }
