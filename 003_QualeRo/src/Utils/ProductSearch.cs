@@ -15,8 +15,10 @@ namespace QualeRo.Utils
         // Compare two versions to works out which one is greater
         private static string GetMostCurrentVersion(string first, string second)
         {
-            var firstVersion = new Version(first);
-            var secondVersion = new Version(second);
+            Version firstVersion;
+            Version secondVersion;
+            if (!Version.TryParse(first, out firstVersion) || !Version.TryParse(second, out secondVersion))
+                return string.CompareOrdinal(first, second) > 0 ? first : second;
             if (firstVersion > secondVersion)
                 return first;
             return second;
@@ -78,7 +80,8 @@ namespace QualeRo.Utils
                                                 {
                                                     if (result.Keys.Contains(subKeyStr))
                                                     {
-                                                        result[subKeyStr] = Tuple.Create(displayName.ToString(), GetMostCurrentVersion(result[subKeyStr].Item2, versionString));
+                                                        if (GetMostCurrentVersion(result[subKeyStr].Item2, versionString) == versionString)
+                                                            result[subKeyStr] = Tuple.Create(displayName.ToString(), versionString);
                                                     }
                                                     else
                                                         result.Add(subKeyStr, Tuple.Create(displayName.ToString(), versionString));
