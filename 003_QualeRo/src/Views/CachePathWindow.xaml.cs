@@ -207,6 +207,7 @@ namespace QualeRo.Views
                 // check skips edits made before the dialog is wired up.
                 _publishTimer.Stop();
                 _publishTimer.Tag = sender as TextBox;
+                OkButton.IsEnabled = false;
                 _publishTimer.Start();
             }
         }
@@ -220,6 +221,7 @@ namespace QualeRo.Views
             {
                 _downloadTimer.Stop();
                 _downloadTimer.Tag = sender as TextBox;
+                OkButton.IsEnabled = false;
                 _downloadTimer.Start();
             }
         }
@@ -247,7 +249,7 @@ namespace QualeRo.Views
                         isValid = true;
                         path.Style = (Style)Resources["TextBox"];
                         // The GB values are already rounded to two decimals by ValidateCachePath.
-                        error = _(String.Format("Used space: {0} GB. Free space: {1} GB", pathValidation.Item2, pathValidation.Item3));
+                        error = String.Format(_("Used space: {0} GB. Free space: {1} GB"), pathValidation.Item2, pathValidation.Item3);
                         break;
                     case FilePathState.Empty:
                         error = _("The cache location can not be empty. Please enter a valid path.");
