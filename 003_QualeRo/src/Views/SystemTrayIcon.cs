@@ -180,7 +180,7 @@ namespace QualeRo.Views
         public void ShowSoftwareIsUpToDate(string product)
         {
             notifyIcon.BalloonTipTitle = SoftwareUpdateStatus;
-            notifyIcon.BalloonTipText = _(string.Format("{0} is up to date.", product));
+            notifyIcon.BalloonTipText = string.Format(_("{0} is up to date."), product);
         }
 
         /// <summary>
@@ -190,7 +190,7 @@ namespace QualeRo.Views
         public void ShowSubscriptionCacheExpiryWarning(DateTime expiryDate)
         {
             notifyIcon.BalloonTipTitle = SubscriptionCacheExpiryStatus;
-            notifyIcon.BalloonTipText = _(string.Format("Your subscription is stale and will lapse on {0}. Run 'Refresh Subscriptions' to update it.", expiryDate.ToShortDateString()));
+            notifyIcon.BalloonTipText = string.Format(_("Your subscription is stale and will lapse on {0}. Run 'Refresh Subscriptions' to update it."), expiryDate.ToShortDateString());
             DisplayBalloonTip();
         }
 
@@ -466,7 +466,7 @@ namespace QualeRo.Views
             }
             catch(Exception c)
             {
-                log.Error(string.Format(string.Format("Failed with changing Statup status {0}.", 0), c.Message));
+                log.Error(string.Format("Failed with changing Statup status {0}.", c.Message));
             }
         }
 
@@ -583,7 +583,7 @@ namespace QualeRo.Views
             }
             catch (Exception c)
             {
-                log.Error(string.Format(string.Format("Failed to change Internet Connection Check status {0}.", 0), c.Message));
+                log.Error(string.Format("Failed to change Internet Connection Check status {0}.", c.Message));
             }
         }
 
@@ -887,6 +887,7 @@ namespace QualeRo.Views
                 notifyIcon.BalloonTipText = _("No subscriptions are checked out");
                 DisplayBalloonTip();
                 releaseSeatsMenuItem.Enabled = false;
+                return;
             }
 
             var (hasLicesesInUse, alreadyCheckedIn) = await presenter.ReleaseSeats(licencesInUse);
