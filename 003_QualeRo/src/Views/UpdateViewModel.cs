@@ -234,7 +234,10 @@ namespace QualeRo.Views
             // Subscribed before DownloadUpdate starts, so early progress events are not missed.
             softwareUpdateTransaction.DownloadProgressUpdated += SoftwareUpdateTransaction_DownloadProgressUpdated;
 
-            if (await softwareUpdateTransaction.DownloadUpdate(ProductCode, Version))
+            bool downloaded = await softwareUpdateTransaction.DownloadUpdate(ProductCode, Version);
+            softwareUpdateTransaction.DownloadProgressUpdated -= SoftwareUpdateTransaction_DownloadProgressUpdated;
+
+            if (downloaded)
             {
                 // The update is only run after a successful download.
                 softwareUpdateTransaction.Update();
