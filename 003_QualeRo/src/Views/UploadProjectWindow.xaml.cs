@@ -297,7 +297,9 @@ namespace QualeRo.Views
 			ServerList.SelectionChanged += ServerList_SelectionChanged;
 
 			ServerList.Text = _("Select from list");
-			ServerList.SelectedIndex = _servers.FindIndex(x => Guid.Parse(x.Value.ToString()) == Guid.Parse(_instanceUUID));
+			ServerList.SelectedIndex = Guid.TryParse(_instanceUUID, out var instanceGuid)
+				? _servers.FindIndex(x => Guid.Parse(x.Value.ToString()) == instanceGuid)
+				: -1;
 		}
 
 		public void PopulateStageList()
