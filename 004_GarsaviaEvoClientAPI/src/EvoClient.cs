@@ -68,10 +68,9 @@ namespace Garsavia.Evo.Client.API
         private static readonly string AuthenticationKey = "Bearer";
 
         /// <summary>
-        /// Static, so every EvoClient instance shares whichever token the most recently constructed
-        /// instance stored.
+        /// Held per instance, so each EvoClient keeps the token it was constructed with.
         /// </summary>
-        private static string _accessToken = string.Empty;
+        private string _accessToken = string.Empty;
 
         private string UserInfoUrl => $"{Entitlements.IdentityProviderBaseUrl}/userinfo";
         private string DiscoveryUrl => $"{IdApiHostUrl}/{EvoIdentityUrl}/discovery?service={GeoscienceService}";
@@ -92,9 +91,10 @@ namespace Garsavia.Evo.Client.API
         /// </summary>
         private const int MaxFilesToObtainUploadUrlFor = 10;
         /// <summary>
-        /// Static, so cookies set by any response are sent again by every EvoClient in the process.
+        /// Each instance has its own cookie store, so a cookie one client receives is sent only by
+        /// that client.
         /// </summary>
-        private static CookieContainer cookieJar = new CookieContainer();
+        private CookieContainer cookieJar = new CookieContainer();
 
         private HttpClient request = null;
 
@@ -573,7 +573,7 @@ namespace Garsavia.Evo.Client.API
             var fileLength = fileStream.Length;
             // Marks the upload for the blob store as a single block blob.
             fileStreamContent.Headers.Add("x-ms-blob-type", "BlockBlob");
-            fileStreamContent.Headers.ContentRange = new ContentRangeHeaderValue(0, fileLength, fileLength);
+            fileStreamContent.Headers.ContentRange = new ContentRangeHeaderValue(0, fileLength > 0 ? fileLength - 1 : 0, fileLength);
 
             using (var handler = new ProgressMessageHandler())
             using (var client = HttpClientFactory.Create(handler))
@@ -606,7 +606,7 @@ namespace Garsavia.Evo.Client.API
                 var strContent = new StringContent(File.ReadAllText(fileName), Encoding.UTF8, "application/json");
 
                 client.BaseAddress = new Uri(config_goose_host);
-                // Uses the static token rather than the shared client's header, since this client
+                // Uses the stored token rather than the shared client's header, since this client
                 // is new and has no defaults.
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AuthenticationKey, _accessToken);
 
