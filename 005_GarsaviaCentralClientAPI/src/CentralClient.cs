@@ -33,10 +33,10 @@ namespace Garsavia.Central.Client.API
         private static readonly string PublishEventsUrl = "/api/v1/publish_events";
         private static readonly string ProjectDataFilesUrl = "/api/v1/project_files";
         /// <summary>
-        /// This container is static, so every instance shares one cookie store. A cookie one client
-        /// receives is sent by all the others to the same host.
+        /// Each instance has its own cookie store, so a cookie one client receives is sent only by
+        /// that client.
         /// </summary>
-        private static CookieContainer cookieJar = new CookieContainer();
+        private CookieContainer cookieJar = new CookieContainer();
 
         public bool LogExceptions { get; set; } = true;
 
@@ -82,6 +82,7 @@ namespace Garsavia.Central.Client.API
 
                 // The header is added to the defaults, so it travels on every later request of
                 // this client, not just the authorize call.
+                request.DefaultRequestHeaders.Remove(CentralIDTokenHeaderKey);
                 request.DefaultRequestHeaders.Add(CentralIDTokenHeaderKey, id_token);
                 return (await GetTypeFromDictResponse<CentralAuthenticationToken>("GetCentralAuthenticationToken",
                     CentralAuthorizeUrl).ConfigureAwait(false))?.id;
@@ -424,10 +425,14 @@ namespace Garsavia.Central.Client.API
             {
                 // The version created above is removed again when the upload or the completion
                 // post fails. This goes straight to request.DeleteAsync rather than DeleteLink, so
-                // last_error keeps the upload's failure, and the delete's own result is not
-                // checked.
-                await request.DeleteAsync(GetEndPoint(new_version_links.links_self.href))
-                    .ConfigureAwait(false);
+                // last_error keeps the upload's failure; the delete's own result, or its failure,
+                // is ignored.
+                try
+                {
+                    await request.DeleteAsync(GetEndPoint(new_version_links.links_self.href))
+                        .ConfigureAwait(false);
+                }
+                catch { }
                 return Guid.Empty;
             }
             return new_version_links.uuid;
@@ -738,8 +743,8 @@ namespace Garsavia.Central.Client.API
                 if (disposing)
                     request.Dispose();
 
-                // request is null after this, so any later call on the client throws. The static
-                // cookie jar outlives disposal.
+                // request is null after this, so any later call on the client throws. The cookie
+                // jar belongs to this instance only.
                 request = null;
 
                 disposedValue = true;
