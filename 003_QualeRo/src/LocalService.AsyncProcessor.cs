@@ -1,7 +1,8 @@
 /*
  * The core of the local service processor: the map from message name to process method, the
  * dispatch of each incoming message, and the process methods of the calls from isSiteOnline,
- * isSignedIn and logApplicationIsAlive on, written as those in LocalService.cs and LocalService.2.cs.
+ * isSignedIn and logApplicationIsAlive on, written as those in LocalService.cs and
+ * LocalService.StatusTokenAndLicenceCalls.cs.
  */
 using System;
 using System.Collections.Generic;
