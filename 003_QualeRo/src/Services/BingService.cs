@@ -552,7 +552,7 @@ namespace QualeRo.Services
             PixelXYToGroundXY(paddedPixelMinX, paddedPixelMinY, levelOfDetail, out var paddedMinX, out var paddedMaxY);
             // At the right or bottom edge of the world, the extra 256 pixels are clipped to the
             // last map pixel by PixelXYToGroundXY.
-            PixelXYToGroundXY(paddedPixelMaxX + 256, paddedPixelMaxY + 256, levelOfDetail, out var paddedMaxX, out var paddedMinY);
+            PixelXYToGroundXY(paddedPixelMaxX + TILE_SIZE, paddedPixelMaxY + TILE_SIZE, levelOfDetail, out var paddedMaxX, out var paddedMinY);
 
             // Returns padded minX, minY, maxX and maxY, then the tile columns and rows, then the
             // indices; tiles 2 to 4 across give 3 columns.

@@ -112,7 +112,7 @@ namespace QualeRo.Utils
             endpointResults.Add(new EndpointResult("Garsavia ID", Entitlements.IdentityProviderBaseUrl, "GET", garsaviaIdResult, msg => msg.IsSuccessStatusCode, await ReadResponse(garsaviaIdResult, garsaviaIdError)));
             // Permissions also passes on status 308, so a permanent redirect from that endpoint is
             // not counted as a failure.
-            endpointResults.Add(new EndpointResult("Permissions", LeapfrogEntitlementManager.BuildUrl(), "GET", permissionsResult, msg => msg.IsSuccessStatusCode || msg.StatusCode == (HttpStatusCode)308, await ReadResponse(permissionsResult, permissionsError)));
+            endpointResults.Add(new EndpointResult("Permissions", LeapfrogEntitlementManager.BuildUrl(), "GET", permissionsResult, msg => msg.IsSuccessStatusCode || msg.StatusCode == HttpStatusCode.PermanentRedirect, await ReadResponse(permissionsResult, permissionsError)));
             var results = new CheckResults(endpointResults);
             // Example: with Redirect and Permissions failing, the log reads "Failed: Redirect -
             // Reason: <error>, Permissions - Reason: <error>"; with no failures it reads

@@ -411,7 +411,7 @@ namespace QualeRo.Views
                 _rowHeight = rowHeight;
                 // Places node tops so a 10-pixel node sits near the middle of its row. With the
                 // grid's RowHeight of 30 this is 15 - 5 = 10, so a node in row 2 spans y 70 to 80.
-                MARGIN_VERTICAL = (rowHeight / 2) - 5; // -5 to center it
+                MARGIN_VERTICAL = (rowHeight / 2) - NODE_RADIUS;
             }
 
             /// <summary>
