@@ -32,14 +32,10 @@ namespace QualeRo {
         // non-transport failure in either step ends in an internal-error message.
         try {
           try {
-            // local and result are the same object, so assigning Success through local fills the
-            // struct that is written below.
-            LocalService.forceSignInResult local = result;
             // The cancellation token goes straight to the handler. An OperationCanceledException
             // is not a QualeRoError, so a cancelled call falls through to the general catch and
             // becomes an internal error.
-            bool flag = await _iAsync.forceSignInAsync(cancellationToken);
-            local.Success = flag;
+            result.Success = await _iAsync.forceSignInAsync(cancellationToken);
           }
           catch (QualeRoError ex) {
             result.Error = ex;
@@ -131,11 +127,9 @@ namespace QualeRo {
         LocalService.signInAsAServiceResult result = new LocalService.signInAsAServiceResult();
         try {
           try {
-            LocalService.signInAsAServiceResult local = result;
             // The credentials go from the argument struct to the handler unchanged. No check for
             // empty or unset values is made here.
-            bool flag = await _iAsync.signInAsAServiceAsync(args.Email, args.Pwd, cancellationToken);
-            local.Success = flag;
+            result.Success = await _iAsync.signInAsAServiceAsync(args.Email, args.Pwd, cancellationToken);
           }
           catch (QualeRoError ex) {
             result.Error = ex;
@@ -217,8 +211,8 @@ namespace QualeRo {
           global::Thrift.Protocol.TProtocol iprot,
           global::Thrift.Protocol.TProtocol oprot,
           System.Threading.CancellationToken cancellationToken) {
-        LocalService.signInArgs local = new LocalService.signInArgs();
-        await local.ReadAsync(iprot, cancellationToken);
+        LocalService.signInArgs args = new LocalService.signInArgs();
+        await args.ReadAsync(iprot, cancellationToken);
         // The request must still be read to its end, because the input stream holds the next
         // message right after this one.
         await iprot.ReadMessageEndAsync(cancellationToken);
@@ -245,8 +239,8 @@ namespace QualeRo {
           global::Thrift.Protocol.TProtocol iprot,
           global::Thrift.Protocol.TProtocol oprot,
           System.Threading.CancellationToken cancellationToken) {
-        LocalService.signOutArgs local = new LocalService.signOutArgs();
-        await local.ReadAsync(iprot, cancellationToken);
+        LocalService.signOutArgs args = new LocalService.signOutArgs();
+        await args.ReadAsync(iprot, cancellationToken);
         // The empty argument struct and the message end are consumed before the handler runs, so a
         // handler failure cannot leave unread bytes on the input.
         await iprot.ReadMessageEndAsync(cancellationToken);
@@ -279,11 +273,9 @@ namespace QualeRo {
         LocalService.getExternalIdResult result = new LocalService.getExternalIdResult();
         try {
           try {
-            LocalService.getExternalIdResult local = result;
             // The string is stored exactly as the handler returned it. No conversion or null check
             // is done here.
-            string str = await _iAsync.getExternalIdAsync(cancellationToken);
-            local.Success = str;
+            result.Success = await _iAsync.getExternalIdAsync(cancellationToken);
           }
           catch (QualeRoError ex) {
             result.Error = ex;
@@ -320,11 +312,9 @@ namespace QualeRo {
         LocalService.getEmailResult result = new LocalService.getEmailResult();
         try {
           try {
-            LocalService.getEmailResult local = result;
             // The handler decides which value is returned. This method only copies it into the
             // result.
-            string str = await _iAsync.getEmailAsync(cancellationToken);
-            local.Success = str;
+            result.Success = await _iAsync.getEmailAsync(cancellationToken);
           }
           catch (QualeRoError ex) {
             result.Error = ex;
@@ -363,11 +353,9 @@ namespace QualeRo {
         LocalService.getNameResult result = new LocalService.getNameResult();
         try {
           try {
-            LocalService.getNameResult local = result;
             // The value is awaited before any output is written, so a slow handler delays the
             // reply but never produces a partial one.
-            string str = await _iAsync.getNameAsync(cancellationToken);
-            local.Success = str;
+            result.Success = await _iAsync.getNameAsync(cancellationToken);
           }
           catch (QualeRoError ex) {
             result.Error = ex;
@@ -406,10 +394,8 @@ namespace QualeRo {
         LocalService.getAPIKeyResult result = new LocalService.getAPIKeyResult();
         try {
           try {
-            LocalService.getAPIKeyResult local = result;
             // The value is placed in the result and nowhere else. It is not logged by this method.
-            string str = await _iAsync.getAPIKeyAsync(cancellationToken);
-            local.Success = str;
+            result.Success = await _iAsync.getAPIKeyAsync(cancellationToken);
           }
           catch (QualeRoError ex) {
             result.Error = ex;
@@ -446,11 +432,9 @@ namespace QualeRo {
         LocalService.getViewUrlResult result = new LocalService.getViewUrlResult();
         try {
           try {
-            LocalService.getViewUrlResult local = result;
             // Whatever string the handler produces, including an empty one, is passed through as
             // it is.
-            string str = await _iAsync.getViewUrlAsync(cancellationToken);
-            local.Success = str;
+            result.Success = await _iAsync.getViewUrlAsync(cancellationToken);
           }
           catch (QualeRoError ex) {
             result.Error = ex;
@@ -486,11 +470,9 @@ namespace QualeRo {
         LocalService.getViewServiceUrlResult result = new LocalService.getViewServiceUrlResult();
         try {
           try {
-            LocalService.getViewServiceUrlResult local = result;
             // The reply waits until this call completes, so the order is still read, then call,
             // then write.
-            string str = await _iAsync.getViewServiceUrlAsync(cancellationToken);
-            local.Success = str;
+            result.Success = await _iAsync.getViewServiceUrlAsync(cancellationToken);
           }
           catch (QualeRoError ex) {
             result.Error = ex;
@@ -527,11 +509,9 @@ namespace QualeRo {
         LocalService.getOAuth2TokenResult result = new LocalService.getOAuth2TokenResult();
         try {
           try {
-            LocalService.getOAuth2TokenResult local = result;
             // The token object is handed to the result as it is and is serialized as a nested
             // struct when the result is written.
-            OAuth2Token auth2Token = await _iAsync.getOAuth2TokenAsync(cancellationToken);
-            local.Success = auth2Token;
+            result.Success = await _iAsync.getOAuth2TokenAsync(cancellationToken);
           }
           catch (QualeRoError ex) {
             result.Error = ex;
@@ -568,10 +548,8 @@ namespace QualeRo {
         LocalService.getCentralServersResult result = new LocalService.getCentralServersResult();
         try {
           try {
-            LocalService.getCentralServersResult local = result;
             // The struct comes straight from the handler and is neither filtered nor changed here.
-            CentralServers centralServers = await _iAsync.getCentralServersAsync(cancellationToken);
-            local.Success = centralServers;
+            result.Success = await _iAsync.getCentralServersAsync(cancellationToken);
           }
           catch (QualeRoError ex) {
             result.Error = ex;
@@ -650,11 +628,9 @@ namespace QualeRo {
         await iprot.ReadMessageEndAsync(cancellationToken);
         LocalService.publishCentralProjectResult result = new LocalService.publishCentralProjectResult();
         try {
-          LocalService.publishCentralProjectResult local = result;
           // The arguments are passed in the order InstanceUUID, ProjectUUID, ProjectName,
           // Metadata, ParentEventId, and the handler's parameter order has to match.
-          CentralRevision centralRevision = await _iAsync.publishCentralProjectAsync(args.InstanceUUID, args.ProjectUUID, args.ProjectName, args.Metadata, args.ParentEventId, cancellationToken);
-          local.Success = centralRevision;
+          result.Success = await _iAsync.publishCentralProjectAsync(args.InstanceUUID, args.ProjectUUID, args.ProjectName, args.Metadata, args.ParentEventId, cancellationToken);
           // The Reply header is written only after the handler returns successfully. On any
           // handler exception, only the Exception message is written.
           await oprot.WriteMessageBeginAsync(new global::Thrift.Protocol.Entities.TMessage("publishCentralProject", global::Thrift.Protocol.Entities.TMessageType.Reply, seqid), cancellationToken);
@@ -688,10 +664,8 @@ namespace QualeRo {
         await iprot.ReadMessageEndAsync(cancellationToken);
         LocalService.getCentralPublishPathResult result = new LocalService.getCentralPublishPathResult();
         try {
-          LocalService.getCentralPublishPathResult local = result;
           // ProjectUUID goes to the handler unchecked, and the returned string is used as it is.
-          string str = await _iAsync.getCentralPublishPathAsync(args.ProjectUUID, cancellationToken);
-          local.Success = str;
+          result.Success = await _iAsync.getCentralPublishPathAsync(args.ProjectUUID, cancellationToken);
           await oprot.WriteMessageBeginAsync(new global::Thrift.Protocol.Entities.TMessage("getCentralPublishPath", global::Thrift.Protocol.Entities.TMessageType.Reply, seqid), cancellationToken);
           await result.WriteAsync(oprot, cancellationToken);
         }
@@ -723,11 +697,9 @@ namespace QualeRo {
         await iprot.ReadMessageEndAsync(cancellationToken);
         LocalService.selectAndDownloadCentralProjectResult result = new LocalService.selectAndDownloadCentralProjectResult();
         try {
-          LocalService.selectAndDownloadCentralProjectResult local = result;
           // The call is awaited to completion before any reply is written, so the receipt is sent
           // only once the handler has returned it.
-          CentralDownloadReceipt centralDownloadReceipt = await _iAsync.selectAndDownloadCentralProjectAsync(args.InstanceUUID, args.ProjectUUID, cancellationToken);
-          local.Success = centralDownloadReceipt;
+          result.Success = await _iAsync.selectAndDownloadCentralProjectAsync(args.InstanceUUID, args.ProjectUUID, cancellationToken);
           await oprot.WriteMessageBeginAsync(new global::Thrift.Protocol.Entities.TMessage("selectAndDownloadCentralProject", global::Thrift.Protocol.Entities.TMessageType.Reply, seqid), cancellationToken);
           await result.WriteAsync(oprot, cancellationToken);
         }
