@@ -348,16 +348,12 @@ namespace QualeRo.Services {
 
     [ExcludeFromCodeCoverage]
     private static XmlDocument GetXmlResponse(string requestUrl) {
-      try {
-        var request = WebRequest.Create(requestUrl) as HttpWebRequest;
-        var response = request.GetResponse() as HttpWebResponse;
-        var xml = new XmlDocument();
-        xml.XmlResolver = null;
-        xml.Load(response.GetResponseStream());
-        return xml;
-      } catch {
-        throw;
-      }
+      var request = WebRequest.Create(requestUrl) as HttpWebRequest;
+      var response = request.GetResponse() as HttpWebResponse;
+      var xml = new XmlDocument();
+      xml.XmlResolver = null;
+      xml.Load(response.GetResponseStream());
+      return xml;
     }
 
     [ExcludeFromCodeCoverage]
