@@ -28,8 +28,9 @@ namespace QualeRo.Utils
 
         /// <summary>
         /// Product name to the pids holding it. Lists are never edited in place: every change
-        /// builds a new list and swaps it in with TryUpdate against the old instance, so a
-        /// concurrent replacement makes the swap fail instead of mixing writes.
+        /// builds a new list and swaps it in against the old instance, so a concurrent replacement
+        /// makes the swap fail instead of mixing writes; an acquire's AddOrUpdate then retries
+        /// with the current list.
         /// </summary>
         private static ConcurrentDictionary<string, List<int>> _activeApplications = new ConcurrentDictionary<string, List<int>>();
 
