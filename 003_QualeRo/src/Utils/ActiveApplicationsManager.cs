@@ -303,22 +303,6 @@ namespace QualeRo.Utils
         }
 
         /// <summary>
-        /// TryAdd fails when the key already exists; after DictionaryOperationTries attempts the
-        /// method returns false and the new list is not stored.
-        /// </summary>
-        private static bool AddPids(string key, List<int> value)
-        {
-            for (int i = 0; i < DictionaryOperationTries; i++)
-            {
-                if (_activeApplications.TryAdd(key, value))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        /// <summary>
         /// TryUpdate swaps in newValue only while the stored list is still the same instance as
         /// oldValue, which callers get from GetPids; if another list has replaced it, each attempt
         /// fails and the method returns false.
