@@ -37,7 +37,8 @@ namespace QualeRo.Tests
 
         /// <summary>
         /// Upload compresses the manifest with zstd when the server lists it, else with zpaq under
-        /// the name project.manifest; download falls back to zpaq when zstd decoding throws.
+        /// the name project.manifest; download falls back to zpaq when zstd decoding throws, and a
+        /// failed zpaq run throws.
         /// </summary>
         [Fact]
         public void ManifestGoesThroughZstdAndZpaq()
@@ -67,6 +68,9 @@ namespace QualeRo.Tests
             Directory.CreateDirectory(extractLocation);
             ZpaqUtils.DecompressArchive(archive, extractLocation);
             Assert.Equal(File.ReadAllText(manifest), File.ReadAllText(Path.Combine(extractLocation, "project.manifest")));
+
+            // A file that is not an archive makes zpaq exit with an error, which the caller must see.
+            Assert.ThrowsAny<Exception>(() => ZpaqUtils.DecompressArchive(manifest, extractLocation));
         }
     }
 }

@@ -3,8 +3,8 @@
  * sits beside this assembly. The static CompressFiles and DecompressArchive entry points each
  * create a new instance. That instance's Compress or Decompress method fills the mode flag and the
  * path fields, then calls RunZpaq. RunZpaq picks the add or extract argument builder from the
- * flag, starts a hidden process and blocks until it exits. Any exception from starting or waiting
- * is logged rather than rethrown, so the call returns normally either way.
+ * flag, starts a hidden process and blocks until it exits. A failure to start, or a non-zero exit
+ * code from zpaq, is logged and thrown to the caller.
  */
 namespace QualeRo.Utils.Central
 {
@@ -112,6 +112,10 @@ namespace QualeRo.Utils.Central
                     // Blocks the calling thread with no timeout until zpaq finishes, so any archive or
                     // extracted files are complete when Compress or Decompress returns.
                     zpaqProcess.WaitForExit();
+                    if (zpaqProcess.ExitCode != 0)
+                    {
+                        throw new IOException("zpaq exited with code " + zpaqProcess.ExitCode);
+                    }
                 }
             }
             catch (Exception ex)
@@ -120,6 +124,7 @@ namespace QualeRo.Utils.Central
                 // handler.
                 var type = this.compress ? "Compress" : "Decompress";
                 ZpaqUtils.log.Error("RunZpaq - " + type, ex);
+                throw;
             }
         }
 
