@@ -1,10 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Web;
+using Garsavia.Central.Client.API;
+using Garsavia.Central.Client.API.DataContracts;
 using ImpromptuNinjas.ZStd;
+using QualeRo.Models;
 using QualeRo.Services;
 using QualeRo.Utils.Central;
 using Xunit;
@@ -33,6 +38,30 @@ namespace QualeRo.Tests
                 Assert.NotNull(server.Licenses);
                 Assert.Matches(@"^\d{4}-\d\d-\d\dT\d\d:\d\d:\d\d$", server.Valid_to);
             }
+        }
+
+        /// <summary>
+        /// When Central refuses the missing-files query or the artifact while publishing, the
+        /// transaction gives nothing to upload instead of throwing.
+        /// </summary>
+        [Fact]
+        public async Task RefusedPublishCallsGiveNothingToUpload()
+        {
+            var url = $"https://127.0.0.1:{StandInServer.Shared.HttpsPort}";
+            var transaction = TransactionFactory.Instance.MakeCentralTransaction();
+            typeof(CentralTransactionImplementation).GetField("__client", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(transaction, CentralClientFactory.CreateClient(url, "", true, "QualeRo.Tests"));
+            var file = new FileInfo(Path.Combine(TestEnvironment.Root, Guid.NewGuid().ToString("N")));
+            File.WriteAllText(file.FullName, "data");
+            var ev = new CentralPublishEvent
+            {
+                id = 1,
+                missing_files_link = new CentralLink { href = $"{url}/api/v1/publish_events/1/missing_files" },
+                artifacts_link = new CentralLink { href = $"{url}/api/v1/publish_events/1/artifacts" }
+            };
+
+            Assert.Null((await transaction.CreateProjectManifest(ev, new List<FileInfo> { file }, TestEnvironment.Root)).Item1);
+            Assert.Null(await transaction.UploadArtifactFile(ev, "{}"));
         }
 
         /// <summary>

@@ -549,7 +549,8 @@ namespace QualeRo.Models
         /// then asks the server which hashes it already holds and returns the manifest plus a map
         /// from each new file id to one local path to upload. For example, a.txt and b.txt with the
         /// same content plus a different c.txt give item_count 2 and file_count 3; if only c's hash
-        /// is missing, the upload map has one entry, for c's id.
+        /// is missing, the upload map has one entry, for c's id. When the server's answer fails, both
+        /// are null.
         /// </summary>
         public override async Task<Tuple<CentralProjectManifest, Dictionary<int, string>>> CreateProjectManifest(
             CentralPublishEvent publlishEvent, List<FileInfo> files, string publishDir)
@@ -593,6 +594,12 @@ namespace QualeRo.Models
             // The request sends fingerprints and sizes from the Keys and Values of one dictionary,
             // which enumerate in matching order, so sizes[i] belongs to fingerprints[i].
             var response = await Client.GetMissingProjectDataFiles(publlishEvent, request);
+            if (response == null)
+            {
+                var err = Client.GetLastError();
+                log.Error($"Central GetMissingProjectDataFiles - {JsonConvert.SerializeObject(err)}");
+                return Tuple.Create<CentralProjectManifest, Dictionary<int, string>>(null, null);
+            }
             // The server answers with parallel arrays, and each fingerprint is paired with the id
             // at the same index; for example missing_fingerprints [h1, h2] with missing_ids [7, 9]
             // map h1 to 7 and h2 to 9.
@@ -709,11 +716,17 @@ namespace QualeRo.Models
 
         /// <summary>
         /// Publishes the artifact JSON and returns a map from file_hash to binary_location for
-        /// every blob the server's reply marks as needing upload.
+        /// every blob the server's reply marks as needing upload, or null when the publish fails.
         /// </summary>
         public override async Task<Dictionary<string, string>> UploadArtifactFile(CentralPublishEvent ev, string jsonArtifact)
         {
             var responseJsonArtifact = await Client.PublishArtifact(ev, jsonArtifact);
+            if (responseJsonArtifact == null)
+            {
+                var err = Client.GetLastError();
+                log.Error($"Central PublishArtifact - {JsonConvert.SerializeObject(err)}");
+                return null;
+            }
             return GetArtifactFilesToUpload(responseJsonArtifact);
         }
 

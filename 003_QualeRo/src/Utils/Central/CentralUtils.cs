@@ -248,6 +248,11 @@ namespace QualeRo.Utils.Central
                     {
                         var content = File.ReadAllText(artifact.Filename);
                         var artifactIds = await transaction.UploadArtifactFile(publishResult, content);
+                        if (artifactIds == null)
+                        {
+                            DisplayMessage(_("Publish to Central"), _("Failed to publish project to Central."));
+                            return null;
+                        }
 
                         foreach(var entry in artifactIds)
                         {
@@ -273,6 +278,11 @@ namespace QualeRo.Utils.Central
                     // Manifest creation returns both the manifest and a map from file id to local
                     // path; that map later drives the individual file uploads.
                     var (createManifestResult, idMap) = await transaction.CreateProjectManifest(publishResult, listOfStoreFilePath, publishFolder);
+                    if (createManifestResult == null)
+                    {
+                        DisplayMessage(_("Publish to Central"), _("Failed to publish project manifest to Central."));
+                        return null;
+                    }
                     var manifest = JsonConvert.SerializeObject(createManifestResult);
 
                     var utilFolder = Path.Combine(publishFolder, ManifestFileName);
