@@ -116,6 +116,12 @@ namespace QualeRo.Tests
             Assert.Equal(GeoscienceObjectTransferCompletionStatus.Success, EvoTransferStatusInfo.QueryDownloadStatus(target).Status);
             foreach (var blob in blobs.Keys)
                 Assert.Equal(File.ReadAllBytes(blob), File.ReadAllBytes(Path.Combine(target, Path.GetFileName(blob))));
+
+            // The same folders transferred again report the new transfers, not the finished ones.
+            EvoTransferStatusInfo.TrackUploadStatus(dir, new GeoscienceObjectTransferStatus { Status = GeoscienceObjectTransferCompletionStatus.InProgress, Error = string.Empty });
+            EvoTransferStatusInfo.TrackDownloadStatus(target, new EvoTransferStatusInfo.EvoDownloadFilesStatus(files.Count, 0));
+            Assert.Equal((GeoscienceObjectTransferCompletionStatus.InProgress, GeoscienceObjectTransferCompletionStatus.InProgress),
+                (EvoTransferStatusInfo.QueryUploadStatus(dir).Status, EvoTransferStatusInfo.QueryDownloadStatus(target).Status));
         }
 
         [Fact]

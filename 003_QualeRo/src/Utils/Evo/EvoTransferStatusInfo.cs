@@ -1,8 +1,9 @@
 /*
  * Keeps process-wide, thread-safe progress for Evo transfers in two static maps keyed by local
- * path: one for downloads and one for uploads. A download is registered once with
- * TrackDownloadStatus. DownloadTryAddBlob then raises its expected count for each new data block,
- * the two completion calls raise its finished count, and DownloadFileError collects messages.
+ * path: one for downloads and one for uploads. A download is registered with TrackDownloadStatus,
+ * which replaces any earlier entry for the path. DownloadTryAddBlob then raises its expected count
+ * for each new data block, the two completion calls raise its finished count, and DownloadFileError
+ * collects messages.
  * QueryDownloadStatus reports Success once the two counts are equal and InProgress otherwise.
  * Uploads store a whole status object that is registered, replaced and read back. Calls for a path
  * that was never registered do nothing, return false or report Unknown.
@@ -145,11 +146,11 @@ namespace QualeRo.Utils.Evo
         /// <param name="status"></param>
         public static void TrackDownloadStatus(string downloadPath, EvoDownloadFilesStatus status)
         {
-            // TryAdd keeps the first status registered for a path and ignores later ones; the
-            // empty catch also swallows the ArgumentNullException that a null path raises.
+            // A new download for a path replaces the status of an earlier one; the empty catch
+            // also swallows the ArgumentNullException that a null path raises.
             try
             {
-                Downloads.TryAdd(downloadPath, status);
+                Downloads[downloadPath] = status;
             }
             catch { }
         }
@@ -234,9 +235,8 @@ namespace QualeRo.Utils.Evo
         {
             try
             {
-                // As with downloads, a second registration for the same path leaves the first
-                // status in place.
-                Uploads.TryAdd(uploadPath, newStatus);
+                // As with downloads, a new upload from the same path replaces the earlier status.
+                Uploads[uploadPath] = newStatus;
             }
             catch { }
         }
