@@ -440,8 +440,8 @@ namespace QualeRo.Views
                 // iterate through top nodes
                 foreach (CentralPublishEventSlim node in topNodes)
                 {
-                    // A node's row is its position in the ascending-id list, the same index the
-                    // grid uses when it picks each row's image strip.
+                    // A node's row is its position in the ascending-id list; CreateImages flips
+                    // the picture so that the grid's newest-first rows get their own strips.
                     var nodeIndex = _publishEvents.FindIndex(x => x.id == node.id); // get the index of the node
 
                     // store the node visual object
@@ -1185,6 +1185,9 @@ namespace QualeRo.Views
             var dv = new DrawingVisual();
             using (DrawingContext ctx = dv.RenderOpen())
             {
+                // The tree lays rows out oldest first and the grid lists them newest first, so the
+                // picture is flipped top to bottom: strip i then holds the grid's row i.
+                ctx.PushTransform(new ScaleTransform(1, -1, 0, _branchTree.Height / 2));
                 var vb = new VisualBrush(_branchTree);
                 ctx.DrawRectangle(vb, null, new Rect(new Point(), new Size(_branchTree.Width, _branchTree.Height)));
             }
@@ -1194,8 +1197,8 @@ namespace QualeRo.Views
 
             // cropping my render target image to get sections I want
             _nodeImages = new List<BitmapImage>();
-            // One strip per event. The canvas must be at least Count × RowHeight tall, or
-            // CroppedBitmap throws for rows outside the bitmap.
+            // One strip per event. CreateCanvas makes the canvas exactly Count × RowHeight tall,
+            // so the flipped rows line up with the strips and stay inside the bitmap.
             for (int i = 0; i < _publishEvents.Count; i++)
             {
                 // calculate the Y offeset of the image
