@@ -15,9 +15,9 @@ namespace QualeRo.Translation
 
                 public override object ProvideValue(IServiceProvider serviceProvider)
                 {
-                        // The path names TranslationSource.Text, so each translated element
+                        // The path names TranslationSource.Value, so each translated element
                         // rebinds whenever that property raises a change notification.
-                        var binding = new Binding(nameof(TranslationSource.Text));
+                        var binding = new Binding(nameof(TranslationSource.Value));
                         // Each use gets its own source built from Key, so Key must be set before
                         // the markup is evaluated.
                         binding.Source = new TranslationSource(Key);
